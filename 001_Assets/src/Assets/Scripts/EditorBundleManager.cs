@@ -1,0 +1,24 @@
+using System;
+using EVTELIX;
+using EVTELIX.BundleDownloader;
+using EVTELIX.BundleDownloader.Thrift.Model;
+using UnityEngine;
+
+public class EditorBundleManager : BundleManager
+{
+	public EditorBundleManager()
+	{
+	}
+
+	public override void PrepareResourceBundles(Action callback)
+	{
+		settings.Persist();
+		callback();
+	}
+
+	public override Material CreateMaterial(string shaderName)
+	{
+		Shader shader = Shader.Find(shaderName);
+		return (shader != null ? new Material(shader) : null);
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ButtonTryAgain : MonoBehaviour
+{
+    public System.Action action;
+
+    void OnPressAnimated()
+    {
+        action();
+    }
+}

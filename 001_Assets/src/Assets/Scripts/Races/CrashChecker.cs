@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CrashChecker : MonoBehaviour
+{
+	public System.Action onCrash;
+
+	void OnTriggerEnter()
+	{
+		onCrash();
+	}
+}

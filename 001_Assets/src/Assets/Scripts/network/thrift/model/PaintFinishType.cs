@@ -1,0 +1,17 @@
+using Thrift;
+using Thrift.Collections;
+using Thrift.Protocol;
+using Thrift.Transport;
+
+namespace EVTELIX.Network.Thrift.Model
+{
+  public enum PaintFinishType
+  {
+    CARBON_GLOSS = 0,
+    GLOSS = 1,
+    MATTE = 2,
+    METALLIC = 3,
+    PEARL = 4,
+    NORMAL = 5,
+  }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Curve : MonoBehaviour
+{
+	public AnimationCurve curve;
+
+	public string comment;
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class Locale
+{
+	public static bool IsMetric()
+	{
+		AndroidJavaClass localeClass = new AndroidJavaClass("java.util.Locale");
+		AndroidJavaObject locale = localeClass.CallStatic<AndroidJavaObject>("getDefault");
+		string country = locale.Call<string>("getCountry");
+		return country != "GB" && country != "US" && country != "LR" && country != "MM";
+	}
+}

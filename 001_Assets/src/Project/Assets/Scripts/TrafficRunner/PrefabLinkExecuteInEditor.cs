@@ -1,0 +1,19 @@
+using UnityEngine;
+
+
+[ExecuteInEditMode]
+public class PrefabLinkExecuteInEditor : PrefabLink
+{
+	public override void Awake()
+	{
+		if (!_prefab)
+			return;
+		
+		if (transform.childCount != 0)
+		{
+			Destroy(transform.GetChild(0).gameObject);
+		}
+		base.Awake ();
+
+	}
+}

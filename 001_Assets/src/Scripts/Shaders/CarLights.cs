@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class CarLightsSetter : MonoBehaviour
+{
+	public abstract void SetLights(GameObject car);
+}

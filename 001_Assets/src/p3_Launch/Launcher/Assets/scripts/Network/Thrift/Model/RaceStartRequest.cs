@@ -1,0 +1,259 @@
+using System;
+using Thrift;
+using Thrift.Collections;
+using Thrift.Protocol;
+using Thrift.Transport;
+namespace EVTELIX.Network.Thrift.Model
+{
+    [Serializable]
+    public class RaceStartRequest : TBase
+    {
+        private int _eventId;
+        private long _playerCarId;
+        private int _challengeEventSyncVersion;
+        private int _profileVersion;
+        private bool _restart;
+
+        [Serializable]
+        public struct Isset
+        {
+            public bool eventId;
+            public bool playerCarId;
+            public bool challengeEventSyncVersion;
+            public bool profileVersion;
+            public bool restart;
+        }
+
+        public int EventId
+        {
+            get
+            {
+                return _eventId;
+            }
+            set
+            {
+                __isset.eventId = true;
+                this._eventId = value;
+            }
+        }
+
+        public long PlayerCarId
+        {
+            get
+            {
+                return _playerCarId;
+            }
+            set
+            {
+                __isset.playerCarId = true;
+                this._playerCarId = value;
+            }
+        }
+
+        public int ChallengeEventSyncVersion
+        {
+            get
+            {
+                return _challengeEventSyncVersion;
+            }
+            set
+            {
+                __isset.challengeEventSyncVersion = true;
+                this._challengeEventSyncVersion = value;
+            }
+        }
+
+        public int ProfileVersion
+        {
+            get
+            {
+                return _profileVersion;
+            }
+            set
+            {
+                __isset.profileVersion = true;
+                this._profileVersion = value;
+            }
+        }
+
+        public bool Restart
+        {
+            get
+            {
+                return _restart;
+            }
+            set
+            {
+                __isset.restart = true;
+                this._restart = value;
+            }
+        }
+
+
+        public Isset __isset;
+
+        public void Read (TProtocol iprot)
+        {
+            iprot.ReadStructBegin();
+            while (true)
+            {
+                TField field = iprot.ReadFieldBegin();
+                if (field.Type == TType.Stop) {
+                    break;
+                }
+                switch (field.ID)
+                {
+                    case 1:
+                        if (field.Type == TType.I32) {
+                            EventId = iprot.ReadI32();
+                        } else { 
+                            TProtocolUtil.Skip(iprot, field.Type);
+                        }
+                        break;
+                    case 2:
+                        if (field.Type == TType.I64) {
+                            PlayerCarId = iprot.ReadI64();
+                        } else { 
+                            TProtocolUtil.Skip(iprot, field.Type);
+                        }
+                        break;
+                    case 3:
+                        if (field.Type == TType.I32) {
+                            ChallengeEventSyncVersion = iprot.ReadI32();
+                        } else { 
+                            TProtocolUtil.Skip(iprot, field.Type);
+                        }
+                        break;
+                    case 4:
+                        if (field.Type == TType.I32) {
+                            ProfileVersion = iprot.ReadI32();
+                        } else { 
+                            TProtocolUtil.Skip(iprot, field.Type);
+                        }
+                        break;
+                    case 5:
+                        if (field.Type == TType.Bool) {
+                            Restart = iprot.ReadBool();
+                        } else { 
+                            TProtocolUtil.Skip(iprot, field.Type);
+                        }
+                        break;
+                    default: 
+                        TProtocolUtil.Skip(iprot, field.Type);
+                        break;
+                }
+                iprot.ReadFieldEnd();
+            }
+            iprot.ReadStructEnd();
+        }
+
+        public void Write(TProtocol oprot) {
+            TStruct struc = new TStruct("RaceStartRequest");
+            oprot.WriteStructBegin(struc);
+            TField field = new TField();
+            if (__isset.eventId) {
+                field.Name = "eventId";
+                field.Type = TType.I32;
+                field.ID = 1;
+                oprot.WriteFieldBegin(field);
+                oprot.WriteI32(EventId);
+                oprot.WriteFieldEnd();
+            }
+            if (__isset.playerCarId) {
+                field.Name = "playerCarId";
+                field.Type = TType.I64;
+                field.ID = 2;
+                oprot.WriteFieldBegin(field);
+                oprot.WriteI64(PlayerCarId);
+                oprot.WriteFieldEnd();
+            }
+            if (__isset.challengeEventSyncVersion) {
+                field.Name = "challengeEventSyncVersion";
+                field.Type = TType.I32;
+                field.ID = 3;
+                oprot.WriteFieldBegin(field);
+                oprot.WriteI32(ChallengeEventSyncVersion);
+                oprot.WriteFieldEnd();
+            }
+            if (__isset.profileVersion) {
+                field.Name = "profileVersion";
+                field.Type = TType.I32;
+                field.ID = 4;
+                oprot.WriteFieldBegin(field);
+                oprot.WriteI32(ProfileVersion);
+                oprot.WriteFieldEnd();
+            }
+            if (__isset.restart) {
+                field.Name = "restart";
+                field.Type = TType.Bool;
+                field.ID = 5;
+                oprot.WriteFieldBegin(field);
+                oprot.WriteBool(Restart);
+                oprot.WriteFieldEnd();
+            }
+            oprot.WriteFieldStop();
+            oprot.WriteStructEnd();
+        }
+
+        public override bool Equals(object that) {
+            var other = that as RaceStartRequest;
+            if (other == null) return false;
+            if (ReferenceEquals(this, other)) return true;
+            return ((__isset.eventId == other.__isset.eventId) && ((!__isset.eventId) || (System.Object.Equals(EventId, other.EventId))))
+                && ((__isset.playerCarId == other.__isset.playerCarId) && ((!__isset.playerCarId) || (System.Object.Equals(PlayerCarId, other.PlayerCarId))))
+                && ((__isset.challengeEventSyncVersion == other.__isset.challengeEventSyncVersion) && ((!__isset.challengeEventSyncVersion) || (System.Object.Equals(ChallengeEventSyncVersion, other.ChallengeEventSyncVersion))))
+                && ((__isset.profileVersion == other.__isset.profileVersion) && ((!__isset.profileVersion) || (System.Object.Equals(ProfileVersion, other.ProfileVersion))))
+                && ((__isset.restart == other.__isset.restart) && ((!__isset.restart) || (System.Object.Equals(Restart, other.Restart))));
+        }
+
+        public override int GetHashCode() {
+            int hashcode = 0;
+            unchecked {
+                hashcode = (hashcode * 397) ^ (!__isset.eventId ? 0 : EventId.GetHashCode());
+                hashcode = (hashcode * 397) ^ (!__isset.playerCarId ? 0 : PlayerCarId.GetHashCode());
+                hashcode = (hashcode * 397) ^ (!__isset.challengeEventSyncVersion ? 0 : ChallengeEventSyncVersion.GetHashCode());
+                hashcode = (hashcode * 397) ^ (!__isset.profileVersion ? 0 : ProfileVersion.GetHashCode());
+                hashcode = (hashcode * 397) ^ (!__isset.restart ? 0 : Restart.GetHashCode());
+            }
+            return hashcode;
+        }
+
+        public override string ToString() {
+            var __sb = new TStringBuilder("RaceStartRequest(");
+            bool __first = true;
+            if (__isset.eventId) {
+                if(!__first) { __sb.Append(", "); }
+                __first = false;
+                __sb.Append("EventId: ");
+                __sb.Append(EventId);
+            }
+            if (__isset.playerCarId) {
+                if(!__first) { __sb.Append(", "); }
+                __first = false;
+                __sb.Append("PlayerCarId: ");
+                __sb.Append(PlayerCarId);
+            }
+            if (__isset.challengeEventSyncVersion) {
+                if(!__first) { __sb.Append(", "); }
+                __first = false;
+                __sb.Append("ChallengeEventSyncVersion: ");
+                __sb.Append(ChallengeEventSyncVersion);
+            }
+            if (__isset.profileVersion) {
+                if(!__first) { __sb.Append(", "); }
+                __first = false;
+                __sb.Append("ProfileVersion: ");
+                __sb.Append(ProfileVersion);
+            }
+            if (__isset.restart) {
+                if(!__first) { __sb.Append(", "); }
+                __first = false;
+                __sb.Append("Restart: ");
+                __sb.Append(Restart);
+            }
+            __sb.Append(")");
+            return __sb.ToString();
+        }
+    }
+
+}

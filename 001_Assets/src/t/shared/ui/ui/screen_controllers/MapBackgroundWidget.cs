@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class MapBackgroundWidget : UIWidget
+{
+	public Transform texture;
+
+	void LateUpdate()
+	{
+		texture.position = transform.position;
+	}
+}
