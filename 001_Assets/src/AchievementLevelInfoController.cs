@@ -2,7 +2,7 @@ using UnityEngine;
 using EVTELIX.Network.Thrift.Model;
 using EVTELIX;
 using System.Linq;
-using EVTELIX.Cars;
+using static EVTELIX.Cars;
 using NUnit.Framework;
 
 public class AchievementLevelInfoController : UIScreenAbstractController 

@@ -4,8 +4,6 @@ using EVTELIX;
 using System.Collections.Generic;
 using System.Linq;
 using EVTELIX.Network.Thrift.Model;
-using EVTELIX.Localization;
-using P31.GUI;
 
 /*
  * Класс в котором находятся действия подготавливаемые в PurchaseManager

@@ -1,13 +1,12 @@
 using System.Collections;
 using System.Linq;
 
-using IFacebook;
 
 using EVTELIX;
-using EVTELIX.Cars;
-using EVTELIX.Network.Model;
+using static EVTELIX.Cars;
+using Profile = EVTELIX.Profile;
 using EVTELIX.Network.Thrift.Model;
-using EVTELIX.PlayerCars;
+using static EVTELIX.PlayerCars;
 
 using NUnit.Framework;
 

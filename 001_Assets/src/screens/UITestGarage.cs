@@ -2,8 +2,8 @@ using System.Collections;
 using System.Linq;
 
 using EVTELIX;
-using EVTELIX.Cars;
-using EVTELIX.PlayerCars;
+using static EVTELIX.Cars;
+using static EVTELIX.PlayerCars;
 
 using NUnit.Framework;
 

@@ -5,7 +5,7 @@ public class CarFactory : InjectTarget
 {
     public CarGarage CreateCarGarage(EVTELIX.PlayerCars.PlayerCar playerCar, CarGarage prefab)
     {
-        CarGarage carGarageGO = Instantiate(prefab) as CarGarage;
+        CarGarage carGarageGO = UnityEngine.Object.Instantiate(prefab) as CarGarage;
 		carGarageGO.Init(prefab.name, playerCar.CustomizationData);		
 		LocationRenderSettings.instance.SetCarLights(carGarageGO.gameObject);
 		return carGarageGO;
@@ -13,7 +13,7 @@ public class CarFactory : InjectTarget
 	
 	public CarGarage CreateStockCarGarage(CarGarage prefab)
 	{
-		CarGarage carGarageGO = Instantiate(prefab) as CarGarage;
+		CarGarage carGarageGO = UnityEngine.Object.Instantiate(prefab) as CarGarage;
 		carGarageGO.Init(prefab.name);
 		LocationRenderSettings.instance.SetCarLights(carGarageGO.gameObject);
 		return carGarageGO;
@@ -21,7 +21,7 @@ public class CarFactory : InjectTarget
 
 	public virtual CarDragRace CreateCarDragRace(EVTELIX.PlayerCars.PlayerCar playerCar, CarDragRace prefab, bool validateCarDetails)
 	{
-		CarDragRace carDragRaceGO = Instantiate(prefab) as CarDragRace;
+		CarDragRace carDragRaceGO = UnityEngine.Object.Instantiate(prefab) as CarDragRace;
 		carDragRaceGO.Init(prefab.name, playerCar.CustomizationData);
 		LocationRenderSettings.instance.SetCarLights(carDragRaceGO.gameObject);
 

@@ -2,7 +2,6 @@ using System;
 
 using UnityEngine;
 
-using EVTELIX.Garage;
 using EVTELIX.Network.Thrift.Model;
 using EVTELIX.Util;
 

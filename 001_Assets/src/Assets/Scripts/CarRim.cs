@@ -2,9 +2,6 @@ using UnityEngine;
 
 using PelvaLix;
 
-using EVTELIX.Garage;
-using EVTELIX.Garage.Data.Loadout;
-using EVTELIX.Network.Thrift._Garage;
 using EVTELIX.Util;
 
 public class CarRim : MonoBehaviour

@@ -120,7 +120,7 @@ public class CareerManager : InjectTarget
     private void ProcessGameEvent(GameEvent gameEvent, int stage, int race, string trigger, System.Action callback)
     {
         var triggerPrefix = stage + "-" + race + "-" + trigger;
-        if (gameEvent.Type == EVTELIX.Network.Thrift.Model.Type.CAR_STORY && Localization.instance.Contains(triggerPrefix + "-header"))
+        if (gameEvent.Type == EVTELIX.Network.Thrift.Model.EventType.CAREER && Localization.instance.Contains(triggerPrefix + "-header"))
         {
             CareerMessage(triggerPrefix, callback);
             HasEventWindow = true;

@@ -1,5 +1,6 @@
 using EVTELIX.Network.Thrift.Model;
-using EVTELIX.PlayerCars;
+using PlayerCar = EVTELIX.PlayerCars.PlayerCar;
+using Profile = EVTELIX.Profile;
 using EVTELIX;
 using System;
 using UnityEngine;

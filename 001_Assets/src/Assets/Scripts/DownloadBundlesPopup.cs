@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using EVTELIX.BundleDownloader;
+using static EVTELIX.BundleDownloader;
 using EVTELIX;
 using EVTELIX.Network.Thrift.Model;
 

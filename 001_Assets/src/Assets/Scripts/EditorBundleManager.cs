@@ -1,7 +1,6 @@
 using System;
 using EVTELIX;
-using EVTELIX.BundleDownloader;
-using EVTELIX.BundleDownloader.Thrift.Model;
+using static EVTELIX.BundleDownloader;
 using UnityEngine;
 
 public class EditorBundleManager : BundleManager

@@ -1,5 +1,4 @@
 using EVTELIX;
-using EVTELIX.BundleDownloader.Thrift.Model;
 using EVTELIX.Network.Thrift.Model;
 using System;
 using System.Collections;

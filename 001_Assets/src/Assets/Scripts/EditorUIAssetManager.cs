@@ -1,5 +1,5 @@
 using System;
-using EVTELIX.BundleDownloader;
+using static EVTELIX.BundleDownloader;
 using UnityEngine;
 
 public class EditorUIAssetManager : UIAssetManager

@@ -5,7 +5,7 @@ using System.Net.Sockets;
 using Facebook;
 using Facebook.MiniJSON;
 using EVTELIX;
-using EVTELIX.BundleDownloader;
+using static EVTELIX.BundleDownloader;
 using EVTELIX.Network;
 using EVTELIX.Network.Thrift.Model;
 using UnityEngine;

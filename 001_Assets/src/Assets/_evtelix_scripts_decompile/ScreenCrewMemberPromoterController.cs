@@ -117,7 +117,7 @@ public class ScreenCrewMemberPromoterController : UIScreenAbstractController
 		}
 		if (eventType == EventType.CLAN_F2F)
 		{
-			using (List<GameEvent>.Enumerator enumerator = this._settings.Profile.PlayerCars.CurrentCar.Events.GetEnumerator())
+			using (IEnumerator<GameEvent> enumerator = this._settings.Profile.PlayerCars.CurrentCar.Events.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
@@ -130,7 +130,7 @@ public class ScreenCrewMemberPromoterController : UIScreenAbstractController
 			}
 			return false;
 		}
-		using (List<GameEvent>.Enumerator enumerator2 = this._settings.Profile.PlayerCars.CurrentCar.Events.GetEnumerator())
+		using (IEnumerator<GameEvent> enumerator2 = this._settings.Profile.PlayerCars.CurrentCar.Events.GetEnumerator())
 		{
 			while (enumerator2.MoveNext())
 			{

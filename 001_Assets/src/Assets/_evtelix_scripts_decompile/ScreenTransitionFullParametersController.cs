@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using EVTELIX;
-using EVTELIX.Cars;
+using Car = EVTELIX.Cars.Car;
 using EVTELIX.Network.Thrift.Model;
-using EVTELIX.PlayerCars;
+using PlayerCar = EVTELIX.PlayerCars.PlayerCar;
 using UnityEngine;
 
 public class ScreenTransitionFullParametersController : MonoBehaviour

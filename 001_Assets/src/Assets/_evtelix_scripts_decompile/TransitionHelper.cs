@@ -1,7 +1,7 @@
 using System;
 using EVTELIX;
-using EVTELIX.Cars;
-using EVTELIX.PlayerCars;
+using Car = EVTELIX.Cars.Car;
+using PlayerCar = EVTELIX.PlayerCars.PlayerCar;
 
 public class TransitionHelper : InjectTarget
 {

@@ -1,5 +1,4 @@
 using EVTELIX.Network.Thrift.Model;
-using Rookie;
 
 public class ClassesListListener : UIScreenAbstractController
 {

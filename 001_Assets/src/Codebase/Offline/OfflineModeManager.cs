@@ -4,15 +4,13 @@ using System.Collections.Generic;
 using System.Linq;
 using Thrift.Collections;
 using EVTELIX;
-using EVTELIX.Cars;
-using EVTELIX.Events;
 using EVTELIX.Extensions;
 using EVTELIX.Network;
 using EVTELIX.Network.Thrift.Model;
-using EVTELIX.PlayerCars;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
+using Debug = UnityEngine.Debug;
 using System.IO;
 using Thrift.Protocol;
 using Thrift.Transport;
@@ -135,7 +133,7 @@ public class OfflineModeManager : InjectTarget
 
 	public EVTELIX.Profile CreateEmptyProfile()
 	{
-		EVTELIX.Profile playerProfile = new EVTELIX.Profile(new EVTELIX.Network.Thrift.Model.Profile { Username = "OfflinePlayer", Crew = CreateCrew(), UnlockedContent = CreateUnlockableContent()}, new PlayerCars(settings.Cars), settings, null );
+		EVTELIX.Profile playerProfile = new EVTELIX.Profile(new EVTELIX.Network.Thrift.Model.Profile { Username = "OfflinePlayer", Crew = CreateCrew(), UnlockedContent = CreateUnlockableContent()}, new EVTELIX.PlayerCars(settings.Cars), settings, null );
 		playerProfile.Id = -1;
 		return playerProfile;
 	}
@@ -381,7 +379,7 @@ public class OfflineModeManager : InjectTarget
 		carDetails.GearShiftingDelay = desc.gearBox.gearShiftingDelay.ToFixedFloat();
 		carDetails.StandingStartRpmDown = (short) Mathf.RoundToInt(desc.gearBox.standingStartRPMDown);
 		carDetails.StandingStartRpmUp = (short) Mathf.RoundToInt(desc.gearBox.standingStartRPMUp);
-		carDetails.GearType = desc.transmission.gearType;
+		carDetails.GearType = (GearType)desc.transmission.gearType;
 		carDetails.DiffLockCoef = (sbyte) Mathf.RoundToInt(desc.transmission.diffLockCoef);
         carDetails.DiffLossCoef = desc.transmission.diffLossCoef.ToFixedFloat();
 		carDetails.TransmissionLossCoef = desc.transmission.transmissionLossCoef.ToFixedFloat();

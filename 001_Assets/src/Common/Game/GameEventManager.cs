@@ -6,7 +6,8 @@ using Thrift.Collections;
 using System;
 using System.Linq;
 using EVTELIX.Network;
-using EVTELIX.PlayerCars;
+using PlayerCar = EVTELIX.PlayerCars.PlayerCar;
+using Profile = EVTELIX.Profile;
 using UnityEngine;
 
 public class GameEventManager : InjectTarget

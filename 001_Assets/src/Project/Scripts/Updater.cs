@@ -2,6 +2,7 @@ using System;
 
 using EVTELIX;
 using EVTELIX.Network.Thrift.Model;
+using Profile = EVTELIX.Profile;
 
 
 public class Updater {

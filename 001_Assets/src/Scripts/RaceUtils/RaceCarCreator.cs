@@ -1,5 +1,5 @@
 using System;
-using EVTELIX.PlayerCars;
+using PlayerCar = EVTELIX.PlayerCars.PlayerCar;
 using EVTELIX.Network.Thrift.Model;
 using UnityEngine;
 using System.Linq;

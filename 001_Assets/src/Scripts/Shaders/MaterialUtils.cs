@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class MaterialUtils
 {
-	public static void setTexture(string propertyName, Texture texture, Material[] materials)
+	public static void setTexture(string propertyName, Texture texture, params Material[] materials)
 	{
         foreach (Material material in materials)
         {
@@ -10,7 +10,7 @@ public class MaterialUtils
         }
     }
 		
-	public static void setVector(string propertyName, Vector4 vector, Material[] materials)
+	public static void setVector(string propertyName, Vector4 vector, params Material[] materials)
 	{
         foreach (Material material in materials)
         {

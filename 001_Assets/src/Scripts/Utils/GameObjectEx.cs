@@ -160,7 +160,7 @@ public static class ObjectExtensions {
         return null;
     }
 
-    public static GameObject Instantiate(GameObject prefab, Transform parent)
+    public static GameObject Instantiate(this GameObject prefab, Transform parent)
     {
         var go = (GameObject)GameObject.Instantiate(prefab);
         go.name = prefab.name;
@@ -188,7 +188,7 @@ public static class ObjectExtensions {
             }
     }
 
-    public static bool IsNull(System.Object o)
+    public static bool IsNull(this System.Object o)
     {
         return o == null || o.ToString() == "null";
     }

@@ -1,10 +1,12 @@
 using System.Collections.Generic;
 using EVTELIX;
-using EVTELIX.Cars;
+using Car = EVTELIX.Cars.Car;
 using EVTELIX.Network.Thrift.Model;
-using EVTELIX.PlayerCars;
-using EVTELIX.Upgrades;
+using PlayerCar = EVTELIX.PlayerCars.PlayerCar;
+using UpgradeResult = EVTELIX.Upgrades.UpgradeResult;
 using UnityEngine;
+using CarAttributes = EVTELIX.CarAttributes;
+using Debug = UnityEngine.Debug;
 
 public class ElementUniversalCarParameters : MonoBehaviour
 {

@@ -1,5 +1,5 @@
 using EVTELIX.Network.Thrift.Model;
-using EVTELIX.Network.Util;
+using static EVTELIX.Network.Util;
 using UnityEngine;
 using System.Collections.Generic;
 using System;

@@ -1,4 +1,3 @@
-using ObleLix.Azure.Mobile.Settings;
 using System;
 using System.Collections.Generic;
 using System.Linq;

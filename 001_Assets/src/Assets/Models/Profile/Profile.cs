@@ -7,13 +7,15 @@ using System.Text.RegularExpressions;
 using System.IO;
 using EVTELIX.Util;
 using EVTELIX.Network.Thrift.Model;
-using FacebookGraph;
 using System.Diagnostics;
 using Thrift.Collections;
 using Profile2 = EVTELIX.Network.Thrift.Model.Profile;
 
 namespace EVTELIX
 {
+    using GooglePurchase = EVTELIX.Network.Thrift.Model.GooglePurchase;
+    using StoreKitTransaction = EVTELIX.Network.Thrift.Model.StoreKitTransaction;
+
     public class Profile : IBinarySerializable
     {
         private SocialAchievementsHelper _socialHelper;

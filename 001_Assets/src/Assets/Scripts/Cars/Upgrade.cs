@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using PlayerCars;
+using PlayerCar = EVTELIX.PlayerCars.PlayerCar;
 using EVTELIX.Network.Thrift.Model;
 using UnityEngine;
 using Object=UnityEngine.Object;

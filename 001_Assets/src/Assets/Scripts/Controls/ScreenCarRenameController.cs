@@ -1,6 +1,6 @@
 using System;
 using EVTELIX;
-using EVTELIX.Cars;
+using Car = EVTELIX.Cars.Car;
 using EVTELIX.Network.Thrift.Model;
 using UnityEngine;
 using ThriftPlayerCar = EVTELIX.Network.Thrift.Model.PlayerCar;

@@ -1,6 +1,7 @@
 using EVTELIX;
 using EVTELIX.Network.Thrift.Model;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 
 public class PurchaseManagerTint
 {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using PelvaLix;
 using EVTELIX;
 using EVTELIX.Network.Thrift.Model;
-using EVTELIX.PlayerCars;
+using PlayerCar = EVTELIX.PlayerCars.PlayerCar;
 using UnityEngine;
 
 public class FullStatistics : SimpleStatistics

@@ -1,8 +1,8 @@
 using System;
 using System.Collections;
 using EVTELIX;
-using EVTELIX.Cars;
-using EVTELIX.PlayerCars;
+using Car = EVTELIX.Cars.Car;
+using PlayerCar = EVTELIX.PlayerCars.PlayerCar;
 using UnityEngine;
 using Random = UnityEngine.Random;
 
@@ -127,9 +127,9 @@ public abstract class Race : MonoBehaviour
         FinishChecker.transform.localPosition += Vector3.right * (Env.startPoint.position.x + distance.ToValue());
     }
 
-    protected void InitFinish(CarDragRace carPlayer, CarDragRace carOpponent)
+    protected void InitFinish(CarDragRace carPlayer, CarDragRace carOpponent = null)
     {
-        FinishChecker.Init(carPlayer, carOpponent, onOneCarFinish : ReportFinish);
+        FinishChecker.Init(carPlayer, carOpponent, finishCallback : ReportFinish);
 
         Env.closeupCameraTrigger.Init(delegate {
             Env.cameraController.NotifyCloseUpCameraRequested(FinishChecker);

@@ -1,8 +1,7 @@
-using Auth;
 using EVTELIX;
-using EVTELIX.Cars;
+using Car = EVTELIX.Cars.Car;
 using EVTELIX.Network.Thrift.Model;
-using EVTELIX.PlayerCars;
+using PlayerCar = EVTELIX.PlayerCars.PlayerCar;
 using Thrift.Protocol;
 using Thrift.Transport;
 using UnityEngine;

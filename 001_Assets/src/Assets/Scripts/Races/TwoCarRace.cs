@@ -1,5 +1,5 @@
 using UnityEngine;
-using EVTELIX.PlayerCars;
+using PlayerCar = EVTELIX.PlayerCars.PlayerCar;
 using EVTELIX.Network.Thrift.Model;
 
 public abstract class TwoCarRace : Race

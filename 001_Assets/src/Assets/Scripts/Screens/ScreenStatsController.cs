@@ -1,8 +1,6 @@
 using System.Linq;
-using EVTELIX.Achievements;
-using EVTELIX.Cars;
+using Car = EVTELIX.Cars.Car;
 using EVTELIX.Network.Thrift.Model;
-using EVTELIX.Progression;
 using UnityEngine;
 
 public class ScreenStatsController : UIScreenAbstractController	

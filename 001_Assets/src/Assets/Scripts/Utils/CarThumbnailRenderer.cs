@@ -1,6 +1,4 @@
-using Animator;
-using EVTELIX.Garage;
-using EVTELIX.PlayerCars;
+using PlayerCar = EVTELIX.PlayerCars.PlayerCar;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;

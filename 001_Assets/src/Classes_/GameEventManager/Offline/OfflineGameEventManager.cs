@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using EVTELIX;
 using EVTELIX.Network.Thrift.Model;
-using EVTELIX.PlayerCars;
+using PlayerCar = EVTELIX.PlayerCars.PlayerCar;
 using UnityEngine;
 
 public class OfflineGameEventManager : GameEventManager

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public static class MathfUtils
 {
-    public static bool IsZero(float val)
+    public static bool IsZero(this float val)
     {
 		return Mathf.Abs(val) < float.Epsilon;
     }
@@ -22,7 +22,7 @@ public static class MathfUtils
         return ToPercent(val, 0, 100);
     }
 
-    public static float ToPercentClamp01(float val, float min, float max)
+    public static float ToPercentClamp01(this float val, float min, float max)
     {
         return Mathf.Clamp01(ToPercent(val, min, max));
     }

@@ -1,4 +1,3 @@
-using TelnerexFramework.DependencyInjection;
 using EVTELIX;
 using EVTELIX.Network.Thrift.Model;
 using UnityEngine;
@@ -62,7 +61,7 @@ public class BackOrConfirmPanelController : MonoBehaviour
 		return buttonBack;
 	}
 
-	public virtual GameObject ShowConfirm(Price price)
+	public virtual GameObject ShowConfirm(Price price = null)
 	{
 		buttonBack.SetActive(value: false);
 		confirmPanel.SetActive(value: true);

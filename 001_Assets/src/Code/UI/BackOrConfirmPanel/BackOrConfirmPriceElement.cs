@@ -18,7 +18,7 @@ public class BackOrConfirmPriceElement : MonoBehaviour
 			}
 			if (labelPricePremium != null)
 			{
-				labelPricePremium.Init(0L);
+				labelPricePremium.Init(0);
 			}
 			return;
 		}

@@ -3,7 +3,8 @@ using UnityEngine;
 using System.Collections.Generic;
 using EVTELIX;
 using System.Linq;
-using EVTELIX.Bundles;
+using Bundle = EVTELIX.Bundles.Bundle;
+using Debug = UnityEngine.Debug;
 
 public class DecalLibrary : InjectTarget
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using EVTELIX.Future.Model;
 using EVTELIX.Network.Thrift.Model;
 using UnityEngine;
 

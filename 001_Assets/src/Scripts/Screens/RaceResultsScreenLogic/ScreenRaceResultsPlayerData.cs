@@ -5,7 +5,7 @@ public class ScreenRaceResultsPlayerData : MonoBehaviour
 	public void Init(bool isWinner, string playerName, 
 		EVTELIX.PlayerCars.PlayerCar playerCar, 
 		float? raceTime, int? clanID, bool isOpponent,
-		EVTELIX.Network.Thrift.Model.Distance raceDistance, EVTELIX.Network.Thrift.Model.PlayerCarRecords record)
+		EVTELIX.Network.Thrift.Model.Distance raceDistance = EVTELIX.Network.Thrift.Model.Distance.DISTANCE_0, EVTELIX.Network.Thrift.Model.PlayerCarRecords record = null)
 	{
 		this.labelName.text = playerName;
 

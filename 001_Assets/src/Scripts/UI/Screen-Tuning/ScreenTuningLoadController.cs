@@ -45,7 +45,7 @@ public class ScreenTuningLoadController : UIScreenAbstractController
             var presetValue = presetsList[i];
 
             button.SetCheckedForce(false);
-			button.GetFirstChildrenByType<UILabel>().text = Localization.instance.Get("Preset_" + (presetValue != null ? presetValue.ToString() : "STOCK"));
+			button.gameObject.GetFirstChildrenByType<UILabel>().text = Localization.instance.Get("Preset_" + (presetValue != null ? presetValue.ToString() : "STOCK"));
             button.GetComponent<UIButtonAnimatedDisabler>().SetEnabled(TuningAndPresetsData.Instance.IsPresetAvailable(presetValue));
 		}
 

@@ -45,7 +45,7 @@ public class ScreenTuningSaveController : UIScreenAbstractController
             var presetValue = presetsList[i];
 
             button.SetCheckedForce(false);
-            button.GetFirstChildrenByType<UILabel>().text = Localization.instance.Get("Preset_" + presetValue) + (TuningAndPresetsData.Instance.IsPresetAvailable(presetValue) ? " *" : string.Empty);
+            button.gameObject.GetFirstChildrenByType<UILabel>().text = Localization.instance.Get("Preset_" + presetValue) + (TuningAndPresetsData.Instance.IsPresetAvailable(presetValue) ? " *" : string.Empty);
         }
 
         chartController.Refresh(TuningAndPresetsData.Instance.GetChartData(null, false));

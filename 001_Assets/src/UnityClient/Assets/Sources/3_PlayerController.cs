@@ -148,7 +148,7 @@ public class PlayerController : MonoBehaviour
 		}
 	}
 
-	public void InitController(CarDragRace player, CarDragRace opponent, float rndLightTime = 0)
+	public void InitController(CarDragRace player, CarDragRace opponent = null, float rndLightTime = 0)
 	{
 		if (Options.IsHapticsEnabled)
 		{

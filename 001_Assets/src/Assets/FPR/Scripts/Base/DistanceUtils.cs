@@ -17,7 +17,7 @@ namespace EVTELIX {
 
 		public const float MAX_DISTANCE = 1610;
 
-		public static float ToValue(Distance d) {
+		public static float ToValue(this Distance d) {
 			
 			switch (d) {
 				case Distance.DISTANCE_1:
@@ -43,7 +43,7 @@ namespace EVTELIX {
 			}
 		}
 
-		public static bool ValidDistance(float meters) {
+		public static bool ValidDistance(this float meters) {
 			return (meters > MIN_DISTANCE && meters < MAX_DISTANCE);
 		}
 	
@@ -54,7 +54,7 @@ namespace EVTELIX {
 		/// </summary>
 		/// <param name="meters"></param>
 		/// <returns></returns>
-		public static Distance RoundUp(float meters) {
+		public static Distance RoundUp(this float meters) {
 			return RoundDown(meters + 0.1f);	// 0.1m is too small to matter
 		}
 
@@ -65,7 +65,7 @@ namespace EVTELIX {
 		/// </summary>
 		/// <param name="meters"></param>
 		/// <returns></returns>
-		public static Distance RoundDown(float meters) {
+		public static Distance RoundDown(this float meters) {
 			if (meters > ToValue(Distance.DISTANCE_1)) {
 				return Distance.DISTANCE_1;
 			}

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using PelvaLix;
 using System.Reflection;
-using EVTELIX.Upgrades;
+using UpgradeInfluence = EVTELIX.Upgrades.UpgradeInfluence;
 
 public class CarUpgradesApplier
 {

@@ -34,7 +34,7 @@ namespace EVTELIX.Network {
 			return (int)(f * 1000);
 		}
 
-		public static float ToFloat(int i)
+		public static float ToFloat(this int i)
 		{
 			return i / 1000.0f;
 		}
@@ -46,6 +46,7 @@ namespace EVTELIX.Network {
         private const int TcpRadiusSmtpProtocolReceiverDetailsStatusCode = 250;
         private const int TcpRadiusSmtpProtocolReceiverCheckStatusCode = 250;
         private const int TcpRadiusSmtpProtocolReceiverGreyListedStatusCode = 450;
+        public static string DnsServer = "8.8.8.8"; // asked for the MX entries of an email's domain
 
         // Validates an email address by performing a no-send MAIL request on the recipient's smtp server
         public static bool ValidateEmail(string email)
@@ -145,7 +146,7 @@ namespace EVTELIX.Network {
             {
                 Bdev.Net.Dns.Request  dnsRequest = new Bdev.Net.Dns.Request();
                 dnsRequest.AddQuestion(new Question(domain, global::Bdev.Net.Dns.DnsType.MX, global::Bdev.Net.Dns.DnsClass.IN));
-                dnsResponse = Bdev.Net.Dns.Resolver.Lookup(dnsRequest, IPAddress.Parse("8.8.8.8"));
+                dnsResponse = Bdev.Net.Dns.Resolver.Lookup(dnsRequest, IPAddress.Parse(DnsServer));
             }
             catch (Exception e)
             {

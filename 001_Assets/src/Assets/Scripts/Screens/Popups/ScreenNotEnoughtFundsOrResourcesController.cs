@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using EVTELIX;
-using EVTELIX.Cars;
+using Car = EVTELIX.Cars.Car;
 using EVTELIX.Network;
 using EVTELIX.Network.Thrift.Model;
 

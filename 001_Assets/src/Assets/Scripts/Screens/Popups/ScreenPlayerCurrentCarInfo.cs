@@ -1,7 +1,7 @@
 using UnityEngine;
-using EVTELIX.Cars;
+using Car = EVTELIX.Cars.Car;
 using EVTELIX.Network.Thrift.Model;
-using EVTELIX.PlayerCars;
+using PlayerCar = EVTELIX.PlayerCars.PlayerCar;
 
 public class ScreenPlayerCurrentCarInfo : MonoBehaviour
 {

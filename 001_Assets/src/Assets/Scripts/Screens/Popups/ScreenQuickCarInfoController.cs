@@ -1,8 +1,9 @@
 using System;
-using EVTELIX.PlayerCars;
+using PlayerCar = EVTELIX.PlayerCars.PlayerCar;
 using UnityEngine;
 using EVTELIX;
 using EVTELIX.Network.Thrift.Model;
+using Upgrades = EVTELIX.Upgrades;
 
 public class ScreenQuickCarInfoController : UIScreenAbstractController
 {

@@ -1,10 +1,9 @@
 using System.Collections.Generic;
 using EVTELIX;
-using EVTELIX.Cars;
+using Car = EVTELIX.Cars.Car;
 using EVTELIX.Network.Thrift.Model;
 using UnityEngine;
 using System;
-using LocaPhaze;
 
 public class ElementInventoryItemInfo : MonoBehaviour
 {

@@ -3,10 +3,10 @@ using NUnit.Framework;
 using UnityEngine;
 using System;
 using EVTELIX;
-using EVTELIX.Cars;
+using static EVTELIX.Cars;
 using EVTELIX.Network;
 using EVTELIX.Network.Thrift.Model;
-using EVTELIX.PlayerCars;
+using static EVTELIX.PlayerCars;
 using Object = UnityEngine.Object;
 
 public class UITestRace : UITest

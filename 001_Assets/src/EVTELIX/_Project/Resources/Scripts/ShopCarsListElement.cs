@@ -1,4 +1,4 @@
-using EVTELIX.Cars;
+using Car = EVTELIX.Cars.Car;
 using UnityEngine;
 
 public class ShopCarsListElement : ShopListElement

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using EVTELIX;
-using EVTELIX.Cars;
+using Car = EVTELIX.Cars.Car;
 using UnityEngine;
 
 public class ShopFilterBrandsList : MonoBehaviour

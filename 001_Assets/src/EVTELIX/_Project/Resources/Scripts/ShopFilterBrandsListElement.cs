@@ -1,5 +1,5 @@
 using EVTELIX;
-using EVTELIX.Cars;
+using Car = EVTELIX.Cars.Car;
 using UnityEngine;
 
 public class ShopFilterBrandsListElement : ShopListElement

@@ -14,6 +14,9 @@ using Thrift.Transport;
 
 namespace EVTELIX.Network
 {
+    using GooglePurchase = EVTELIX.Network.Thrift.Model.GooglePurchase;
+    using StoreKitTransaction = EVTELIX.Network.Thrift.Model.StoreKitTransaction;
+
     /// <summary>
     /// The client has the following concepts:
     /// - Update: called once per frame, initiates async, non-blocking network code.
@@ -62,7 +65,7 @@ namespace EVTELIX.Network
                 {
                     Exponent = new byte[] { 1, 0, 1 },
                     // placeholder: development server public key modulus
-                    Modulus = new byte[] { 0x00 }
+                    Modulus = new byte[] { 0xab, 0x6a, 0x04, 0x30, 0xfd, 0x1a, 0xa1, 0xb7, 0xda, 0x51, 0x67, 0x97, 0x5b, 0xa7, 0x4e, 0xf1, 0xa7, 0xbe, 0x8f, 0xb7, 0x28, 0xdb, 0xb4, 0xce, 0x75, 0x07, 0x05, 0x34, 0x93, 0x4a, 0x7c, 0x42, 0x71, 0xb8, 0x6e, 0x99, 0x55, 0x63, 0x6f, 0x48, 0x60, 0x11, 0x65, 0x73, 0x58, 0xf0, 0x90, 0x40, 0xc3, 0xb0, 0x98, 0xaf, 0x6f, 0x1e, 0x49, 0xca, 0x81, 0x87, 0x02, 0x58, 0x72, 0xcc, 0x4f, 0xb5, 0x01, 0xd5, 0x8e, 0x6d, 0x64, 0x8c, 0x6c, 0x98, 0xe7, 0x52, 0xc8, 0xf8, 0x23, 0x82, 0x45, 0x8b, 0x9c, 0x75, 0xeb, 0x89, 0xe0, 0x1d, 0xc5, 0xe6, 0xe8, 0x51, 0xad, 0x38, 0x78, 0xb2, 0x86, 0xb2, 0xb5, 0x32, 0x11, 0x35, 0x11, 0xde, 0xb6, 0x7a, 0x59, 0x92, 0xf8, 0xe1, 0x2a, 0xa5, 0x0a, 0xce, 0x41, 0x8b, 0xb3, 0x41, 0x85, 0x65, 0x68, 0x65, 0xe1, 0xfe, 0x5c, 0x05, 0x38, 0x67, 0x9b, 0xf9 }
                 };
             }
 
@@ -262,7 +265,7 @@ namespace EVTELIX.Network
         {
             if (validators_.Count > 0 && (validators_.Peek()).IsDone)
             {
-                validators_.Dequeue();
+                if (validators_.Count > 0) validators_.Dequeue(); // the validator's action may have cleared the queue
             }
 
             base.Update();
@@ -612,7 +615,7 @@ namespace EVTELIX.Network
                                                                   onFailure);
         }
 
-        public virtual void Upgrade(global::Upgrade upgrade, Price price, Action onSuccess, Action<Exception> onFailure)
+        public virtual void Upgrade(EVTELIX.Upgrade upgrade, Price price, Action onSuccess, Action<Exception> onFailure)
         {
             var profile = settings_.Profile;
             var request = new UpgradeRequest
@@ -749,7 +752,7 @@ namespace EVTELIX.Network
                 });
         }
 
-        public void SendMail(Mail mail, bool keepInSentBox, Action<SendMailResponse> onSuccess, Action<Exception> onFailure)
+        public virtual void SendMail(Mail mail, bool keepInSentBox, Action<SendMailResponse> onSuccess, Action<Exception> onFailure)
         {
             var request = new SendMailRequest
                               {
@@ -855,7 +858,7 @@ namespace EVTELIX.Network
                              onFailure);
         }
 
-        public void Purchase(List<GooglePurchase> purchases, Action<IEnumerable<string>> onSuccess, Action<Exception> onFailure)
+        public virtual void Purchase(List<GooglePurchase> purchases, Action<IEnumerable<string>> onSuccess, Action<Exception> onFailure)
         {
             var profile = settings_.Profile;
             var request = new PurchaseRequest
@@ -879,7 +882,7 @@ namespace EVTELIX.Network
                              onFailure);
         }
 
-        public void Purchase(List<StoreKitTransaction> transactions, Action<IEnumerable<string>> onSuccess, Action<Exception> onFailure)
+        public virtual void Purchase(List<StoreKitTransaction> transactions, Action<IEnumerable<string>> onSuccess, Action<Exception> onFailure)
         {
             var profile = settings_.Profile;
             var request = new PurchaseRequest
@@ -922,7 +925,7 @@ namespace EVTELIX.Network
                              onFailure);
         }
 
-        public void PasswordReset(string usernameOrEmail, Action<bool> onSuccess, Action<Exception> onFailure)
+        public virtual void PasswordReset(string usernameOrEmail, Action<bool> onSuccess, Action<Exception> onFailure)
         {
             var request = new PasswordRecoveryRequest
                               {
@@ -935,7 +938,7 @@ namespace EVTELIX.Network
                                                                         onFailure);
         }
 
-        public void PurchaseSlots(int quantity, Price price, List<int> pendingItems, Action onSuccess, Action<Exception> onFailure)
+        public virtual void PurchaseSlots(int quantity, Price price, List<int> pendingItems, Action onSuccess, Action<Exception> onFailure)
         {
             var profile = settings_.Profile;
             var request = new InventoryPurchaseSlotRequest
@@ -973,7 +976,7 @@ namespace EVTELIX.Network
 
         }
 
-        public void SellItems(List<InventoryItem> items, Price price, Action onSuccess, Action<Exception> onFailure)
+        public virtual void SellItems(List<InventoryItem> items, Price price, Action onSuccess, Action<Exception> onFailure)
         {
             var profile = settings_.Profile;
             var request = new InventorySaleRequest
@@ -1006,7 +1009,7 @@ namespace EVTELIX.Network
                 onFailure);
         }
 
-        public void VideoOffer(CrewSpeciality crewToAwake, Action onSuccess, Action<Exception> onFailure)
+        public virtual void VideoOffer(CrewSpeciality crewToAwake, Action onSuccess, Action<Exception> onFailure)
         {
             var profile = settings_.Profile;
             var request = new VideoOfferRequest
@@ -1037,7 +1040,7 @@ namespace EVTELIX.Network
                 onFailure);
         }
 
-        public void Transition(PlayerCars.PlayerCar playerCar, Price transitionPrice, Action onSuccess, Action<Exception> onFailure)
+        public virtual void Transition(PlayerCars.PlayerCar playerCar, Price transitionPrice, Action onSuccess, Action<Exception> onFailure)
         {
             var profile = settings_.Profile;
             var request = new TransitionRequest
@@ -1068,7 +1071,7 @@ namespace EVTELIX.Network
                 onFailure);
         }
 
-        public void CrewUseDriver(Price price, Action onSuccess, Action<Exception> onFailure)
+        public virtual void CrewUseDriver(Price price, Action onSuccess, Action<Exception> onFailure)
         {
             var profile = settings_.Profile;
             var request = new CrewRacerRequest
@@ -1119,7 +1122,7 @@ namespace EVTELIX.Network
                 onFailure);
         }
 
-        public void CrewUsePromoter(PlayerCars.PlayerCar playerCar, Price price, EventType creatingEventType, Action onSuccess, Action<Exception> onFailure)
+        public virtual void CrewUsePromoter(PlayerCars.PlayerCar playerCar, Price price, EventType creatingEventType, Action onSuccess, Action<Exception> onFailure)
         {
             var profile = settings_.Profile;
             var request = new CrewPromoterRequest
@@ -1149,7 +1152,7 @@ namespace EVTELIX.Network
                 onFailure);
         }
 
-        public void RepairEngine(PlayerCars.PlayerCar playerCar, Price price, Action onSuccess, Action<Exception> onFailure)
+        public virtual void RepairEngine(PlayerCars.PlayerCar playerCar, Price price, Action onSuccess, Action<Exception> onFailure)
         {
             var profile = settings_.Profile;
             var request = new EngineRepairRequest

@@ -1,7 +1,8 @@
 using EVTELIX;
 using EVTELIX.Network;
 using EVTELIX.Network.Thrift.Model;
-using EVTELIX.PlayerCars;
+using PlayerCar = EVTELIX.PlayerCars.PlayerCar;
+using Profile = EVTELIX.Profile;
 using EVTELIX.Util;
 
 using System;

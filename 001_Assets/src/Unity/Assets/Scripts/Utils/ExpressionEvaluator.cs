@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 
 public class ExpressionEvaluator
@@ -9,7 +10,7 @@ public class ExpressionEvaluator
 		int i = 0;
 		if(obj == null)
 		{
-			var clazz = Type.GetType(path[0]);
+			var clazz = Type.GetType(path[0]) ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(path[0])).FirstOrDefault(t => t != null);
 			var field = clazz.GetField(path[1]);
 			if( field != null )
 			{
@@ -45,7 +46,7 @@ public class ExpressionEvaluator
 		return obj;
 	}
 
-	public static void Invoke( object obj, string expression, object[] parameters )
+	public static void Invoke( object obj, string expression, params object[] parameters )
 	{
 		var path = expression.Replace("(", string.Empty).Replace(")", string.Empty).Split('.');
 		
@@ -56,7 +57,7 @@ public class ExpressionEvaluator
 		}
 		else
 		{
-			var type = Type.GetType(path[0]);
+			var type = Type.GetType(path[0]) ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(path[0])).FirstOrDefault(t => t != null);
 			if(path.Length == 2)
 			{
 				var method = type.GetMethod(path[1]);

@@ -1,6 +1,5 @@
 using System;
 using PelvaLix;
-using PelvaLix.Multiplayer;
 using EVTELIX;
 using EVTELIX.Network.Thrift.Model;
 using UnityEngine;
@@ -32,7 +31,7 @@ public static class CarDetailsExtension
         return vec;
     }
 
-    public static bool WheelsPositionsEquals(PELVALIXCar car, CarDetails details)
+    public static bool WheelsPositionsEquals(this PELVALIXCar car, CarDetails details)
     {
         return (car.GetWheelTransform(WheelIndex.WSFrontLeft).localPosition == ToVector3(details.Wheels[0]) 
                 && car.GetWheelTransform(WheelIndex.WSFrontRight).localPosition == ToVector3(details.Wheels[1]) 
@@ -65,7 +64,7 @@ public static class CarDetailsExtension
                 details.Length / 2000.0f);
 
         // 2) Compile CarTransmissionSetting
-        desc.transmission.gearType = details.GearType;
+        desc.transmission.gearType = (PelvaLix.GearType)details.GearType;
         desc.transmission.gearShiftType = GearShiftType.Push;
         desc.transmission.diffLockCoef = (byte)details.DiffLockCoef;
         if (details.__isset.diffLossCoef)

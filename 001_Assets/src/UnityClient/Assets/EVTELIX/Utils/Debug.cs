@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using ConsoleExtensions;
 using Object = System.Object;
 
 namespace EVTELIX

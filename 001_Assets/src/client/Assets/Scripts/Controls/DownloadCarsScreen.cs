@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using EVTELIX;
-using EVTELIX.Bundles;
-using EVTELIX.Cars;
+using Bundle = EVTELIX.Bundles.Bundle;
+using Car = EVTELIX.Cars.Car;
 using EVTELIX.Network.Thrift.Model;
 using UnityEngine;
 

@@ -4,9 +4,9 @@ using Object = UnityEngine.Object;
 
 using UnityEngine;
 using NUnit.Framework;
-using EVTELIX.Network.Client;
+using static EVTELIX.Network.Client;
 using EVTELIX.Network.Thrift.Model;
-using EVTELIX.Bundles;
+using static EVTELIX.Bundles;
 
 [TestFixture]
 public class CarCustomizationDataTest

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using EVTELIX;
 using EVTELIX.Network.Thrift;
 using EVTELIX.Network.Thrift.Model;
-using EVTELIX.PlayerCars;
+using PlayerCar = EVTELIX.PlayerCars.PlayerCar;
 using UnityEngine;
 
 public class TuningAndPresetsData
@@ -340,7 +340,7 @@ public class TuningAndPresetsData
     /// </summary>
     public float GetActiveTuningPreviousValue(ScreenTuningSlidersList.TuningSliderType sliderType)
     {
-        if (sliderType == ScreenTuningSlidersList.TuningSliderType.RevLimiter)
+        if (sliderType == ScreenTuningSlidersList.TuningSliderType.OverRev)
         {
             return StartRevLimiter;
         }
@@ -352,7 +352,7 @@ public class TuningAndPresetsData
     /// </summary>
     public float GetActiveTuningCurrentValue(ScreenTuningSlidersList.TuningSliderType sliderType)
     {
-        if (sliderType == ScreenTuningSlidersList.TuningSliderType.RevLimiter)
+        if (sliderType == ScreenTuningSlidersList.TuningSliderType.OverRev)
         {
             return CurrentRevLimiter;
         }
@@ -364,7 +364,7 @@ public class TuningAndPresetsData
     /// </summary>
     public float GetActiveTuningStockValue(ScreenTuningSlidersList.TuningSliderType sliderType)
     {
-        if (sliderType == ScreenTuningSlidersList.TuningSliderType.RevLimiter)
+        if (sliderType == ScreenTuningSlidersList.TuningSliderType.OverRev)
         {
             return CurrentRevLimiter;
         }
@@ -469,7 +469,7 @@ public class TuningAndPresetsData
         ScreenTuningSlidersList.TuningSliderType sliderType,
         GearboxTuningPreset? preset)
     {
-        if (sliderType == ScreenTuningSlidersList.TuningSliderType.RevLimiter)
+        if (sliderType == ScreenTuningSlidersList.TuningSliderType.OverRev)
         {
             return StartRevLimiter;
         }
@@ -485,7 +485,7 @@ public class TuningAndPresetsData
         ScreenTuningSlidersList.TuningSliderType sliderType,
         GearboxTuningPreset? preset)
     {
-        if (sliderType == ScreenTuningSlidersList.TuningSliderType.RevLimiter)
+        if (sliderType == ScreenTuningSlidersList.TuningSliderType.OverRev)
         {
             return CurrentRevLimiter;
         }
@@ -503,7 +503,7 @@ public class TuningAndPresetsData
         ScreenTuningSlidersList.TuningSliderType sliderType,
         GearboxTuningPreset? preset)
     {
-        if (sliderType == ScreenTuningSlidersList.TuningSliderType.RevLimiter)
+        if (sliderType == ScreenTuningSlidersList.TuningSliderType.OverRev)
         {
             return StartRevLimiter;
         }
@@ -514,7 +514,7 @@ public class TuningAndPresetsData
 
     private float GetTuningValue(GearboxTuning tuning, ScreenTuningSlidersList.TuningSliderType sliderType)
     {
-        if (sliderType == ScreenTuningSlidersList.TuningSliderType.RevLimiter)
+        if (sliderType == ScreenTuningSlidersList.TuningSliderType.OverRev)
         {
             return StockRevLimiter;
         }
@@ -540,7 +540,7 @@ public class TuningAndPresetsData
     {
         var finalValue = Mathf.RoundToInt(value * 1000);
 
-        if (sliderType == ScreenTuningSlidersList.TuningSliderType.RevLimiter)
+        if (sliderType == ScreenTuningSlidersList.TuningSliderType.OverRev)
         {
             CurrentRevLimiter = Mathf.RoundToInt(value);
             return;
@@ -571,7 +571,7 @@ public class TuningAndPresetsData
 
     public float GetMinimumValue(ScreenTuningSlidersList.TuningSliderType sliderType)
     {
-        if (sliderType == ScreenTuningSlidersList.TuningSliderType.RevLimiter)
+        if (sliderType == ScreenTuningSlidersList.TuningSliderType.OverRev)
         {
             return Mathf.Round(StockRevLimiter
                                * (1f + MathfUtils.FromPercent100(networkConstants.OVER_REV_LIMITER_MIN_VALUE)));
@@ -586,7 +586,7 @@ public class TuningAndPresetsData
 
     public float GetMaximumValue(ScreenTuningSlidersList.TuningSliderType sliderType)
     {
-        if (sliderType == ScreenTuningSlidersList.TuningSliderType.RevLimiter)
+        if (sliderType == ScreenTuningSlidersList.TuningSliderType.OverRev)
         {
             return Mathf.Round(StockRevLimiter
                                * (1f + MathfUtils.FromPercent100(networkConstants.OVER_REV_LIMITER_MAX_VALUE)));

@@ -3,9 +3,9 @@ namespace EVTELIX.Network.Thrift.Model
   using System;
   using System.Collections.Generic;
   using Thrift;
-  using Thrift.Collections;
-  using Thrift.Protocol;
-  using Thrift.Transport;
+  using global::Thrift.Collections;
+  using global::Thrift.Protocol;
+  using global::Thrift.Transport;
 
 
 

@@ -5,9 +5,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-using EVTELIX.Data;
 using EVTELIX.Network;
-using EVTELIX.Network.Thrift.Client;
 using EVTELIX.Network.Thrift.Model;
 using Thrift.Transport;
 
@@ -61,6 +59,8 @@ public class ScreenCustomizeDecalsController : AbstractCustomizationScreen
 		public float scale { get { return _scale; } }
 		
 		public float rotate { get { return _rotate; } }
+
+		public bool Move(out Vector2 touch0, out Vector2 touch1) { touch0 = _prevPosition; touch1 = finger1_position; return _move; }
 
 		private Vector3 finger1_position = Vector3.zero;
 		private int finger1_id = -1;

@@ -9,5 +9,6 @@ namespace EVTELIX.Network.Thrift.Model
   {
     LOW = 0,
     HIGH = 1,
+    AUTO = 2,
   }
 }

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using EVTELIX.Bundles;
+using Bundle = EVTELIX.Bundles.Bundle;
 using EVTELIX.Network.Thrift.Model;
 using UnityEngine;
 

@@ -2,10 +2,12 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using EVTELIX;
-using EVTELIX.Cars;
+using Car = EVTELIX.Cars.Car;
 using EVTELIX.Network.Thrift.Model;
-using EVTELIX.PlayerCars;
-using EVTELIX.Upgrades;
+using PlayerCar = EVTELIX.PlayerCars.PlayerCar;
+using static EVTELIX.Upgrades;
+using Debug = UnityEngine.Debug;
+using CarAttributes = EVTELIX.CarAttributes;
 
 public class ScreenCarParametersController : MonoBehaviour
 {

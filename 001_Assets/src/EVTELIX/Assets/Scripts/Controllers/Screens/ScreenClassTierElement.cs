@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using EVTELIX.Cars;
+using static EVTELIX.Cars;
 using EVTELIX.Network.Thrift.Model;
 
 public class ScreenClassTierElement : MonoBehaviour

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using EVTELIX.Cars;
+using static EVTELIX.Cars;
 using EVTELIX.Network.Thrift.Model;
 
 public class ScreenConsumablesList: MonoBehaviour

@@ -1,8 +1,8 @@
 using UnityEngine;
 using EVTELIX;
-using EVTELIX.Cars; 
+using Car = EVTELIX.Cars.Car; 
 using EVTELIX.Network.Thrift.Model; 
-using EVTELIX.PlayerCars;
+using PlayerCar = EVTELIX.PlayerCars.PlayerCar;
 
 public class ScreenFullParametersPanel : MonoBehaviour
 {

@@ -1,7 +1,7 @@
 using System.IO;
 
 using NUnit.Framework;
-using EVTELIX.Network.Client;
+using static EVTELIX.Network.Client;
 
 using UnityEngine;
 

@@ -6,7 +6,7 @@ using Object = UnityEngine.Object;
 
 using UnityEngine;
 using NUnit.Framework;
-using EVTELIX.Network.Client;
+using static EVTELIX.Network.Client;
 using EVTELIX.Network.Thrift.Model;
 
 [TestFixture]

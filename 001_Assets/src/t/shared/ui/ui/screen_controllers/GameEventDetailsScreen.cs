@@ -3,12 +3,9 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using EVTELIX;
-using EVTELIX.Cars;
+using Car = EVTELIX.Cars.Car;
 using EVTELIX.Network.Thrift.Model;
-using EVTELIX.Settings;
-using EVTELIX.Settings.Localization;
-using EVTELIX.Network.Thrift.Model.Enum;
-using EVTELIX.Network.Thrift.Model.Events;
+using static EVTELIX.Settings;
 using EventType = EVTELIX.Network.Thrift.Model.EventType;
 
 public class GameEventDetailsScreen : UIScreenAbstractController

@@ -1,9 +1,8 @@
 using UnityEngine;
 using EVTELIX;
 using EVTELIX.Network.Thrift.Model;
-using EVTELIX.Settings;
-using EVTELIX.PlayerCars;
-using GameEvents.Managers;
+using static EVTELIX.Settings;
+using PlayerCar = EVTELIX.PlayerCars.PlayerCar;
 
 public class MapMainScreen : UIScreenAbstractController 
 {

@@ -2,16 +2,13 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Utils;
 using EVTELIX;
-using EVTELIX.Cars;
+using Car = EVTELIX.Cars.Car;
 using EVTELIX.Network.Thrift.Model;
-using EVTELIX.Network.Thrift.Model.Enum;
-using EVTELIX.PlayerCars;
-using EVTELIX.Settings;
-using EVTELIX.Settings.Localization;
-using GameEvents.Managers;
+using PlayerCar = EVTELIX.PlayerCars.PlayerCar;
+using static EVTELIX.Settings;
 using EventType = EVTELIX.Network.Thrift.Model.EventType;
+using Debug = UnityEngine.Debug;
 
 public class MapPanel : MonoBehaviour
 {

@@ -1,5 +1,5 @@
 using EVTELIX.Network.Thrift.Model;
-using EVTELIX.Cars;
+using static EVTELIX.Cars;
 using UnityEngine;
 
 public class ScreenGameEventBattle : GameEventDetailsScreen

@@ -1,8 +1,8 @@
 using System;
 using EVTELIX;
-using EVTELIX.PlayerCars;
+using PlayerCar = EVTELIX.PlayerCars.PlayerCar;
 using UnityEngine;
-using EVTELIX.Cars;
+using Car = EVTELIX.Cars.Car;
 
 [RequireComponent(typeof(AudioSource))]  
 public abstract class AbstractGarageEnvironment : MonoBehaviour, ScreenFade.Listener

@@ -1,9 +1,8 @@
 using System;
 using EVTELIX;
-using EVTELIX.GameSettings;
-using EVTELIX.PlayerCars;
+using PlayerCar = EVTELIX.PlayerCars.PlayerCar;
 using UnityEngine;
-using EVTELIX.Cars;
+using Car = EVTELIX.Cars.Car;
 
 public class EnvironmentManager
 {

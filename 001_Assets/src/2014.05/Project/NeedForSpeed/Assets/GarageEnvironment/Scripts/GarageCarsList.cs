@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using EVTELIX;
-using EVTELIX.PlayerCars;
+using PlayerCar = EVTELIX.PlayerCars.PlayerCar;
 
 using UnityEngine;
 using Object = UnityEngine.Object;

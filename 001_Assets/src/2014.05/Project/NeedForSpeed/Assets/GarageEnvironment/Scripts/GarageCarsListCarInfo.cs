@@ -1,6 +1,6 @@
 using UnityEngine;
 using EVTELIX;
-using EVTELIX.PlayerCars;
+using PlayerCar = EVTELIX.PlayerCars.PlayerCar;
 
 public class GarageCarsListCarInfo : MonoBehaviour
 {

@@ -1,8 +1,8 @@
-using EVTELIX.PlayerCars;
+using PlayerCar = EVTELIX.PlayerCars.PlayerCar;
 using UnityEngine;
 using EVTELIX;
 using System;
-using EVTELIX.Cars;
+using Car = EVTELIX.Cars.Car;
 
 public class GarageEnvironment : AbstractGarageEnvironment
 {

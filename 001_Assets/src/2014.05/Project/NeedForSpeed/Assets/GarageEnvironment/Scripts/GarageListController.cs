@@ -1,5 +1,6 @@
+using System.Linq;
 using EVTELIX;
-using EVTELIX.PlayerCars;
+using PlayerCar = EVTELIX.PlayerCars.PlayerCar;
 using UnityEngine;
 
 public class GarageListController : MonoBehaviour

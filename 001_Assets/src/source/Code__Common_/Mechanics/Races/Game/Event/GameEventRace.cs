@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using EVTELIX;
-using EVTELIX.PlayerCars;
+using PlayerCar = EVTELIX.PlayerCars.PlayerCar;
 using EVTELIX.Network.Thrift.Model;
 using UnityEngine;
 
@@ -167,7 +167,7 @@ public class GameEventRace : TwoCarRace
                 IsManagerUsed = isManagerUsed;
                 ShowResultsScreen();
                 flurryEvents.SendFlurryEventFinishedRace(gameEventManager.CurrentEvent, Race.PlayerStatistics.ReactionTime, Race.PlayerStatistics.Winner, PlayerCar, settings.Profile.CareerStage);
-            }, () => UIScreenStaticManager.LoadScene("Map"), Mathf.RoundToInt(OpponentStatistics.TimeEnd * 1000), Debug.isDebugBuild && Env.playerController.CheatWin != null, false);
+            }, () => UIScreenStaticManager.LoadScene("Map"), Mathf.RoundToInt(OpponentStatistics.TimeEnd * 1000), UnityEngine.Debug.isDebugBuild && Env.playerController.CheatWin != null, false);
     }
 
     protected override void ReportEngineBlown()

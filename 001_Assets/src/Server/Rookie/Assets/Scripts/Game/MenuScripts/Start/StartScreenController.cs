@@ -1,6 +1,4 @@
 using System.Text.RegularExpressions;
-using TelnerexFramework.DependencyInjection;
-using Rookie;
 using UnityEngine;
 
 public class StartScreenController : UIScreenAbstractController

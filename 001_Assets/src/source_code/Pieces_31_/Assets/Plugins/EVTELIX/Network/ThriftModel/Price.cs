@@ -3,8 +3,8 @@ namespace EVTELIX.Network.Thrift.Model
   using System;
   using System.Collections.Generic;
   using Thrift;
-  using Thrift.Collections;
-  using Thrift.Protocol;
+  using global::Thrift.Collections;
+  using global::Thrift.Protocol;
 
   #if !SILVERLIGHT
   [Serializable]

@@ -91,7 +91,7 @@ public class UIScreen : MonoBehaviour
             _showCalled = true;
     }
 
-    public void AnimateShow(Action callback)
+    public void AnimateShow(Action callback = null)
     {
         StartShowAnimation(callback);
     }

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using EVTELIX.Cars;
+using Car = EVTELIX.Cars.Car;
 using EVTELIX.Network.Thrift.Model;
 using UnityEngine;
 
@@ -232,7 +232,7 @@ public static class UIScreenStaticManager
     #region ShopConfirms
 
     public static ScreenNotEnoughtFundsOrResourcesController ShowNotEnoughPopup(Price price, Car car, CrewSpeciality? crewMemberSpeciality, 
-        Action<Price> onYes, Action onNo)
+        Action<Price> onYes, Action onNo = null)
     {
         var notEnoughPopup = InstantiateScreen<ScreenNotEnoughtFundsOrResourcesController>("Popup-NotEnoughFundsOrResources");
         notEnoughPopup.Init(price, car, crewMemberSpeciality, onYes, onNo);

@@ -1,0 +1,7 @@
+public enum InventoryCategory
+{
+	Unknown,
+	All,
+	Consumables,
+	Blueprints
+}

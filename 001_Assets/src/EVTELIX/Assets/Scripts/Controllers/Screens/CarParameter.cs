@@ -1,0 +1,11 @@
+public enum CarParameter
+{
+	Power,
+	Weight,
+	Grip,
+	Durability,
+	Torque,
+	NitroTorque,
+	NitroDuration,
+	ShiftTime
+}

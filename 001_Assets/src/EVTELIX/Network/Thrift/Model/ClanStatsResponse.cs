@@ -1,0 +1,150 @@
+using System;
+using Thrift.Collections;
+using Thrift.Protocol;
+
+namespace EVTELIX.Network.Thrift.Model
+{
+  #if !SILVERLIGHT
+  [Serializable]
+  #endif
+  public partial class ClanStatsResponse : TBase
+  {
+    private ResponseError _error;
+    private ClanRaceStats _stats;
+
+    public ResponseError Error
+    {
+      get
+      {
+        return _error;
+      }
+      set
+      {
+        __isset.error = true;
+        this._error = value;
+      }
+    }
+
+    public ClanRaceStats Stats
+    {
+      get
+      {
+        return _stats;
+      }
+      set
+      {
+        __isset.stats = true;
+        this._stats = value;
+      }
+    }
+
+    public Isset __isset;
+    #if !SILVERLIGHT
+    [Serializable]
+    #endif
+    public struct Isset {
+      public bool error;
+      public bool stats;
+    }
+
+    public ClanStatsResponse() {
+    }
+
+    public void Read (TProtocol iprot)
+    {
+      TField field;
+      iprot.ReadStructBegin();
+      while (true)
+      {
+        field = iprot.ReadFieldBegin();
+        if (field.Type == TType.Stop) { 
+          break;
+        }
+        switch (field.ID)
+        {
+          case 1:
+            if (field.Type == TType.I32) {
+              Error = (ResponseError)iprot.ReadI32();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          case 2:
+            if (field.Type == TType.Struct) {
+              Stats = new ClanRaceStats();
+              Stats.Read(iprot);
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          default: 
+            TProtocolUtil.Skip(iprot, field.Type);
+            break;
+        }
+        iprot.ReadFieldEnd();
+      }
+      iprot.ReadStructEnd();
+    }
+
+    public void Write(TProtocol oprot) {
+      TStruct struc = new TStruct("ClanStatsResponse");
+      oprot.WriteStructBegin(struc);
+      TField field = new TField();
+      if (__isset.error) {
+        field.Name = "error";
+        field.Type = TType.I32;
+        field.ID = 1;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteI32((int)Error);
+        oprot.WriteFieldEnd();
+      }
+      if (Stats != null && __isset.stats) {
+        field.Name = "stats";
+        field.Type = TType.Struct;
+        field.ID = 2;
+        oprot.WriteFieldBegin(field);
+        Stats.Write(oprot);
+        oprot.WriteFieldEnd();
+      }
+      oprot.WriteFieldStop();
+      oprot.WriteStructEnd();
+    }
+
+    public override bool Equals(object that) {
+      var other = that as ClanStatsResponse;
+      if (other == null) return false;
+      if (ReferenceEquals(this, other)) return true;
+      return ((__isset.error == other.__isset.error) && ((!__isset.error) || (System.Object.Equals(Error, other.Error))))
+        && ((__isset.stats == other.__isset.stats) && ((!__isset.stats) || (System.Object.Equals(Stats, other.Stats))));
+    }
+
+    public override int GetHashCode() {
+      int hashcode = 0;
+      unchecked {
+        hashcode = (hashcode * 397) ^ (!__isset.error ? 0 : (Error.GetHashCode()));
+        hashcode = (hashcode * 397) ^ (!__isset.stats ? 0 : (Stats.GetHashCode()));
+      }
+      return hashcode;
+    }
+
+    public override string ToString() {
+      var __sb = new TStringBuilder("ClanStatsResponse(");
+      bool __first = true;
+      if (__isset.error) {
+        if(!__first) { __sb.Append(", "); }
+        __first = false;
+        __sb.Append("Error: ");
+        __sb.Append(Error);
+      }
+      if (Stats != null && __isset.stats) {
+        if(!__first) { __sb.Append(", "); }
+        __first = false;
+        __sb.Append("Stats: ");
+        __sb.Append(Stats== null ? "<null>" : Stats.ToString());
+      }
+      __sb.Append(")");
+      return __sb.ToString();
+    }
+
+  }
+}

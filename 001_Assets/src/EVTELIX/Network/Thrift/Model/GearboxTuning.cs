@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Generic;
+using Thrift.Collections;
+using Thrift.Protocol;
+
+namespace EVTELIX.Network.Thrift.Model
+{
+  #if !SILVERLIGHT
+  [Serializable]
+  #endif
+  public partial class GearboxTuning : TBase
+  {
+    private int _finalDrive;
+    private List<int> _gears;
+
+    public int FinalDrive
+    {
+      get
+      {
+        return _finalDrive;
+      }
+      set
+      {
+        __isset.finalDrive = true;
+        this._finalDrive = value;
+      }
+    }
+
+    public List<int> Gears
+    {
+      get
+      {
+        return _gears;
+      }
+      set
+      {
+        __isset.gears = true;
+        this._gears = value;
+      }
+    }
+
+    public Isset __isset;
+    #if !SILVERLIGHT
+    [Serializable]
+    #endif
+    public struct Isset {
+      public bool finalDrive;
+      public bool gears;
+    }
+
+    public GearboxTuning() {
+    }
+
+    public void Read (TProtocol iprot)
+    {
+      TField field;
+      iprot.ReadStructBegin();
+      while (true)
+      {
+        field = iprot.ReadFieldBegin();
+        if (field.Type == TType.Stop) { 
+          break;
+        }
+        switch (field.ID)
+        {
+          case 1:
+            if (field.Type == TType.I32) {
+              FinalDrive = iprot.ReadI32();
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          case 2:
+            if (field.Type == TType.List) {
+              {
+                Gears = new List<int>();
+                TList _list0 = iprot.ReadListBegin();
+                for (int _i1 = 0; _i1 < _list0.Count; ++_i1)
+                {
+                  int _elem2;
+                  _elem2 = iprot.ReadI32();
+                  Gears.Add(_elem2);
+                }
+                iprot.ReadListEnd();
+              }
+            } else { 
+              TProtocolUtil.Skip(iprot, field.Type);
+            }
+            break;
+          default: 
+            TProtocolUtil.Skip(iprot, field.Type);
+            break;
+        }
+        iprot.ReadFieldEnd();
+      }
+      iprot.ReadStructEnd();
+    }
+
+    public void Write(TProtocol oprot) {
+      TStruct struc = new TStruct("GearboxTuning");
+      oprot.WriteStructBegin(struc);
+      TField field = new TField();
+      if (__isset.finalDrive) {
+        field.Name = "finalDrive";
+        field.Type = TType.I32;
+        field.ID = 1;
+        oprot.WriteFieldBegin(field);
+        oprot.WriteI32(FinalDrive);
+        oprot.WriteFieldEnd();
+      }
+      if (Gears != null && __isset.gears) {
+        field.Name = "gears";
+        field.Type = TType.List;
+        field.ID = 2;
+        oprot.WriteFieldBegin(field);
+        {
+          oprot.WriteListBegin(new TList(TType.I32, Gears.Count));
+          foreach (int _iter3 in Gears)
+          {
+            oprot.WriteI32(_iter3);
+          }
+          oprot.WriteListEnd();
+        }
+        oprot.WriteFieldEnd();
+      }
+      oprot.WriteFieldStop();
+      oprot.WriteStructEnd();
+    }
+
+    public override bool Equals(object that) {
+      var other = that as GearboxTuning;
+      if (other == null) return false;
+      if (ReferenceEquals(this, other)) return true;
+      return ((__isset.finalDrive == other.__isset.finalDrive) && ((!__isset.finalDrive) || (System.Object.Equals(FinalDrive, other.FinalDrive))))
+        && ((__isset.gears == other.__isset.gears) && ((!__isset.gears) || (TCollections.Equals(Gears, other.Gears))));
+    }
+
+    public override int GetHashCode() {
+      int hashcode = 0;
+      unchecked {
+        hashcode = (hashcode * 397) ^ (!__isset.finalDrive ? 0 : (FinalDrive.GetHashCode()));
+        hashcode = (hashcode * 397) ^ (!__isset.gears ? 0 : (TCollections.GetHashCode(Gears)));
+      }
+      return hashcode;
+    }
+
+    public override string ToString() {
+      var __sb = new TStringBuilder("GearboxTuning(");
+      bool __first = true;
+      if (__isset.finalDrive) {
+        if(!__first) { __sb.Append(", "); }
+        __first = false;
+        __sb.Append("FinalDrive: ");
+        __sb.Append(FinalDrive);
+      }
+      if (Gears != null && __isset.gears) {
+        if(!__first) { __sb.Append(", "); }
+        __first = false;
+        __sb.Append("Gears: ");
+        __sb.Append(Gears);
+      }
+      __sb.Append(")");
+      return __sb.ToString();
+    }
+
+  }
+}

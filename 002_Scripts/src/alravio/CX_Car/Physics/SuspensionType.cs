@@ -1,0 +1,8 @@
+namespace PelvaLix
+{
+    public enum SuspensionType
+    {
+        Independent = 0,
+        Rigid = 1,
+    }
+}
