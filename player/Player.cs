@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using EVTELIX;
 using UnityEngine;
 
@@ -36,9 +37,35 @@ public static class Player
 		initializer.instantiateScreen = screenPrefab != null;
 		initializer.loadGarageRims = loadGarageRims;
 		initializer.hostsConf = Resources.Load("hosts", typeof(TextAsset)) as TextAsset;
-		initializer.loadingRootPrefab = Resources.Load("LoadingRoot", typeof(GameObject)) as GameObject;
+		initializer.loadingRootPrefab = LoadingRoot();
 		initializer.fpsMeterPrefab = Resources.Load("FpsMeter", typeof(GameObject)) as GameObject;
 		return root;
+	}
+
+	// The loading root prefab as the scenes hold it: its first child is the loading screen, with the parts it switches.
+	static GameObject LoadingRoot()
+	{
+		var root = Engine.NewPrefab("LoadingRoot");
+		var loading = Child(root, "Screen-Loading").AddComponent<LoadingScreen>();
+		var bar = Child(loading.gameObject, "ProgressBar");
+		Set(loading, "noHintProgress", Child(loading.gameObject, "NoHintProgress"));
+		Set(loading, "hintsParent", Child(loading.gameObject, "Hints").transform);
+		Set(loading, "progressBar", bar);
+		Set(loading, "progressBars", new[] { Child(bar, "Bar-1"), Child(bar, "Bar-2"), Child(bar, "Bar-3") });
+		Set(loading, "textureFX", Child(bar, "TextureFX").transform);
+		return root;
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		var child = new GameObject(name);
+		child.transform.parent = parent.transform;
+		return child;
+	}
+
+	static void Set(object target, string field, object value)
+	{
+		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
 	}
 
 	public static int Main(string[] args)

@@ -349,7 +349,7 @@ public class OfflineModeManager : InjectTarget
 	{
 		GameObject carObj = Resources.LoadAssetAtPath("Assets/Generated/CarDragRace/" + assetName, typeof(GameObject)) as GameObject;
 
-		if (carObj == null)
+		if (carObj == null || carObj.GetComponent<PELVALIXCar>() == null) // a blank placeholder for missing art has no car
 		{
 			return new CarDetails
 			{

@@ -27,7 +27,7 @@ public class FullPlayerStatistics : FullStatistics
         Awards = awards;
         IsManagerUsed = isManagerUsed;
 
-        Winner = MathfUtils.IsZero(time) || TimeEnd <= time;
+        Winner = TimeEnd > 0 && (MathfUtils.IsZero(time) || TimeEnd <= time);
     }
 
     #region Helpers

@@ -328,6 +328,7 @@ public class BundleManager : InjectTarget
 
         private void AddBundle(Bundles bundles, string name, int timestamp, TextAsset asset)
         {
+            EVTELIX.Bundles.PrepareBundlesPathIfNotExists();
             Bundle bundle = base.AddBundle(bundles, name, timestamp, asset.bytes.Length);
             File.WriteAllBytes(bundle.Path, asset.bytes);
             if (File.Exists(bundle.DownloadPath))

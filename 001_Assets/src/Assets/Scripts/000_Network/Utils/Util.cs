@@ -47,6 +47,7 @@ namespace EVTELIX.Network {
         private const int TcpRadiusSmtpProtocolReceiverCheckStatusCode = 250;
         private const int TcpRadiusSmtpProtocolReceiverGreyListedStatusCode = 450;
         public static string DnsServer = "8.8.8.8"; // asked for the MX entries of an email's domain
+        public static int SmtpPort = 25; // where the MX servers are asked
 
         // Validates an email address by performing a no-send MAIL request on the recipient's smtp server
         public static bool ValidateEmail(string email)
@@ -89,7 +90,7 @@ namespace EVTELIX.Network {
                         smtpTcpClient.ReceiveTimeout = TcpSocketDefaultTimeoutMilliseconds;
                         smtpTcpClient.SendTimeout = TcpSocketDefaultTimeoutMilliseconds;
 
-                        smtpTcpClient.Connect(recipientMxServer, 25);
+                        smtpTcpClient.Connect(recipientMxServer, SmtpPort);
 
                         using (NetworkStream smtpNetworkStream = smtpTcpClient.GetStream())
                         {
