@@ -1,10 +1,12 @@
 // The start: what the Unity player does for this game, and no more. It registers the scenes the code loads by
-// name (each is its root objects: the Initializer with the settings the scene holds, and for races the race),
-// loads the first scene, "Start", then runs frames until Application.Quit or the frame count, printing the log.
+// name (each is its root objects: the UI root, the Initializer with the settings the scene holds, and for races the
+// race) and the UI bundles' prefabs (Prefabs.cs), loads the first scene, "Start", then runs frames until
+// Application.Quit or the frame count (then quits, as the player does when closed), printing the log.
 // Usage: Player [--online HOST:PORT] [--frames N] [--data DIR]
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using EVTELIX;
 using UnityEngine;
@@ -20,16 +22,27 @@ public static class Player
 		{ "Garage", () => Scene("Screen-GarageMain", loadGarageRims: true) },
 		{ "Shop", () => Scene("Screen-ShopMain") },
 		{ "Customization", () => Scene("Screen-Customization", loadGarageRims: true) },
-		{ "Race", () => Scene(null).AddComponent<GameEventRace>() },
-		{ "RaceReaction", () => Scene(null).AddComponent<ReactionRace>() },
-		{ "RaceTuning", () => Scene(null).AddComponent<RaceTuning>() },
-		{ "RaceTuningAlone", () => Scene(null).AddComponent<RaceTuningAlone>() },
-		{ "RaceDriver", () => Scene(null).AddComponent<RaceDriver>() },
-		{ "RaceTutorial", () => Scene(null).AddComponent<RaceTutorial>() },
+		{ "Race", () => RaceScene<GameEventRace>() },
+		{ "RaceReaction", () => RaceScene<ReactionRace>() },
+		{ "RaceTuning", () => RaceScene<RaceTuning>() },
+		{ "RaceTuningAlone", () => RaceScene<RaceTuningAlone>() },
+		{ "RaceDriver", () => RaceScene<RaceDriver>() },
+		{ "RaceTutorial", () => RaceScene<RaceTutorial>() },
 	};
+
+	// A race scene: the race with the physics loop, the car shaker and the finish sounds it holds.
+	static void RaceScene<T>() where T : Race
+	{
+		var race = Scene(null).AddComponent<T>();
+		race.RacePhysics = race.gameObject.AddComponent<RacePhysics>();
+		race.CarShaker = race.gameObject.AddComponent<CarShaker>();
+		race.FinishSound = race.gameObject.AddComponent<FinishSound>();
+		Set(race.FinishSound, "closeUpSounds", new List<AudioClip>());
+	}
 
 	static GameObject Scene(string screenPrefab, bool loadGarageRims = false)
 	{
+		new GameObject("UI").AddComponent<UIRoot>();
 		var root = new GameObject("Initializer");
 		var initializer = root.AddComponent<Initializer>();
 		initializer.offlineMode = !online;
@@ -68,21 +81,33 @@ public static class Player
 		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
 	}
 
+	// Fills the engine's scene table and registers the UI bundles' prefabs; online scenes boot against Options.Host.
+	public static void Install(bool online)
+	{
+		Player.online = online;
+		foreach (var scene in Scenes)
+			Application.Scenes[scene.Key] = scene.Value;
+		Prefabs.Register();
+	}
+
 	public static int Main(string[] args)
 	{
 		int frames = 3000;
+		string host = null;
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "program-player");
 		for (int i = 0; i + 1 < args.Length; i += 2) {
-			if (args[i] == "--online") { online = true; Options.Host = args[i + 1]; }
+			if (args[i] == "--online") host = args[i + 1];
 			else if (args[i] == "--frames") frames = int.Parse(args[i + 1]);
 			else if (args[i] == "--data") Application.persistentDataPath = args[i + 1];
 		}
 		Directory.CreateDirectory(Application.persistentDataPath);
-		foreach (var scene in Scenes)
-			Application.Scenes[scene.Key] = scene.Value;
+		if (host != null) Options.Host = host;
+		Install(host != null);
 		Application.LoadLevel("Start");
 		int ran = Engine.RunFrames(frames);
-		Console.WriteLine("Player: {0} frames, scene {1}{2}", ran, Application.loadedLevelName, Engine.QuitRequested ? ", quit" : "");
+		var screens = UIRoot.list.SelectMany(r => r.GetComponentsInChildren<UIScreen>()).Select(s => s.name);
+		Console.WriteLine("Player: {0} frames, scene {1}, screens [{2}]{3}", ran, Application.loadedLevelName, string.Join(", ", screens), Engine.QuitRequested ? ", quit" : "");
+		if (!Engine.QuitRequested) { Application.Quit(); Engine.Frame(); }
 		return Engine.Exceptions.Count == 0 ? 0 : 1;
 	}
 }

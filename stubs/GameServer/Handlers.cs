@@ -325,7 +325,9 @@ namespace GameServer
             int award = 500 + ev.RaceCost * 2;
             var cache = new RaceCache { OpponentGame = game, FundsAward = award, RaceStartTick = 0 };
             u.RaceCaches[ev.Id] = cache;
-            return new RacePrepareResponse { SyncDetails = Events(car), Profile = u.Profile, FinalFundsAwardOnWin = award, RaceCache = cache };
+            // the events only when the client's are behind (the map refreshes its panel on them)
+            var details = Events(car);
+            return new RacePrepareResponse { SyncDetails = r.ChallengeEventSyncVersion != details.Version ? details : null, Profile = u.Profile, FinalFundsAwardOnWin = award, RaceCache = cache };
         }
 
         TBase RaceStart(RaceStartRequest r)

@@ -122,8 +122,10 @@ public class UICamera : MonoBehaviour
 	{
 		get
 		{
-			foreach (UICamera uc in list) if (uc != null && uc.enabled) return uc.cachedCamera;
-			return null;
+			// NGUI keeps its cameras sorted by depth: the main one is the enabled camera drawn last (on top).
+			UICamera top = null;
+			foreach (UICamera uc in list) if (uc != null && uc.enabled && (top == null || uc.cachedCamera.depth > top.cachedCamera.depth)) top = uc;
+			return top != null ? top.cachedCamera : null;
 		}
 	}
 

@@ -75,3 +75,15 @@ void _resolveSpecularCubemap(int textureId, const LutSampler *px, const LutSampl
 	free(lut1);
 	free(lut2);
 }
+
+/* Reads a texture's texels back, as glGetTexImage does: copies up to capacity bytes, returns the face size (0: no such texture). */
+int _readTexture(int textureId, unsigned char *out, int capacity)
+{
+	for (int i = 0; i < textureCount; i++)
+		if (textures[i].id == textureId) {
+			int n = 6 * textures[i].size * textures[i].size * 4;
+			for (int k = 0; k < n && k < capacity; k++) out[k] = textures[i].texels[k];
+			return textures[i].size;
+		}
+	return 0;
+}

@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using EVTELIX;
@@ -24,6 +27,7 @@ namespace Tests.Network
             folder = Path.Combine(Path.GetTempPath(), "nettest-" + Guid.NewGuid().ToString("N"));
             Application.persistentDataPath = folder;
             SetSettingsFile("");
+            typeof(Initializer).GetField("prefabsLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false); // none in a fresh engine
             server = new GameServer.Server(0);
             server.Start();
             Options.Host = server.Host + ":" + server.Port;
@@ -33,9 +37,15 @@ namespace Tests.Network
         public void StopServer()
         {
             server.Stop();
+            stops();
+            stops = () => { };
+            // what the game keeps in statics for its one ErrorHandler and the start scene's prefabs
+            typeof(ApplicationEventDispatcher).GetField("OnLogError", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            typeof(Initializer).GetField("onPrefabsInstantiated", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             Engine.Reset();
             DependencyInjector.components.Clear();
             SetSettingsFile("");
+            Application.persistentDataPath = null;
             try { Directory.Delete(folder, true); } catch (IOException) { }
         }
 
@@ -61,7 +71,7 @@ namespace Tests.Network
         {
             bool ended = false;
             Exception error = null;
-            call(() => ended = true, e => { error = e; ended = true; });
+            call(() => ended = true, e => { error = e ?? new Exception("failed"); ended = true; });
             Run(() => ended, "call");
             return error;
         }
@@ -76,5 +86,54 @@ namespace Tests.Network
         }
 
         protected GameServer.User User(EVTELIX.Profile profile) { return server.State.Users[profile.Id]; }
+
+        // The e-mail check's servers on this machine: a DNS server answering every MX question with 127.0.0.1, and an SMTP
+        // server there accepting RCPT TO for the given mailboxes only (550 for others). Util is pointed at both.
+        protected void StartMailServers(params string[] mailboxes)
+        {
+            var dns = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
+            var smtp = new TcpListener(IPAddress.Loopback, 0);
+            smtp.Start();
+            stops += () =>
+            {
+                dns.Close();
+                smtp.Stop();
+                Util.DnsServer = "8.8.8.8";
+                Bdev.Net.Dns.Resolver.Port = 53;
+                Util.SmtpPort = 25;
+            };
+            Util.DnsServer = "127.0.0.1";
+            Bdev.Net.Dns.Resolver.Port = ((IPEndPoint)dns.Client.LocalEndPoint).Port;
+            Util.SmtpPort = ((IPEndPoint)smtp.LocalEndpoint).Port;
+            Background(() =>
+            {
+                var from = new IPEndPoint(IPAddress.Any, 0);
+                var q = dns.Receive(ref from);
+                var answer = q.Take(2).Concat(new byte[] { 0x81, 0x80, 0, 1, 0, 1, 0, 0, 0, 0 }).Concat(q.Skip(12))
+                    .Concat(new byte[] { 0xC0, 12, 0, 15, 0, 1, 0, 0, 0, 60, 0, 13, 0, 10, 3, (byte)'1', (byte)'2', (byte)'7', 1, (byte)'0', 1, (byte)'0', 1, (byte)'1', 0 }).ToArray();
+                dns.Send(answer, answer.Length, from);
+            });
+            Background(() =>
+            {
+                using (var c = smtp.AcceptTcpClient())
+                using (var stream = c.GetStream())
+                {
+                    var reader = new StreamReader(stream);
+                    var writer = new StreamWriter(stream) { AutoFlush = true, NewLine = "\r\n" };
+                    writer.WriteLine("220 localhost");
+                    for (string line; (line = reader.ReadLine()) != null && !line.StartsWith("QUIT");)
+                        writer.WriteLine(!line.StartsWith("RCPT") || mailboxes.Any(m => line.Contains("<" + m + ">")) ? "250 ok" : "550 no such user");
+                    writer.WriteLine("221 bye");
+                }
+            });
+        }
+
+        Action stops = () => { };
+
+        static void Background(Action serve)
+        {
+            new Thread(() => { try { while (true) serve(); } catch (Exception e) when (e is SocketException || e is ObjectDisposedException || e is IOException) { } })
+            { IsBackground = true }.Start();
+        }
     }
 }

@@ -208,6 +208,7 @@ namespace UnityEngine
 		internal static object Call(MonoBehaviour b, string name, object arg, bool hasArg, out bool found)
 		{
 			MethodInfo m = FindMethod(b.GetType(), name, hasArg);
+			if (arg != null && m != null && m.GetParameters().Length == 1 && !m.GetParameters()[0].ParameterType.IsInstanceOfType(arg)) m = FindMethod(b.GetType(), name, false); // an overload that takes the argument, else the one without
 			found = m != null;
 			if (m == null) return null;
 			ParameterInfo[] ps = m.GetParameters();

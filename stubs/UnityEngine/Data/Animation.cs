@@ -48,13 +48,13 @@ namespace UnityEngine
 		public AnimationClip clip { get; set; }
 		public WrapMode wrapMode { get; set; }
 
-		// A state the object has no clip for is given a blank clip of that name, as missing art is blank.
+		// A state is made for the object's own clip, or for a name it has no clip for with a blank clip (missing art is blank).
 		public AnimationState this[string name]
 		{
 			get
 			{
 				AnimationState s = m_states.FirstOrDefault(x => x.name == name);
-				if (s == null) m_states.Add(s = new AnimationState { name = name, clip = new AnimationClip { name = name }, m_owner = this });
+				if (s == null) m_states.Add(s = new AnimationState { name = name, clip = this.clip != null && this.clip.name == name ? this.clip : new AnimationClip { name = name }, m_owner = this });
 				return s;
 			}
 		}

@@ -25,7 +25,10 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<KeyCode, int> s_pressed = new Dictionary<KeyCode, int>();
 
-		public static Touch[] touches { get { return new Touch[0]; } }
+		static Touch[] s_touches = new Touch[0];
+		public static Touch[] touches { get { return s_touches; } }
+		// The touches the screen reports from now on (none by default), as a test's finger would make them.
+		public static void SimulateTouches(params Touch[] current) { s_touches = current; }
 		public static Gyroscope gyro { get; } = new Gyroscope();
 		public static DeviceOrientation deviceOrientation { get { return DeviceOrientation.Unknown; } }
 

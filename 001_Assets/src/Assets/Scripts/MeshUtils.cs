@@ -24,8 +24,9 @@ public static class MeshUtils
 			}
 		}
 
+		// Ready from load on, as a serialized mesh is (DecalMapBuilder reads it in the car's Awake, before the holder's OnEnable).
 		public Mesh mesh {
-			get { return _mesh; }
+			get { deserialize(); return _mesh; }
 		}
 
 		public void deserialize() {

@@ -354,6 +354,7 @@ public class OfflineModeManager : InjectTarget
 			return new CarDetails
 			{
 				Gears = new [] {1, 2, 3, 4, 5}.ToList(),
+				GearType = GearType.GEAR_RWD,
 				TorqueCurveSamples = new List<TorqueCurveSample>(),
 		        RevLimiter = 6700,
                 FinalDrive = 1000,

@@ -55,6 +55,10 @@ public class PurchaseManagerTint
                     Price price = _settings.GetPrice(tint.PriceId);
                 
                     _purchaseManager.purchaseActions.AddAction(PurchaseManagerActions.CustomizationActionType.Tint, price);
+                    if (tint.Id == GetOriginalTintID())
+                    {
+                        _purchaseManager.purchaseActions.RemoveAllActionsOfType(PurchaseManagerActions.CustomizationActionType.Tint);
+                    }
                 }
             }
             

@@ -125,12 +125,12 @@ public class BackOrConfirmPanelController : MonoBehaviour
 					uIWidget.alpha = 0f;
 					if (!flag)
 					{
-						TweenAlpha.Begin(uIWidget.gameObject, fxDuration / 2f, 0f).onFinished = OnFXShown;
+						TweenAlpha.Begin(uIWidget.gameObject, fxDuration / 2f, 1f).onFinished = OnFXShown;
 						flag = true;
 					}
 					else
 					{
-						TweenAlpha.Begin(uIWidget.gameObject, fxDuration / 2f, 0f);
+						TweenAlpha.Begin(uIWidget.gameObject, fxDuration / 2f, 1f);
 					}
 				}
 			}

@@ -384,6 +384,7 @@ public class AbstractResultScreenController : UIScreenAbstractController
                     });
                 }
                 AwardsButtonPressed = false;
+                return;
             }
         }
         AwardsButtonPressed = false;

@@ -243,7 +243,7 @@ public class LoadingScreen : MonoBehaviour
 		
 		foreach( var cam in cameras )
 		{
-			if( cam != null && cam.transform.parent != gameObject )
+			if( cam != null && cam.transform.parent != transform )
 				cam.enabled = value;
 		}
 	}

@@ -1,0 +1,40 @@
+using EVTELIX;
+using NUnit.Framework;
+using UnityEngine;
+
+namespace Tests.Core
+{
+    [TestFixture]
+    public class BootTests : CoreFixture
+    {
+        [Test]
+        public void OfflineReachesTheMainMenuWithTheOfflineProfile()
+        {
+            Boot(false, "Screen-MainMenu");
+            Assert.AreEqual("OfflinePlayer", Settings.Profile.Username);
+            Assert.IsTrue(Settings.Bundles.ContainsBundle("UIAssetBundleStart"), "the shipped bundles are unpacked");
+            Assert.IsTrue(System.IO.File.Exists(EVTELIX.Bundles.Path + "/UIAssetBundleStart"));
+            CollectionAssert.IsEmpty(Engine.Exceptions);
+        }
+
+        [Test]
+        public void OnlineNewPlayerRegistersAndStoredProfileLogsInAndSyncs()
+        {
+            var start = Boot(true, "Screen-Start");
+            Press(start.transform.Find("Button-NewPlayer").gameObject);
+            Run(() => Application.loadedLevelName == "Map", "map");
+            var profile = Settings.Profile;
+            Assert.AreEqual(User(profile).Profile.Username, profile.Username);
+            CollectionAssert.IsEmpty(Engine.Exceptions);
+
+            // Quitting saves the settings; the next run loads the profile, logs in with it, syncs and opens the main menu.
+            Application.Quit();
+            Engine.Frame();
+            Engine.Reset();
+            DependencyInjector.components.Clear();
+            Boot(true, "Screen-MainMenu");
+            Assert.AreEqual(profile.Id, Settings.Profile.Id);
+            CollectionAssert.IsEmpty(Engine.Exceptions);
+        }
+    }
+}

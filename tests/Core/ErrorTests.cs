@@ -1,0 +1,33 @@
+using System.Net;
+using System.Net.Sockets;
+using NUnit.Framework;
+using UnityEngine;
+
+namespace Tests.Core
+{
+    [TestFixture]
+    public class ErrorTests : CoreFixture
+    {
+        [Test]
+        public void NetworkFailureShowsThePopupAndTryAgainRunsTheCallAgain()
+        {
+            // The client is pointed at a port nobody listens on; the server stand-in comes up there before "try again".
+            server.Stop();
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            Options.Host = "127.0.0.1:" + port;
+
+            var start = Boot(true, "Screen-Start");
+            Press(start.transform.Find("Button-NewPlayer").gameObject);
+            Run(() => Screen("Popup-NetworkError") != null && Screen("Popup-NetworkError").visible, "network error popup");
+
+            server = new GameServer.Server(port);
+            server.Start();
+            Press(Screen("Popup-NetworkError").transform.Find("Button-TryAgain").gameObject);
+            Run(() => Application.loadedLevelName == "Map", "registered after trying again");
+            Assert.AreEqual(Settings.Profile.Username, User(Settings.Profile).Profile.Username);
+        }
+    }
+}
