@@ -97,7 +97,7 @@ namespace GameServer
                 curve.Add(new TorqueCurveSample { Rpm = (short)rpm, Torque = (short)(torque - torque * Math.Abs(rpm - torqueRpm) / (2 * revLimiter)) });
             var car = new Car
             {
-                Id = id, Version = 1, Active = true, AssetName = asset, Model = model, BrandId = 1, Cls = cls, Year = 2010, Tier = tier, Power = power * 1000,
+                Id = id, Version = 1, Active = true, AssetName = asset, Model = model, BrandId = 1, Cls = cls, Year = 2010, Tier = tier, Power = power,
                 Time60mphInMillis = 6000, Time14mileInMillis = 14000, Displacement = 3200, NitroDurationInMillis = 3000, ReturnedAmountCoefficientOnTransition = 500,
                 Customizations = new Customizations
                 {

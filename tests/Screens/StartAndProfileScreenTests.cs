@@ -65,6 +65,8 @@ namespace Tests.Screens
 			return online ? Register() : Settings.Profile;
 		}
 
+		static bool ProfileListed() { return Screen("Screen-Profile") != null && Screen("Screen-Profile").gameObject.GetFirstChildByName("List").transform.childCount == 4; }
+
 		void Type(GameObject screen, string label, string text) { screen.GetFirstChildByName(label).GetComponent<UILabel>().text = text; }
 
 		[Test]
@@ -246,14 +248,14 @@ namespace Tests.Screens
 			Type(email, "Confirm", "other@example.com");
 			Send(email, "ChangeEmail");
 			Assert.AreEqual(L("errorConfirmEmail"), Alert());
-			if (online) UIScreenStaticManager.ChangeScreen(email, "Screen-Profile"); // back: the server stand-in refuses valid e-mails
-			else
-			{
-				Type(email, "New", "racer@example.com"); Type(email, "Confirm", "racer@example.com");
-				Send(email, "ChangeEmail");
-				Assert.AreEqual(L("emailConfirmSent"), Alert());
-				Frames(() => Screen("Screen-Profile") != null && Screen("Screen-Profile").visible, "back to profile");
-			}
+			if (online) StartMailServers("racer@example.com");
+			Type(email, "New", "racer@example.com"); Type(email, "Confirm", "racer@example.com");
+			Send(email, "ChangeEmail");
+			Assert.AreEqual(L("emailConfirmSent"), Alert());
+			Frames(ProfileListed, "back to profile, synced first (e-mail unconfirmed)");
+			Assert.AreEqual("racer@example.com", player.Email);
+			Assert.IsFalse(player.EmailConfirmed);
+			if (online) Assert.AreEqual("racer@example.com", User(player).Profile.Email);
 			Engine.RunFrames(40);
 
 			Press(Screen("Screen-Profile").gameObject, "Button-ChangePassword");
@@ -266,7 +268,7 @@ namespace Tests.Screens
 			Assert.AreEqual(L("errorConfirmPassword"), Alert());
 			Type(pass, "Confirm", "secret1");
 			Send(pass, "ChangePassword");
-			Frames(() => player.PasswordSet && Screen("Screen-Profile") != null, "password set");
+			Frames(() => player.PasswordSet && ProfileListed(), "password set");
 			CollectionAssert.AreEqual(Password.RehashPassword(Password.HashPassword("secret1"), player.Id), player.PasswordHash);
 			if (online)
 			{

@@ -92,7 +92,18 @@ namespace UnityEngine
 			return null;
 		}
 
-		public void SampleAnimation(AnimationClip animation, float time) { }
+		public void SampleAnimation(AnimationClip animation, float time)
+		{
+			foreach (var c in animation.m_curves)
+			{
+				Transform t = c.path == "" ? m_transform : m_transform.Find(c.path);
+				int axis = "xyz".IndexOf(c.property[c.property.Length - 1]);
+				if (t == null || !c.property.StartsWith("localPosition.") || axis < 0) continue;
+				Vector3 p = t.localPosition;
+				p[axis] = c.curve.Evaluate(time);
+				t.localPosition = p;
+			}
+		}
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { Send(new[] { this }, methodName, value, options); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }

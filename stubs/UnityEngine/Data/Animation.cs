@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: legacy Animation with its states and clips; states keep time by the game clock, nothing is animated
+// Stand-in for the Unity engine: legacy Animation with its states and clips; states keep time by the game clock, clips' position curves are applied only when sampled
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,7 +7,17 @@ namespace UnityEngine
 {
 	public class AnimationClip : Object
 	{
+		internal readonly List<(string path, string property, AnimationCurve curve)> m_curves = new List<(string, string, AnimationCurve)>();
 		public float length { get; set; }
+
+		// A curve for a property of the object at the path (a Transform's localPosition.x/y/z is what is sampled); the clip lasts to its last key.
+		public void SetCurve(string relativePath, System.Type type, string propertyName, AnimationCurve curve)
+		{
+			m_curves.RemoveAll(c => c.path == relativePath && c.property == propertyName);
+			if (curve == null) return;
+			m_curves.Add((relativePath, propertyName, curve));
+			if (curve.length > 0) length = Mathf.Max(length, curve.keys[curve.length - 1].time);
+		}
 	}
 
 	public class AnimationState
@@ -62,6 +72,7 @@ namespace UnityEngine
 		public bool isPlaying { get { return m_states.Any(s => s.playing); } }
 		public bool IsPlaying(string name) { return m_states.Any(s => s.name == name && s.playing); }
 		public int GetClipCount() { return m_states.Count; }
+		public void AddClip(AnimationClip clip, string newName) { m_states.RemoveAll(s => s.name == newName); m_states.Add(new AnimationState { name = newName, clip = clip, m_owner = this }); }
 
 		public bool Play() { return clip != null && Play(clip.name); }
 		public bool Play(string animation)
@@ -82,7 +93,7 @@ namespace UnityEngine
 		}
 		public void Stop() { foreach (AnimationState s in m_states) { s.enabled = false; s.time = 0f; } }
 		public void Rewind() { foreach (AnimationState s in m_states) s.time = 0f; }
-		public void Sample() { }
+		public void Sample() { foreach (AnimationState s in m_states) if (s.enabled && s.weight > 0f) gameObject.SampleAnimation(s.clip, s.time); }
 		public IEnumerator GetEnumerator() { return m_states.ToList().GetEnumerator(); }
 	}
 }

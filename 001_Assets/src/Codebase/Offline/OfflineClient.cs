@@ -127,6 +127,15 @@ public class OfflineClient : EVTELIX.Network.Client
 
 	public override void UpdateProfile(UpdateProfileRequest request, Action<UpdateProfileResponse> onSuccess, Action<Exception> onFailure)
 	{
+		var update = new Profile2();
+		if (request.__isset.email)
+		{
+			update.Email = request.Email;
+			update.EmailConfirmed = false;
+		}
+		if (request.__isset.subscribedToMarketingBullshit)
+			update.SubscribedToMarketingBullshit = request.SubscribedToMarketingBullshit;
+		Store(update);
 		onSuccess(new UpdateProfileResponse());
 	}
 

@@ -464,7 +464,7 @@ public class OfflineModeManager : InjectTarget
 	{
         var assembly = new EVTELIX.Network.Thrift.Model.UpgradeAssembly
         {
-            Unit_1 = new EVTELIX.Network.Thrift.Model.UpgradeAttributes { Power = 10 },
+            Unit_1 = new EVTELIX.Network.Thrift.Model.UpgradeAttributes { Power = 10, Price = new Price() },
 			Primary = UpgradeAttribute.POWER,
 			Share = new EVTELIX.Network.Thrift.Model.UpgradeAttributes { Power = 10 }
 		};

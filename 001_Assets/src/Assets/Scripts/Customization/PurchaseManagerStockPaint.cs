@@ -41,6 +41,10 @@ public class PurchaseManagerStockPaint
             Price paintPrice = paintPriceId != null ? _settings.GetPrice((int)paintPriceId) : new Price();
             _purchaseManager.purchaseActions.AddAction(PurchaseManagerActions.CustomizationActionType.StockPaint, paintPrice);
         }
+        else
+        {
+            _purchaseManager.purchaseActions.RemoveAllActionsOfType(PurchaseManagerActions.CustomizationActionType.StockPaint);
+        }
 
         _purchaseManager.ApplyAll();
     }

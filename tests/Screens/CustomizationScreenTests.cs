@@ -1,0 +1,148 @@
+using System.Linq;
+using EVTELIX.Network.Thrift.Model;
+using NUnit.Framework;
+using Tests.UI;
+using UnityEngine;
+
+namespace Tests.Screens
+{
+	// Customization: the hub and its total, stock paint and tint picked and picked back, buying the changes.
+	[TestFixture(false)]
+	[TestFixture(true)]
+	public class CustomizationScreenTests : ScreensAFixture
+	{
+		public CustomizationScreenTests(bool online) : base(online) { }
+
+		CustomizationEnvironment env;
+
+		// The BackOrConfirm panel every customization screen holds: back, or confirm/cancel with the price.
+		static void Panel(GameObject screen)
+		{
+			var p = Kit.Widget<BackOrConfirmPanelController>(screen, "BackOrConfirm");
+			p.buttonBack = Button(p.gameObject, "Button-Back", p.gameObject, "OnBackPressed");
+			p.confirmPanel = Kit.Child(p.gameObject, "Confirm");
+			p.buttonConfirm = Button(p.confirmPanel, "Button-Confirm", p.gameObject, "OnConfirmPressed");
+			Fields(p.buttonConfirm.AddComponent<UIButtonAnimatedDisabler>(), "widgets", new UIWidget[0]);
+			p.buttonCancel = Button(p.confirmPanel, "Button-Cancel", p.gameObject, "OnCancelPressed");
+			p.pricesPanel = Kit.Child(p.gameObject, "Prices");
+			foreach (var n in new[] { "priceNormalObject", "pricePremiumObject", "priceBothObject" })
+			{
+				var e = Kit.Widget<BackOrConfirmPriceElement>(p.pricesPanel, n);
+				e.labelPriceNormal = Label(e.gameObject, n + "-Amount");
+				e.labelPricePremium = Amount(e.gameObject, n + "-Premium");
+				Kit.Set(p, n, e);
+			}
+		}
+
+		void Build()
+		{
+			env = Scene<CustomizationEnvironment>("CustomizationEnvironment");
+			env.viewController = env.gameObject.AddComponent<CustomizationViewController>();
+			Fields(env.viewController, "cameraMover", env.cameraMover, "pointOfInterest", env.pointOfInterest);
+			var hub = Prefab("Screen-Customization");
+			var c = hub.AddComponent<CustomizationMainScreen>();
+			Panel(hub);
+			c.buttons = new[] { "Button-1-StockPaint", "Button-2-CustomPaint", "Button-3-Decals", "Button-4-Rims", "Button-5-Tint" }.Select(n => Button(hub, n, hub, "None").GetComponent<UIButtonAnimationColorScaleList>()).ToArray();
+			c.buttonsLock = c.buttons.Select(b => { var l = b.gameObject.AddComponent<UnlockableButton>(); l.content = UnlockableContent.CUSTOMIZATION_RIMS; l.widgets = new System.Collections.Generic.List<UIWidget>(); return l; }).ToArray();
+			c.buttonViewCart = Button(hub, "Button-Cart", hub, "OnViewCartPressed");
+			var paint = Prefab("Screen-PaintStock");
+			var pc = paint.AddComponent<ScreenStockPaintController>();
+			Panel(paint);
+			pc.paintsList = Kit.Widget<ScreenStockPaintsList>(paint, "Paints");
+			pc.paintsList.controller = pc;
+			var variant = Engine.NewPrefab("Element-StockPaint-Variant");
+			var v = variant.AddComponent<ScreenStockPaintVariant>();
+			v.selectedMark = Kit.Child(variant, "Selected");
+			v.stockPaintColorWidget = Kit.Widget<UISprite>(variant, "Color");
+			v.materialIcons = Kit.Child(variant, "Icons").transform;
+			foreach (var f in new[] { "icon-glow", "GLOSS", "METALLIC", "NORMAL" }) Kit.Child(v.materialIcons.gameObject, f);
+			prefabs.Add(variant);
+			var tint = Prefab("Screen-Tint");
+			var tc = tint.AddComponent<ScreenCustomizeTintController>();
+			Panel(tint);
+			tc.tintsList = Kit.Widget<ScreenCustomizeTintsList>(tint, "Tints");
+			tc.tintsList.controller = tc;
+			tc.cameraPlacer = Kit.Widget<CustomizationCameraPlacer>(tint, "Placer");
+			var tv = Engine.NewPrefab("Element-Tint-Variant");
+			var t = tv.AddComponent<ScreenCustomizeTintVariant>();
+			t.selectedMark = Kit.Child(tv, "Selected");
+			t.tintColorWidget = Kit.Widget<UISprite>(tv, "Color");
+			prefabs.Add(tv);
+			NotEnoughPopups();
+			Load();
+		}
+
+		[Test]
+		public void StockPaintAndTintPickedAndPickedBackThenBought()
+		{
+			Player(funds: 1000);
+			if (!online)
+			{
+				Profile.PlayerCars.CurrentCar = Profile.PlayerCars.First();
+				var s = (OfflineSettings)Settings;
+				var cs = Current.StockCar.Customizations;
+				cs.StockPaints.ForEach(p => p.PriceId = 100); cs.StockTints.ForEach(p => p.PriceId = 101);
+				s.AddPrice(100, 500); s.AddPrice(101, 300);
+			}
+			Build();
+			var hub = Show("Screen-Customization");
+			Frames(() => env.CurrentCar != null && Get<PurchaseManager>().IsCloned(), "car shown");
+			Assert.IsFalse(hub.GetFirstChildByName("Button-Cart").activeSelf);
+			Assert.IsTrue(hub.GetFirstChildByName("Button-Back").activeSelf);
+
+			var paint = Go(hub, "Screen-PaintStock");
+			var variants = paint.GetComponentsInChildren<ScreenStockPaintVariant>();
+			Assert.AreEqual(Current.StockCar.Customizations.StockPaints.Count, variants.Length);
+			var original = Current.CustomizationData.stockPaintId;
+			var other = variants.First(x => x.customizationColor.Id != original);
+			other.SendMessage("OnPress", true);
+			Engine.RunFrames(5);
+			Assert.IsTrue(other.selectedMark.activeSelf);
+			Assert.AreEqual("$ 500", Text(paint, "priceNormalObject-Amount").Replace(",", ""));
+			Assert.AreEqual(500, Get<PurchaseManager>().purchaseActions.GetTotalPrice().Amount);
+			if (original != null)
+			{
+				// picking the car's own paint back costs nothing
+				variants.First(x => x.customizationColor.Id == original).SendMessage("OnPress", true);
+				Engine.RunFrames(5);
+				Assert.AreEqual(0, Get<PurchaseManager>().purchaseActions.Count);
+				Assert.IsTrue(paint.GetFirstChildByName("Button-Back").activeSelf);
+				other.SendMessage("OnPress", true);
+			}
+			Press(paint, "Button-Confirm");
+			hub = Shown("Screen-Customization");
+			Assert.IsTrue(hub.GetFirstChildByName("Button-Cart").activeSelf);
+			var tint = Go(hub, "Screen-Tint");
+			var tints = tint.GetComponentsInChildren<ScreenCustomizeTintVariant>();
+			tints[0].SendMessage("OnPress", true);
+			Engine.RunFrames(5);
+			Assert.AreEqual(800, Get<PurchaseManager>().purchaseActions.GetTotalPrice().Amount);
+			tint.SendMessage("StockTint");
+			Assert.AreEqual(500, Get<PurchaseManager>().purchaseActions.GetTotalPrice().Amount);
+			tints[0].SendMessage("OnPress", true);
+			Press(tint, "Button-Confirm");
+
+			hub = Shown("Screen-Customization");
+			Assert.AreEqual("$ 800", Text(hub, "priceNormalObject-Amount").Replace(",", ""));
+			Press(hub, "Button-Confirm");
+			Frames(() => Get<PurchaseManager>().purchaseActions.Count == 0, "bought");
+			Assert.AreEqual(200, Profile.Funds);
+			Assert.AreEqual(other.customizationColor.Id, Current.CustomizationData.stockPaintId);
+			Assert.AreEqual(tints[0].customizationColor.Id, Current.CustomizationData.tint.id);
+			if (online)
+			{
+				var car = User(Profile).Cars.Items.First(x => x.Id == Current.Id);
+				Assert.AreEqual(other.customizationColor.Id, car.Customization.StockPaintId);
+				Assert.AreEqual(200, User(Profile).Profile.Funds);
+			}
+
+			// the car's own tint picked back after another choice costs nothing
+			tint = Go(hub, "Screen-Tint");
+			tint.SendMessage("StockTint");
+			tint.GetComponentsInChildren<ScreenCustomizeTintVariant>()[0].SendMessage("OnPress", true);
+			Engine.RunFrames(5);
+			Assert.AreEqual(0, Get<PurchaseManager>().purchaseActions.Count);
+			Assert.IsTrue(tint.GetFirstChildByName("Button-Back").activeSelf);
+		}
+	}
+}
