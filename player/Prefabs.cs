@@ -43,6 +43,11 @@ public static class Prefabs
 		Button(network, "Button-Offline", network, "OfflineMode");
 		Add("UIAssetBundleShared", network);
 
+		var download = Screen("Popup-DownloadUpdates");
+		download.AddComponent<DownloadBundlesPopup>().label = Child(download, "Label-Text").AddComponent<UILabel>();
+		Button(download, "Button-Download", download, "Download");
+		Add("UIAssetBundleShared", download);
+
 		var session = Screen("Popup-SessionInvalidatedError");
 		Button(session, "Button-Ok").AddComponent<UIButtonAnimatedLoadScene>().levelName = "Start";
 		Add("UIAssetBundleShared", session);
@@ -52,13 +57,13 @@ public static class Prefabs
 		Add("UIAssetBundleShared", version);
 	}
 
-	static void Add(string bundle, GameObject prefab)
+	public static void Add(string bundle, GameObject prefab)
 	{
 		Resources.Assets[bundle + "/" + prefab.name] = prefab;
 	}
 
 	// A screen: the panel, the UIScreen that shows and hides it.
-	static GameObject Screen(string name)
+	public static GameObject Screen(string name)
 	{
 		var screen = Engine.NewPrefab(name);
 		screen.AddComponent<UIPanel>();
@@ -67,7 +72,7 @@ public static class Prefabs
 	}
 
 	// An animated button: pressing it scales it, then sends OnPressAnimated (to a target's method when one is given).
-	static GameObject Button(GameObject parent, string name, GameObject target = null, string message = null)
+	public static GameObject Button(GameObject parent, string name, GameObject target = null, string message = null)
 	{
 		var button = Child(parent, name);
 		button.AddComponent<BoxCollider>();
@@ -83,7 +88,7 @@ public static class Prefabs
 		return button;
 	}
 
-	static GameObject Child(GameObject parent, string name)
+	public static GameObject Child(GameObject parent, string name)
 	{
 		var child = new GameObject(name);
 		child.transform.parent = parent.transform;

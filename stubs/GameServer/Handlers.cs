@@ -190,7 +190,7 @@ namespace GameServer
             return new SyncResponse
             {
                 Time = State.Now(), Profile = u.Profile, Config = s.Config, Cars = s.Cars, PlayerCars = u.Cars, Pricelist = s.Pricelist, PurchaseProducts = s.Products,
-                Bundles = new Bundles { Version = 1, Items = new List<Bundle>() }, MailProfile = new MailProfile { Version = 1, HeaderSize = 64, BodySize = 1024 },
+                Bundles = new Bundles { Version = 1, Items = s.Bundles }, MailProfile = new MailProfile { Version = 1, HeaderSize = 64, BodySize = 1024 },
             };
         }
 

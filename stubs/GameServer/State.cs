@@ -46,6 +46,7 @@ namespace GameServer
         public readonly Cars Cars;
         public readonly Pricelist Pricelist;
         public readonly PurchaseProducts Products;
+        public readonly List<Bundle> Bundles = new List<Bundle>(); // the downloadable bundles (files served from Config.ResourceDownload's endpoints)
         long nextId = 1000;
 
         public State()

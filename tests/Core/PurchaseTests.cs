@@ -66,6 +66,22 @@ namespace Tests.Core
         }
 
         [Test]
+        public void OfflineUpgradeInstallsFree()
+        {
+            // Offline prices are empty (free), the upgrade units too (they had no price at all, so the price maths threw).
+            Offline();
+            var profile = Settings.Profile;
+            int funds = profile.Funds;
+            var current = profile.PlayerCars.CurrentCar;
+            bool installed = false;
+            Get<PurchaseManager>().InstallUpgrade(new Upgrade(current, UpgradeCategory.ENGINE, UpgradeUnit.UNIT_1, (short)4096), () => installed = true, () => Assert.Fail("upgrade failed"), () => Assert.Fail("cancelled"));
+            Assert.IsTrue(installed);
+            Assert.IsTrue(current.ActiveUpgrades[UpgradeCategory.ENGINE].ContainsKey(UpgradeUnit.UNIT_1));
+            Assert.IsTrue(new Upgrade(current, UpgradeCategory.ENGINE, UpgradeUnit.UNIT_1, (short)4096).IsInstalled());
+            Assert.AreEqual(funds, profile.Funds);
+        }
+
+        [Test]
         public void BillingAnswersUnpaidAndOnlyASucceededPurchaseReachesTheServer()
         {
             var profile = Register();

@@ -28,7 +28,7 @@ namespace Tests.Race
             Resources.Assets["Generated/CarDragRace/" + CarName] = car.gameObject;
             foreach (string track in new[] { "RaceTown", "RaceDragstrip" })
                 Resources.Assets[track + "/" + track] = Track(track);
-            foreach (var prefab in new[] { HudPrefab(), FinishPoint(), Screen("Screen-RaceResults"), Screen("Screen-RaceResults-EngineBlown"), Screen("Screen-RaceDriverStats"), Screen("Popup-BackInRace") })
+            foreach (var prefab in new[] { HudPrefab(), FinishPoint(), ScreenPrefab("Screen-RaceResults"), ScreenPrefab("Screen-RaceResults-EngineBlown"), ScreenPrefab("Screen-RaceDriverStats"), ScreenPrefab("Popup-BackInRace") })
                 Resources.Assets["UIAssetBundleRace/" + prefab.name] = prefab;
             Player.Install(true);
             Offline();
@@ -39,9 +39,13 @@ namespace Tests.Race
         [TearDown]
         public void ClearAssets()
         {
+            RaceTuning.testDistance = null;
+            RaceTuning.testOpponentGame = null;
+            RaceTuning.testCarDetails = null;
             if (TestContext.CurrentContext.Result.Outcome.Status == NUnit.Framework.Interfaces.TestStatus.Failed)
                 foreach (var e in Engine.Exceptions) TestContext.Out.WriteLine(e);
             Resources.Assets.Clear();
+            Engine.LogToConsole = true;
             DiffuseCubemapGenerator.setCubemapSize(0);
             SpecularCubemapGenerator.setCubemapSize(0);
             Time.timeScale = 1f;
@@ -83,7 +87,7 @@ namespace Tests.Race
         protected static int PhysicsTick => Race<global::Race>().RacePhysics.tick;
 
         // Revs before the start as a player watching the tacho: held above, lifted below the optimal launch rpm (times coef).
-        protected static void RevAndLaunch(float coef = 0.9f)
+        protected static void RevAndLaunch(float coef = 0.85f)
         {
             Touch("_accel", true);
             Run(() =>
@@ -93,6 +97,15 @@ namespace Tests.Race
                 return PlayerCar.CarStarted();
             }, "launch");
         }
+
+        // A whole race as the player drives it: rev, launch, shift at the optimal points, to the finish.
+        protected static void Drive(float shiftCoef = 1f, Func<bool> nitroNow = null)
+        {
+            RevAndLaunch();
+            DriveToFinish(shiftCoef, nitroNow);
+        }
+
+        protected static bool Shown(string screen) { return Screen(screen) != null && Screen(screen).gameObject.activeInHierarchy && Screen(screen).visible; }
 
         // Shifts up each gear when the rpm reaches the optimal shift point times coef (the gear-up button), to the finish.
         protected static void DriveToFinish(float shiftCoef = 1f, Func<bool> nitroNow = null)
@@ -110,6 +123,7 @@ namespace Tests.Race
                 if (nitroNow != null && nitroNow()) Touch("_nitro");
                 return Controller.IsEnded();
             }, "finish");
+            foreach (var b in Hud.GetComponentsInChildren<HudElement3D>()) { b.fakeTouch = false; b.fakeHold = null; }
         }
 
         protected static T Field<T>(object o, string name)
@@ -273,7 +287,7 @@ namespace Tests.Race
             return go;
         }
 
-        static GameObject Screen(string name)
+        static GameObject ScreenPrefab(string name)
         {
             var go = Engine.NewPrefab(name);
             go.AddComponent<UIPanel>();
@@ -300,7 +314,13 @@ namespace Tests.Race
                     Mesh(e.gameObject, "mesh");
                     f.SetValue(hud, e);
                 }
-                else if (t == typeof(Animation)) f.SetValue(hud, Child(go, f.Name, typeof(Animation)).GetComponent<Animation>());
+                else if (t == typeof(Animation))
+                {
+                    var a = Child(go, f.Name, typeof(Animation)).GetComponent<Animation>();
+                    foreach (string clip in new[] { "Good_shift", "Perfect_shift", "Over_rev", "Disqualified", "EngineStalled", "EngineBlown", "Good_launch", "Perfect_launch", "Nitro_vignette", "Crash_vignette" })
+                        a[clip].clip.length = 1f;
+                    f.SetValue(hud, a);
+                }
                 else if (t == typeof(MeshRenderer)) f.SetValue(hud, Mesh(go, f.Name));
                 else if (t == typeof(MeshRenderer[])) f.SetValue(hud, Enumerable.Range(0, 7).Select(i => Mesh(go, f.Name + i)).ToArray());
                 else if (t == typeof(UILabel)) f.SetValue(hud, Child(go, f.Name, typeof(UILabel)).GetComponent<UILabel>());

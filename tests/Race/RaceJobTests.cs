@@ -1,24 +1,73 @@
 using System.Linq;
 using EVTELIX;
+using EVTELIX.Network.Thrift.Model;
 using NUnit.Framework;
 using UnityEngine;
 
 namespace Tests.Race
 {
+    // The race jobs, each from the scene the game loads, run by the frame loop.
     [TestFixture]
     public class RaceJobTests : RaceFixture
     {
+        static FullStatistics Opponent => global::TwoCarRace.OpponentStatistics;
+
         [Test]
-        public void CareerEventRaceAgainstRecordedOpponentEndsInAwardsAndResults()
+        public void CareerRaceAgainstRecordedOpponentEndsInAwardsAndResults()
         {
             Event();
+            int consumables = Settings.Profile.InventoryItems.Where(i => i.__isset.consumable).Sum(i => i.Amount);
             LoadRace("Race");
-            RevAndLaunch();
-            System.Console.WriteLine("DBG launch opt " + Controller.OptimalLaunchRpm + " rpm " + PlayerCar.pelvaLix.rpm + " grade " + Stats.RaceStartGrade);
-            int t = 0;
-            DriveToFinish(1f, () => { if (++t % 25 == 0) System.Console.WriteLine("DBG t=" + PhysicsTick + " v=" + PlayerCar.pelvaLix.speedKMH + " g=" + PlayerCar.pelvaLix.gear + " rpm=" + PlayerCar.pelvaLix.rpm + " x=" + (PlayerCar.frontPoint.position.x - Env.startPoint.position.x) + " opp=" + (global::TwoCarRace.OpponentStatistics != null ? 0 : 0)); return false; });
-            System.Console.WriteLine("DBG time " + Stats.TimeEnd + " opp " + TwoCarRace.OpponentStatistics.TimeEnd + " launch " + Stats.RaceStartGrade + " tick " + PhysicsTick + " works " + PlayerCar.pelvaLix.isEngineWorks);
-            Run(() => Screen("Screen-RaceResults") != null && Screen("Screen-RaceResults").gameObject.activeSelf, "results");
+            Drive();
+            Run(() => Shown("Screen-RaceResults"), "results");
+            Assert.Greater(Opponent.TimeEnd, Stats.TimeEnd, "the recorded opponent shifts early");
+            Assert.IsTrue(Stats.Winner);
+            Assert.IsNotNull(Stats.Awards);
+            Assert.Greater(Settings.Profile.InventoryItems.Where(i => i.__isset.consumable).Sum(i => i.Amount), consumables, "awards reach the profile");
+            var car = Settings.Profile.PlayerCars.CurrentCar;
+            Assert.AreEqual(Stats.Time60, car.Time60mphInSeconds, 1e-3);
+            var details = Field<RaceDetails>(Race<GameEventRace>(), "RaceDetails");
+            Assert.AreEqual(Mathf.FloorToInt(Stats.TimeEnd * 1000f), details.RaceTime);
+            Assert.AreEqual(3, details.GearFrames.Count);
+            Assert.AreEqual(3, details.GearQuality.Count);
+            Assert.AreEqual(Quality.PERFECT, details.StartQuality);
+            CollectionAssert.IsEmpty(Engine.Exceptions);
+        }
+
+        [Test]
+        public void ReactionRaceTimesTheLaunchAfterTheGreenLight()
+        {
+            Event(reaction: true);
+            LoadRace("RaceReaction");
+            Touch("_accel");
+            Run(() => PhysicsTick >= 240, "green light");
+            Touch("_launch");
+            Run(() => PlayerCar.CarStarted(), "launch");
+            Assert.AreEqual(0.32f, Stats.ReactionTime, 0.05f);
+            DriveToFinish();
+            Run(() => Shown("Screen-RaceResults"), "results");
+            CollectionAssert.IsEmpty(Engine.Exceptions);
+        }
+
+        [Test]
+        public void TuningRaceAloneThenAgainstItsGhostSavedInTheProfile()
+        {
+            RaceTuning.testDistance = Distance.DISTANCE_1_8;
+            LoadRace("RaceTuningAlone");
+            Drive();
+            Run(() => Shown("Screen-RaceResults"), "results");
+            var best = Settings.Profile.GetTuningTestRaces().GetBest(Distance.DISTANCE_1_8);
+            Assert.AreEqual(Stats.TimeEnd, best.GetTime(Distance.DISTANCE_1_8), 1e-3);
+
+            // the tuning screen starts the race against the best ghost: a replay of the inputs just recorded
+            RaceTuning.testDistance = Distance.DISTANCE_1_8;
+            RaceTuning.testOpponentGame = best.opponentGame;
+            LoadRace("RaceTuning");
+            Drive(0.9f);
+            Run(() => Shown("Screen-RaceResults"), "results");
+            Assert.AreEqual(best.GetTime(Distance.DISTANCE_1_8), Opponent.TimeEnd, 1e-3, "same inputs, same time");
+            Assert.Greater(Stats.TimeEnd, Opponent.TimeEnd, "earlier shifts lose to the ghost");
+            Assert.AreEqual(2, Settings.Profile.GetTuningTestRaces().racesDistance18.Count);
             CollectionAssert.IsEmpty(Engine.Exceptions);
         }
     }

@@ -15,25 +15,6 @@ namespace Tests.Screens
 
 		CustomizationEnvironment env;
 
-		// The BackOrConfirm panel every customization screen holds: back, or confirm/cancel with the price.
-		static void Panel(GameObject screen)
-		{
-			var p = Kit.Widget<BackOrConfirmPanelController>(screen, "BackOrConfirm");
-			p.buttonBack = Button(p.gameObject, "Button-Back", p.gameObject, "OnBackPressed");
-			p.confirmPanel = Kit.Child(p.gameObject, "Confirm");
-			p.buttonConfirm = Button(p.confirmPanel, "Button-Confirm", p.gameObject, "OnConfirmPressed");
-			Fields(p.buttonConfirm.AddComponent<UIButtonAnimatedDisabler>(), "widgets", new UIWidget[0]);
-			p.buttonCancel = Button(p.confirmPanel, "Button-Cancel", p.gameObject, "OnCancelPressed");
-			p.pricesPanel = Kit.Child(p.gameObject, "Prices");
-			foreach (var n in new[] { "priceNormalObject", "pricePremiumObject", "priceBothObject" })
-			{
-				var e = Kit.Widget<BackOrConfirmPriceElement>(p.pricesPanel, n);
-				e.labelPriceNormal = Label(e.gameObject, n + "-Amount");
-				e.labelPricePremium = Amount(e.gameObject, n + "-Premium");
-				Kit.Set(p, n, e);
-			}
-		}
-
 		void Build()
 		{
 			env = Scene<CustomizationEnvironment>("CustomizationEnvironment");

@@ -21,7 +21,7 @@ namespace Tests.Screens
 		protected EVTELIX.Profile Player(int funds = 100000, int premium = 100)
 		{
 			var p = online ? Register() : Settings.Profile;
-			if (online) { User(p).Profile.Funds = funds; User(p).Profile.PremiumFunds = premium; Sync(); }
+			if (online) { User(p).Profile.Funds = funds; User(p).Profile.PremiumFunds = premium; GameServer.State.Touch(User(p)); Sync(); }
 			else { p.Funds = funds; p.PremiumFunds = premium; }
 			return p;
 		}
@@ -29,7 +29,7 @@ namespace Tests.Screens
 		protected void Sync()
 		{
 			bool done = false;
-			new Updater().Update(Client, () => done = true, e => Assert.Fail(e.Message));
+			new Updater().Request(Settings.Profile).Update(Client, () => done = true, e => Assert.Fail(e.Message));
 			Run(() => done, "sync");
 		}
 
@@ -162,7 +162,27 @@ namespace Tests.Screens
 			c.premiumAmount = Amount(p, "Premium");
 			c.hideIfOnlyCrewMemberObject = Kit.Child(p, "Title");
 			Fields(c, "watchAdButton", Kit.Child(p, "Button-WatchAd"));
+			CarInfo(p);
 			Prefab("Popup-NotEnoughPremium");
+		}
+
+		// The BackOrConfirm panel the customization and upgrade screens hold: back, or confirm/cancel with the price.
+		protected static void Panel(GameObject screen)
+		{
+			var p = Kit.Widget<BackOrConfirmPanelController>(screen, "BackOrConfirm");
+			p.buttonBack = Button(p.gameObject, "Button-Back", p.gameObject, "OnBackPressed");
+			p.confirmPanel = Kit.Child(p.gameObject, "Confirm");
+			p.buttonConfirm = Button(p.confirmPanel, "Button-Confirm", p.gameObject, "OnConfirmPressed");
+			Fields(p.buttonConfirm.AddComponent<UIButtonAnimatedDisabler>(), "widgets", new UIWidget[0]);
+			p.buttonCancel = Button(p.confirmPanel, "Button-Cancel", p.gameObject, "OnCancelPressed");
+			p.pricesPanel = Kit.Child(p.gameObject, "Prices");
+			foreach (var n in new[] { "priceNormalObject", "pricePremiumObject", "priceBothObject" })
+			{
+				var e = Kit.Widget<BackOrConfirmPriceElement>(p.pricesPanel, n);
+				e.labelPriceNormal = Label(e.gameObject, n + "-Amount");
+				e.labelPricePremium = Amount(e.gameObject, n + "-Premium");
+				Kit.Set(p, n, e);
+			}
 		}
 
 		// The car header: logo, name and model, transition button.

@@ -282,6 +282,7 @@ public class CarDragRace : MonoBehaviour
 	public void notifyAsPlayerCar() 
 	{
 		isPlayerCar = true;
+		_carSound.masterVolume = 1;
 		
 		//enable Wind effect for the player car.
 		GameObject windGO = gameObject.GetFirstChildByName("VfxWind");

@@ -622,6 +622,8 @@ public class CarSound : MonoBehaviour
 		if ( !pause )
 		{
 			OnDestroy();
+			_init = false;
+			Init();
 		}
 	}
 
