@@ -424,7 +424,7 @@ namespace GameServer
                 .Where(x => x.Distance == r.Distance && (!r.__isset.eventId || x.EventId == r.EventId) && (!r.__isset.carId || x.CarId == r.CarId)
                     && (key == null || (s.StockCar(x.CarId) is Car c && c.Cls == key.CarClass && c.Tier == key.Tier)))
                 .GroupBy(x => x.User).Select(g => g.OrderBy(x => x.Time).First()).OrderBy(x => x.Time).ToList();
-            var entries = best.Select((x, i) => new LeaderboardEntry { Name = x.User.Profile.Username, Rank = i + 1, CarId = x.CarId, TimeInMillis = x.Time, CountryId = 0 }).ToList();
+            var entries = best.Select((x, i) => new LeaderboardEntry { Name = x.User.Profile.Username, Rank = i, CarId = x.CarId, TimeInMillis = x.Time, CountryId = 0 }).ToList();
             var response = new LeaderboardResponse { Leaderboard = entries };
             int mine = best.FindIndex(x => x.User == u);
             if (mine >= 0) response.PlayerEntry = entries[mine];

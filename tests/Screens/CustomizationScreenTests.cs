@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace Tests.Screens
 {
-	// Customization: the hub and its total, stock paint and tint picked and picked back, buying the changes.
+	// Customization: the hub and its total, stock paint and tint picked and picked back, custom paint per part, buying the changes.
 	[TestFixture(false)]
 	[TestFixture(true)]
 	public class CustomizationScreenTests : ScreensAFixture
@@ -15,7 +15,7 @@ namespace Tests.Screens
 
 		CustomizationEnvironment env;
 
-		void Build()
+		void Build(System.Action more = null)
 		{
 			env = Scene<CustomizationEnvironment>("CustomizationEnvironment");
 			env.viewController = env.gameObject.AddComponent<CustomizationViewController>();
@@ -49,6 +49,7 @@ namespace Tests.Screens
 			t.selectedMark = Kit.Child(tv, "Selected");
 			t.tintColorWidget = Kit.Widget<UISprite>(tv, "Color");
 			prefabs.Add(tv);
+			more?.Invoke();
 			NotEnoughPopups();
 			Load();
 		}
@@ -124,6 +125,99 @@ namespace Tests.Screens
 			Engine.RunFrames(5);
 			Assert.AreEqual(0, Get<PurchaseManager>().purchaseActions.Count);
 			Assert.IsTrue(tint.GetFirstChildByName("Button-Back").activeSelf);
+		}
+
+		// Screen-PaintCustom: the parts, the finishes, the colour picker (hue, saturation, brightness sliders) and the current paint.
+		void CustomPaint()
+		{
+			var paint = Prefab("Screen-PaintCustom");
+			var c = paint.AddComponent<ScreenPaintCustomController>();
+			Panel(paint);
+			c.cameraPlacersContainer = Kit.Child(paint, "Placers").transform;
+			c.paintElementsList = Kit.Widget<ScreenPaintElementsList>(paint, "Parts");
+			c.paintElementsList.controller = c;
+			c.paintMaterialsList = Kit.Widget<ScreenPaintMaterialsList>(paint, "Finishes");
+			c.paintMaterialsList.controller = c;
+			c.paintMaterialsList.variants = System.Enum.GetValues(typeof(PaintFinishType)).Cast<PaintFinishType>().Select(f =>
+			{
+				var v = Button(c.paintMaterialsList.gameObject, "Finish-" + f, paint, "None").AddComponent<ScreenPaintMaterialVariant>();
+				v.paintType = f; v.backgroundsNormal = new UIWidget[0]; v.backgroundsSelected = new UIWidget[0]; v.textureFX = Kit.Widget<UITexture>(v.gameObject, "FX");
+				return v;
+			}).ToArray();
+			var picker = c.colorPicker = Kit.Widget<ColorPicker>(paint, "ColorPicker");
+			picker.eventsReciever = paint;
+			picker.background = Kit.Widget<UITexture>(picker.gameObject, "Wheel");
+			picker.background.material = new Material(Shader.Find("Unlit/Texture"));
+			foreach (var n in new[] { "hue", "saturation", "brightness" })
+			{
+				var sl = Kit.Widget<UISlider>(picker.gameObject, n);
+				sl.eventReceiver = picker.gameObject;
+				sl.thumb = Kit.Child(sl.gameObject, "Thumb").transform;
+				sl.thumb.gameObject.AddComponent<ColorPickerThumb>();
+				Kit.Set(picker, n + "Slider", sl);
+				Kit.Set(picker, n + "Indicator", Kit.Widget<UISprite>(picker.gameObject, n + "Indicator"));
+			}
+			c.currentPaint = Kit.Widget<ScreenCurrentPaint>(paint, "CurrentPaint");
+			c.currentPaint.colorWidget = Kit.Widget<UISprite>(c.currentPaint.gameObject, "Color");
+			c.currentPaint.finishIcons = System.Enum.GetNames(typeof(PaintFinishType)).Select(f => Kit.Child(c.currentPaint.gameObject, "Icon-" + f)).ToArray();
+			var part = Engine.NewPrefab("Element-PaintDetailButton");
+			var anim = part.AddComponent<UIButtonAnimationColorScaleList>();
+			anim.alternateScaleTargets = new System.Collections.Generic.List<UIButtonAnimationColorScaleList.AnimationScaleElement>();
+			anim.labelTargets = new System.Collections.Generic.List<UIButtonAnimationColorScaleList.AnimationLabelElement>();
+			Fields(part.AddComponent<ScreenPaintElementButton>(), "backgroundSelectedContainer", Kit.Child(part, "Selected").transform, "detailsIconsAndLabels", new GameObject[0], "textureFX", Kit.Widget<UITexture>(part, "FX"));
+			prefabs.Add(part);
+		}
+
+		[Test]
+		public void CustomPaintPerPartWithFinishAndColour()
+		{
+			Player(funds: 5000);
+			if (!online)
+			{
+				foreach (var d in Current.StockCar.Customizations.CustomPaints.Values) foreach (var f in d.Keys.ToList()) d[f] = 104;
+				((OfflineSettings)Settings).AddPrice(104, 1000);
+			}
+			Build(CustomPaint);
+			var hub = Show("Screen-Customization");
+			Frames(() => env.CurrentCar != null && Get<PurchaseManager>().IsCloned(), "car shown");
+			var paint = Go(hub, "Screen-PaintCustom");
+			var parts = paint.GetComponentsInChildren<ScreenPaintElementButton>();
+			CollectionAssert.Contains(parts.Select(x => x.paintDetail), PaintDetail.ALL);
+			Assert.IsTrue(paint.GetFirstChildByName("Button-Back").activeSelf);
+
+			// the whole car metallic, its colour moved on the picker
+			Press(paint, "Finish-METALLIC", 5);
+			Assert.IsTrue(paint.GetFirstChildByName("Icon-METALLIC").activeSelf);
+			Assert.AreEqual("$ 1000", Text(paint, "priceNormalObject-Amount").Replace(",", ""));
+			Engine.RunFrames(60);
+			var picker = paint.GetComponentInChildren<ColorPicker>();
+			picker.hueSlider.sliderValue = 0.5f;
+			picker.saturationSlider.sliderValue = 1f;
+			picker.brightnessSlider.sliderValue = 1f;
+			Engine.RunFrames(5);
+			Assert.AreEqual(picker.brightnessIndicator.color, paint.GetFirstChildByName("CurrentPaint").GetFirstChildByName("Color").GetComponent<UIWidget>().color);
+			Assert.AreEqual(CarCustomizationData.FromColor(picker.brightnessIndicator.color), Get<PurchaseManager>().customPaint.GetCurrentPaintInfoForDetail(PaintDetail.ALL).Color);
+
+			// one more part, another finish: priced on its own
+			var other = parts.First(x => x.paintDetail != PaintDetail.ALL);
+			other.SendMessage("OnPress", true);
+			other.SendMessage("OnPress", false);
+			Engine.RunFrames(5);
+			Press(paint, "Finish-GLOSS", 5);
+			Assert.AreEqual("$ 2000", Text(paint, "priceNormalObject-Amount").Replace(",", ""));
+			Press(paint, "Button-Confirm");
+			hub = Shown("Screen-Customization");
+			Assert.AreEqual("$ 2000", Text(hub, "priceNormalObject-Amount").Replace(",", ""));
+			Press(hub, "Button-Confirm");
+			Frames(() => Get<PurchaseManager>().purchaseActions.Count == 0, "bought");
+			Assert.AreEqual(3000, Profile.Funds);
+			if (online)
+			{
+				Assert.AreEqual(3000, User(Profile).Profile.Funds);
+				var bought = User(Profile).Cars.Items.Single(x => x.Id == Current.Id).Customization.Paint;
+				Assert.AreEqual(PaintFinishType.METALLIC, bought[PaintDetail.ALL].FinishType);
+				Assert.AreEqual(PaintFinishType.GLOSS, bought[other.paintDetail].FinishType);
+			}
 		}
 	}
 }

@@ -109,6 +109,7 @@ namespace Tests.Screens
 			Kit.Set(p, "sliders", attributes.Select(a => new ScreenCarParametersController.SliderData
 			{
 				Attribute = a, labelName = Label(p.gameObject, "Name-" + a), labelValue = Label(p.gameObject, "Value-" + a), sliderNormal = Kit.Child(p.gameObject, "Bar-" + a).transform,
+				sliderRed = Kit.Child(p.gameObject, "Red-" + a).transform, sliderGreen = Kit.Child(p.gameObject, "Green-" + a).transform,
 			}).ToList());
 			return p;
 		}

@@ -31,6 +31,28 @@ namespace Tests.Screens
 			Run(() => done, "sync");
 		}
 
+		// Sets serialized fields (name, value, ...) declared on the component's class or on one of its bases, private ones too.
+		protected static T Serialized<T>(T target, params object[] nv)
+		{
+			for (int i = 0; i < nv.Length; i += 2)
+				for (var t = target.GetType(); ; t = t.BaseType)
+				{
+					var f = t.GetField((string)nv[i], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+					if (f != null) { f.SetValue(target, nv[i + 1]); break; }
+				}
+			return target;
+		}
+
+		// Sets a property whose setter is private to the class declaring it (what the race's statistics fill in).
+		protected static void Prop(object o, string name, object value)
+		{
+			for (var t = o.GetType(); ; t = t.BaseType)
+			{
+				var p = t.GetProperty(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly);
+				if (p != null) { p.SetValue(o, value); return; }
+			}
+		}
+
 		protected static string Text(GameObject root, string name) { return root.GetFirstChildByName(name).GetComponent<UILabel>().text; }
 
 		protected static GameObject Shown(string name)

@@ -109,7 +109,7 @@ public class ScreenTuningActiveController : UIScreenAbstractController
             var vector = particularTransform.localScale;
 
             vector.x = Mathf.Abs(vector.x) * (AdvancedMode ? -1f : 1f);
-            vector.y = Mathf.Abs(vector.x) * (AdvancedMode ? 1f : -1f);
+            vector.y = Mathf.Abs(vector.y) * (AdvancedMode ? 1f : -1f);
 
             particularTransform.localScale = vector;
         }

@@ -80,7 +80,10 @@ public class LoadingScreenHints : MonoBehaviour
 		TextureAssetBundle.LoadAsync( carName, carTex =>
 		{
 			if( carTex == null )
+			{
+				callback();
 				return;
+			}
 
 			if( activeTextureGO == null )
 			{

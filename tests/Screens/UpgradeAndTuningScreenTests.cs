@@ -1,0 +1,193 @@
+using System.Linq;
+using EVTELIX.Network.Thrift.Model;
+using NUnit.Framework;
+using Tests.UI;
+using UnityEngine;
+
+namespace Tests.Screens
+{
+	// Upgrades 3D (categories, an upgrade installed through PurchaseManager and the client) and the gearbox tuning screen.
+	[TestFixture(false)]
+	[TestFixture(true)]
+	public class UpgradeAndTuningScreenTests : ScreensAFixture
+	{
+		public UpgradeAndTuningScreenTests(bool online) : base(online) { }
+
+		void BuildUpgrades()
+		{
+			var screen = Prefab("Screen-Upgrades-3D");
+			var c = screen.AddComponent<ScreenUpgrades3DController>();
+			Panel(screen);
+			var nodes = Kit.Widget<ElementUpgrades3DNodesList>(screen, "Nodes");
+			Fields(nodes, "controller", c, "NodePrefabName", "Element-Upgrade3D-Node", "NodesContainerTransform", nodes.transform);
+			var list = Kit.Child(screen, "Upgrades");
+			list.AddComponent<UIPanel>().clipRange = new Vector4(0, 0, 1200, 300);
+			Fields(list.AddComponent<ElementDraggablePanel>(), "panelScrollType", ElementDraggablePanel.DraggablePanelScrollType.Horizontal);
+			Fields(list.AddComponent<ElementUpgrades3DUpgradesList>(), "controller", c, "UpgradePrefabName", "Element-Upgrade3D", "UpgradeBlueprintPrefabName", "Element-Upgrade3D-Blueprint", "UpgradesContainerTransform", Kit.Child(list, "Container").transform, "MarketPrefabName", "Element-Upgrade3D-Market");
+			var price = Kit.Widget<ElementUpgradePrice>(screen, "UpgradePrice");
+			Fields(price, "AmountLabel", Label(price.gameObject, "Label-Upgrade-Price"), "ConsumableGO", Kit.Child(price.gameObject, "Consumable"), "ConsumableIconsContainerTransform", Kit.Child(price.gameObject, "Icons").transform,
+				"ConsumableCountLabel", Label(price.gameObject, "Count"), "MechanicGO", Kit.Child(price.gameObject, "Mechanic"));
+			Fields(c, "nodesList", nodes, "upgradesList", list.GetComponent<ElementUpgrades3DUpgradesList>(), "carParameters", Params(screen, UpgradeAttribute.POWER), "upgradePrice", price);
+
+			var node = Engine.NewPrefab("Element-Upgrade3D-Node");
+			node.AddComponent<BoxCollider>();
+			Fields(node.AddComponent<ElementUpgrades3DNodeButton>(), "BackgroundWidget", node.AddComponent<UISprite>(), "IconSprite", Kit.Widget<UISprite>(node, "Icon"), "FxGO", Kit.Widget<UISprite>(node, "FX").gameObject);
+			prefabs.Add(node);
+			foreach (var name in new[] { "Element-Upgrade3D", "Element-Upgrade3D-Blueprint", "Element-Upgrade3D-Market" })
+			{
+				var b = Engine.NewPrefab(name);
+				b.AddComponent<BoxCollider>().size = new Vector3(200, 200, 1);
+				b.AddComponent<ElementdraggablePanelMember>();
+				var icons = Kit.Child(b, "Icons");
+				foreach (var a in new[] { "POWER", "WEIGHT", "GRIP" }) Kit.Child(icons, "Icon-" + a);
+				Fields(b.AddComponent<ElementUpgrades3DUpgradeButton>(), "BackgroundWidget", b.AddComponent<UISprite>(), "IconsContainerTransform", icons.transform, "InstallMarkGO", Kit.Child(b, "Installed"),
+					"labelsGOTransform", Kit.Child(b, "Labels").transform, "ParameterNameLabelsList", Enumerable.Range(0, 3).Select(i => Label(b, "Name" + i)).ToList(),
+					"ParameterValueLabelsList", Enumerable.Range(0, 3).Select(i => Label(b, "Value" + i)).ToList(), "ParameterArrowsList", Enumerable.Range(0, 3).Select(i => Kit.Widget<UISprite>(b, "Arrow" + i)).ToList(),
+					"StockLabel", Label(b, "Stock"), "FxGO", Kit.Widget<UISprite>(b, "FX").gameObject, "reactOnClick", !name.EndsWith("Market"));
+				prefabs.Add(b);
+			}
+			NotEnoughPopups();
+			Load();
+		}
+
+		static ElementUpgrades3DUpgradeButton[] Upgrades(GameObject screen) { return screen.GetComponentsInChildren<ElementUpgrades3DUpgradeButton>().Where(b => b.gameObject.activeSelf && b.Upgrade != null).ToArray(); }
+
+		[Test]
+		public void BrowseCategoriesAndInstallAnUpgrade()
+		{
+			Player(funds: 1500);
+			if (!online)
+				foreach (var a in new[] { Current.StockCar.Upgrades.Engine, Current.StockCar.Upgrades.Nitro })
+				{
+					a.Unit_1.DefaultSchema = 4096;
+					a.Unit_1.Price = new Price { Amount = 1000 };
+				}
+			BuildUpgrades();
+			var screen = Show("Screen-Upgrades-3D");
+			var nodes = screen.GetComponentsInChildren<ElementUpgrades3DNodeButton>();
+			Assert.AreEqual(System.Enum.GetValues(typeof(UpgradeCategory)).Length * System.Enum.GetValues(typeof(UpgradeUnit)).Length, nodes.Length);
+			Assert.AreEqual(nodes.Count(n => Current.StockCar.HasUpgrade(n.Category, n.Unit) && n.collider.enabled), nodes.Count(n => n.collider.enabled));
+			// the first node: the stock part installed, and the default upgrade offered
+			var ups = Upgrades(screen);
+			Assert.AreEqual(2, ups.Length);
+			Assert.IsTrue(ups[0].Upgrade.IsStockUpgrade() && ups[0].gameObject.GetFirstChildByName("Installed").activeSelf);
+			Assert.IsTrue(screen.GetFirstChildByName("Button-Back").activeSelf);
+			Assert.IsFalse(screen.GetFirstChildByName("UpgradePrice").activeSelf);
+
+			// another category's node
+			var nitro = nodes.First(n => n.Category == UpgradeCategory.NITRO && n.collider.enabled);
+			nitro.SendMessage("OnPress", true);
+			nitro.SendMessage("OnPress", false);
+			Engine.RunFrames(10);
+			ups = Upgrades(screen);
+			Assert.AreEqual(UpgradeCategory.NITRO, ups[1].Upgrade.Category);
+			ups[1].SendMessage("OnPress", true);
+			ups[1].SendMessage("OnPress", false);
+			Engine.RunFrames(10);
+			Assert.AreEqual("$ 1000", Text(screen, "Label-Upgrade-Price"));
+			Assert.IsTrue(screen.GetFirstChildByName("Button-Confirm").activeSelf);
+			Press(screen, "Button-Confirm");
+			Frames(() => Current.GetActiveUpgrade(UpgradeCategory.NITRO, UpgradeUnit.UNIT_1) == 4096, "installed");
+			Assert.AreEqual(500, Profile.Funds);
+			ups = Upgrades(screen);
+			Assert.IsTrue(ups[1].gameObject.GetFirstChildByName("Installed").activeSelf);
+			Assert.IsFalse(ups[0].gameObject.GetFirstChildByName("Installed").activeSelf);
+			Assert.IsTrue(screen.GetFirstChildByName("Button-Back").activeSelf);
+			if (online)
+			{
+				var car = User(Profile).Cars.Items.Single(x => x.Id == Current.Id);
+				Assert.AreEqual(4096, car.PurchasedUpgrades[UpgradeCategory.NITRO][UpgradeUnit.UNIT_1][car.ActiveUpgrades[UpgradeCategory.NITRO][UpgradeUnit.UNIT_1]].Schema);
+				Assert.AreEqual(500, User(Profile).Profile.Funds);
+			}
+
+			// a second one costs more than the player has: the not-enough popup, declined
+			screen.GetComponentsInChildren<ElementUpgrades3DNodeButton>().First(n => n.Category == UpgradeCategory.ENGINE).SendMessage("OnPress", false);
+			Engine.RunFrames(10);
+			Upgrades(screen)[1].SendMessage("OnPress", false);
+			Engine.RunFrames(10);
+			Press(screen, "Button-Confirm");
+			var popup = Shown("Popup-NotEnoughFundsOrResources");
+			Assert.AreEqual("$ 500", Text(popup, "Label-Funds"));
+			Send(popup, "OnBackPressed");
+			Assert.IsNull(Current.GetActiveUpgrade(UpgradeCategory.ENGINE, UpgradeUnit.UNIT_1));
+			Assert.AreEqual(500, Profile.Funds);
+		}
+
+		// Screen-Tuning: the chart, the sliders (over-rev, final drive, six gears), the flipped arrows of the advanced mode.
+		void BuildTuning()
+		{
+			var screen = Prefab("Screen-Tuning");
+			var c = screen.AddComponent<ScreenTuningActiveController>();
+			Panel(screen);
+			var chart = Kit.Widget<ScreenTuningChart>(screen, "Chart");
+			Kit.Child(chart.gameObject, "Scaler");
+			Fields(chart, "lines", Enumerable.Range(0, 12).Select(i => Kit.Child(chart.gameObject, "Line" + i).transform).ToArray(), "lineRed", Kit.Child(chart.gameObject, "Red").transform,
+				"labelMaxRPM", Label(screen, "MaxRPM"), "labelHalfRPM", Label(screen, "HalfRPM"), "labelMaxSpeed", Label(screen, "MaxSpeed"), "labelHalfSpeed", Label(screen, "HalfSpeed"), "labelSpeed", Label(screen, "Speed"));
+			var list = Kit.Widget<ScreenTuningSlidersList>(screen, "Sliders");
+			var sliders = new[] { "OverRev", "FinalDrive", "Gear1", "Gear2", "Gear3", "Gear4", "Gear5", "Gear6" }.Select(n =>
+			{
+				var sl = Kit.Widget<ScreenTuningSlider>(list.gameObject, n);
+				sl.type = (ScreenTuningSlidersList.TuningSliderType)System.Enum.Parse(typeof(ScreenTuningSlidersList.TuningSliderType), n);
+				sl.sliderMinX = -100; sl.sliderMaxX = 100;
+				var input = Kit.Widget<UIInput>(sl.gameObject, "Input-" + n);
+				input.label = Label(input.gameObject, "Label-" + n);
+				var old = Kit.Child(sl.gameObject, "Old-" + n);
+				return Fields(sl, "labelSliderInput", input, "sliderTransform", Kit.Child(sl.gameObject, "Thumb").transform, "sliderFillTransform", Kit.Child(sl.gameObject, "Fill").transform,
+					"sliderOldValueTransform", old.transform, "labelSliderOldValue", Label(old, "OldValue-" + n));
+			}).ToArray();
+			Fields(list, "_elementsTranforms", sliders.Select(x => x.transform).ToArray());
+			var flipper = Kit.Child(screen, "Flipper");
+			flipper.transform.localScale = new Vector3(30, 20, 1);
+			Fields(c, "chartController", chart, "slidersList", list, "advancedModeFlippers", new[] { flipper.transform }, "resetButtonDisabler", Fields(Kit.Widget<UIButtonAnimatedDisabler>(screen, "Button-Reset"), "widgets", new UIWidget[0]));
+			Load();
+		}
+
+		static string Input(GameObject screen, string slider) { return screen.GetFirstChildByName("Input-" + slider).GetComponent<UIInput>().text; }
+
+		[Test]
+		public void TuneTheGearboxSaveItAndTestIt()
+		{
+			Player();
+			if (!online) { Current.StockCar.Details.Gears = new System.Collections.Generic.List<int> { 3300, 2100, 1500, 1150, 920 }; Current.StockCar.Details.FinalDrive = 3500; }
+			Application.Scenes["RaceTuningAlone"] = () => { };
+			BuildTuning();
+			var screen = Show("Screen-Tuning");
+			Frames(() => Input(screen, "FinalDrive") != "", "sliders");
+			var c = screen.GetComponent<ScreenTuningActiveController>();
+			Assert.AreEqual((Current.Details.FinalDrive / 1000f).ToString("0.000"), Input(screen, "FinalDrive"));
+			Assert.AreEqual(c.AdvancedMode, screen.GetFirstChildByName("Gear1").activeSelf);
+			Assert.AreEqual((Mathf.Ceil(Current.StockCar.Details.RevLimiter / 100f) * 100f).ToString(), Text(screen, "MaxRPM"));
+			Assert.IsTrue(screen.GetFirstChildByName("Button-Back").activeSelf);
+
+			// the advanced mode: a slider per gear, the arrows flipped
+			Send(screen, "OnAdvancedPressed");
+			Assert.IsTrue(c.AdvancedMode);
+			Assert.AreEqual(Current.Details.Gears.Count, screen.GetComponentsInChildren<ScreenTuningSlider>().Count(x => x.name.StartsWith("Gear")));
+			Assert.AreEqual(new Vector3(-30, 20, 1), screen.GetFirstChildByName("Flipper").transform.localScale);
+			Send(screen, "OnAdvancedPressed");
+			Assert.AreEqual(new Vector3(30, -20, 1), screen.GetFirstChildByName("Flipper").transform.localScale);
+
+			// a final drive typed in: the old value marked, the chart redrawn, confirm offered
+			var fd = screen.GetFirstChildByName("FinalDrive");
+			string before = Input(screen, "FinalDrive");
+			fd.SendMessage("OnSubmit", "4.100");
+			Engine.RunFrames(5);
+			Assert.AreEqual("4.100", Input(screen, "FinalDrive"));
+			Assert.AreEqual(before, Text(screen, "OldValue-FinalDrive"));
+			Assert.IsTrue(screen.GetFirstChildByName("Button-Confirm").activeSelf);
+			Press(screen, "Button-Confirm");
+			Frames(() => Current.ActiveTuning != null && Current.ActiveTuning.FinalDrive == 4100, "tuned");
+			Assert.IsTrue(screen.GetFirstChildByName("Button-Back").activeSelf);
+			if (online) Assert.AreEqual(4100, User(Profile).Cars.Items.Single(x => x.Id == Current.Id).ActiveTuning.FinalDrive);
+
+			// a test race over a quarter mile with the tuning on the sliders, alone (no opponent yet)
+			screen.GetFirstChildByName("FinalDrive").SendMessage("OnSubmit", "3.900");
+			Send(screen, "OnTest14Pressed");
+			Frames(() => Application.loadedLevelName == "RaceTuningAlone", "test race");
+			Assert.AreEqual(Distance.DISTANCE_1_4, RaceTuning.testDistance);
+			Assert.AreEqual(3900, RaceTuning.testCarDetails.FinalDrive);
+			Assert.IsNull(RaceTuning.testOpponentGame);
+			RaceTuning.testCarDetails = null;
+		}
+	}
+}
