@@ -299,9 +299,16 @@ namespace GameServer
         {
             var car = Car(r.PlayerCarId);
             if (car == null) return new GearboxTuneResponse { Error = ResponseError.TECHNICAL_ERROR };
-            if (r.__isset.activeTuning) car.ActiveTuning = r.ActiveTuning;
+            if (r.__isset.activeTuning)
+            {
+                // the car's details carry the tuning: the client rebuilds its screens and races from them
+                car.ActiveTuning = r.ActiveTuning;
+                car.Details = (car.Details ?? s.StockCar(car.CarId).Details).Clone();
+                car.Details.FinalDrive = r.ActiveTuning.FinalDrive;
+                car.Details.Gears = new List<int>(r.ActiveTuning.Gears);
+            }
             if (r.__isset.tuningPresets) car.TuningPresets = r.TuningPresets;
-            if (r.__isset.overRevLimiter) car.OverRevLimiter = Math.Clamp(r.OverRevLimiter, networkConstants.OVER_REV_LIMITER_MIN_VALUE, networkConstants.OVER_REV_LIMITER_MAX_VALUE);
+            if (r.__isset.overRevLimiter) car.OverRevLimiter = r.OverRevLimiter; // the client sends the limit in rpm
             State.Touch(u, car);
             return new GearboxTuneResponse { PlayerCars = u.Cars };
         }

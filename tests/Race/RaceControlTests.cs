@@ -1,3 +1,5 @@
+using System.Linq;
+using EVTELIX;
 using EVTELIX.Network.Thrift.Model;
 using NUnit.Framework;
 using UnityEngine;
@@ -49,6 +51,106 @@ namespace Tests.Race
             }
             Assert.Less(times[0], times[1], "optimal shifts beat early shifts");
             Assert.Less(times[2], times[0], "more torque is faster");
+            CollectionAssert.IsEmpty(Engine.Exceptions);
+        }
+
+        // Nitro from the tuned details the tuning screen passes: its torque bonus shortens the time; fired late it runs to the
+        // finish, and its switch entry gets the length from its start to the finish.
+        [Test]
+        public void NitroToTheFinishIsFasterAndLoggedToTheFinish()
+        {
+            float[] times = new float[2];
+            for (int i = 0; i < 2; i++)
+            {
+                RaceTuning.testCarDetails = Settings.Profile.PlayerCars.CurrentCar.StockCar.Details.Clone();
+                RaceTuning.testCarDetails.NitroTorqueBonus = 80;
+                RaceTuning.testCarDetails.NitroDurationInMillis = 5000;
+                RaceTuning.testDistance = Distance.DISTANCE_1_8;
+                LoadRace("RaceTuningAlone");
+                Drive(1f, () => i == 1 && PhysicsTick > 525);
+                Run(() => Shown("Screen-RaceResults"), "results");
+                times[i] = Stats.TimeEnd;
+            }
+            Assert.Less(times[1], times[0], "the nitro's torque bonus");
+            Assert.IsTrue(PlayerCar.IsTurboChargeActive());
+            var nitro = Stats.SwitchDataList.Single(d => d.type == SwitchType.NITRO);
+            Assert.AreEqual(1f - nitro.relativePosition, nitro.lengthPercents, 0.01f);
+            Assert.IsTrue(Stats.SwitchDataList.Where(d => d.type == SwitchType.GEAR).All(d => d.lengthPercents == 0f));
+            var details = Field<RaceDetails>(Race<RaceTuningAlone>(), "RaceDetails");
+            Assert.AreEqual(global::Race.DEFAULT_START_TICK + Mathf.RoundToInt(times[1] / Time.fixedDeltaTime), details.NitroEnd, 1, "nitro on to the finish");
+            Assert.Greater(details.NitroStart, 300);
+            CollectionAssert.IsEmpty(Engine.Exceptions);
+        }
+
+        // Each shift graded from the rpm against the optimal shift point: early, good, perfect, late.
+        [Test]
+        public void ShiftsAreGradedEarlyGoodPerfectLate()
+        {
+            var quick = QuickShifter();
+            Resources.Assets[CarName + "-race/" + CarName] = quick;
+            Resources.Assets["Generated/CarDragRace/" + CarName] = quick.gameObject;
+            RaceTuning.testDistance = Distance.DISTANCE_1_2;
+            LoadRace("RaceTuningAlone");
+            RevAndLaunch();
+            DriveToFinish(gearCoefs: new[] { 0.85f, 0.92f, 0.97f, 1f });
+            Run(() => Shown("Screen-RaceResults"), "results");
+            CollectionAssert.AreEqual(new[] { Grade.NA, Grade.GOOD, Grade.PERFECT, Grade.BAD }, Stats.SwitchDataList.Select(d => d.grade).ToArray());
+            var details = Field<RaceDetails>(Race<RaceTuningAlone>(), "RaceDetails");
+            CollectionAssert.AreEqual(new[] { Quality.POOR, Quality.GOOD, Quality.PERFECT, Quality.POOR }, details.GearQuality);
+            CollectionAssert.IsEmpty(Engine.Exceptions);
+        }
+
+        // A car whose gearbox shifts within a tick: the stand-in's engine free-revs while a slow shift is under way.
+        static CarDragRace QuickShifter()
+        {
+            var car = Car(CarName);
+            var physics = car.GetComponent<PELVALIXCar>();
+            var desc = Field<PelvaLix.CarDesc>(physics, "m_desc");
+            desc.gearBox.gearShiftingDelay = 0.02f;
+            SetField(physics, "m_desc", desc);
+            return car;
+        }
+
+        // Held on the limiter of a car revving past its stock limit, with the durability the server sends: the engine blows,
+        // the race ends without awards on the engine-blown screen.
+        [Test]
+        public void OverRevvingPastTheStockLimitBlowsTheEngine()
+        {
+            var car = Car(CarName);
+            var physics = car.GetComponent<PELVALIXCar>();
+            var desc = Field<PelvaLix.CarDesc>(physics, "m_desc");
+            desc.engine.revLimiter = 8000f;
+            desc.engine.cutRPM = 7900f;
+            SetField(physics, "m_desc", desc);
+            Resources.Assets[CarName + "-race/" + CarName] = car;
+            Resources.Assets["Generated/CarDragRace/" + CarName] = car.gameObject;
+            Settings.Profile.PlayerCars.CurrentCar.StockCar.Details.Durability = 50;
+            Event();
+            LoadRace("Race");
+            Drive(1.5f);
+            Assert.IsTrue(Stats.EngineBlown);
+            Assert.IsTrue(Field<Animation>(Hud, "hudMessage").IsPlaying("EngineBlown"));
+            Assert.Greater(PlayerCar.pelvaLix.rpm, 7070f);
+            Run(() => Shown("Screen-RaceResults-EngineBlown"), "engine blown screen");
+            Assert.IsFalse(Stats.WonSomething);
+            Assert.IsFalse(Stats.Winner);
+            CollectionAssert.IsEmpty(Engine.Exceptions);
+        }
+
+        // Up to third gear straight after the launch: the clutch slips at a crawl, the engine stalls, the race ends without awards.
+        [Test]
+        public void ThirdGearAtACrawlStallsTheEngine()
+        {
+            Event();
+            LoadRace("Race");
+            RevAndLaunch();
+            Run(() => { Touch("_gearUp"); return PlayerCar.pelvaLix.gear == 3; }, "third gear");
+            Button("_gearUp").fakeTouch = false;
+            Run(() => Controller.IsEnded(), "stall");
+            Assert.IsTrue(Stats.EngineStalled);
+            Assert.IsFalse(PlayerCar.pelvaLix.isEngineWorks);
+            Run(() => Shown("Screen-RaceResults-EngineBlown"), "race end screen");
+            Assert.IsFalse(Stats.WonSomething);
             CollectionAssert.IsEmpty(Engine.Exceptions);
         }
     }

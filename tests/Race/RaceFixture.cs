@@ -107,15 +107,15 @@ namespace Tests.Race
 
         protected static bool Shown(string screen) { return Screen(screen) != null && Screen(screen).gameObject.activeInHierarchy && Screen(screen).visible; }
 
-        // Shifts up each gear when the rpm reaches the optimal shift point times coef (the gear-up button), to the finish.
-        protected static void DriveToFinish(float shiftCoef = 1f, Func<bool> nitroNow = null)
+        // Shifts up each gear when the rpm reaches the optimal shift point times coef (per gear when given), to the finish.
+        protected static void DriveToFinish(float shiftCoef = 1f, Func<bool> nitroNow = null, float[] gearCoefs = null)
         {
             float[] points = Field<float[]>(Controller, "launchAndShiftPoints");
             int pressed = 0;
             Run(() =>
             {
                 var car = PlayerCar.pelvaLix;
-                if (!Controller.IsEnded() && pressed != car.gear && !car.isShifting && car.gear < car.numGears && car.gear < points.Length && car.rpm >= points[car.gear] * shiftCoef)
+                if (!Controller.IsEnded() && pressed != car.gear && !car.isShifting && car.gear < car.numGears && car.gear < points.Length && car.rpm >= points[car.gear] * (gearCoefs != null && car.gear <= gearCoefs.Length ? gearCoefs[car.gear - 1] : shiftCoef))
                 {
                     pressed = car.gear;
                     Touch("_gearUp");
@@ -323,7 +323,7 @@ namespace Tests.Race
                 }
                 else if (t == typeof(MeshRenderer)) f.SetValue(hud, Mesh(go, f.Name));
                 else if (t == typeof(MeshRenderer[])) f.SetValue(hud, Enumerable.Range(0, 7).Select(i => Mesh(go, f.Name + i)).ToArray());
-                else if (t == typeof(UILabel)) f.SetValue(hud, Child(go, f.Name, typeof(UILabel)).GetComponent<UILabel>());
+                else if (t == typeof(UILabel) || t == typeof(UISprite)) f.SetValue(hud, Child(go, f.Name, t).GetComponent(t));
                 else if (t == typeof(Texture[])) f.SetValue(hud, Enumerable.Range(0, 10).Select(i => (Texture)new Texture2D(2, 2) { name = "digit" + i }).ToArray());
             }
             var markup = Mesh(go, "OptimalShift");

@@ -219,5 +219,105 @@ namespace Tests.Screens
 				Assert.AreEqual(PaintFinishType.GLOSS, bought[other.paintDetail].FinishType);
 			}
 		}
+
+		// Screen-Rims: a tile per rim of the car (the rims bundle preloaded as Initializer does); Popup-Cart: a row per change with its delete button.
+		void RimsAndCart()
+		{
+			foreach (var r in Current.StockCar.Customizations.Rims)
+			{
+				var geometry = Engine.NewPrefab(r.AssetName + "-geometry");
+				Kit.Child(geometry, "mesh").AddComponent<MeshRenderer>().sharedMaterials = new[] { new Material(Shader.Find("Mobile/Diffuse")) };
+				Bundle("CarRims-garage", (r.AssetName, Fields(Engine.NewPrefab(r.AssetName).AddComponent<CarRim>(), "_geometry", geometry, "_icon", new Texture2D(2, 2) { name = "icon-" + r.AssetName })));
+			}
+			bool rims = false;
+			Get<CarAssetManager>().PreloadRims(false, () => rims = true);
+			Run(() => rims, "rims");
+			var screen = Prefab("Screen-Rims");
+			var c = screen.AddComponent<ScreenCustomizeRimsController>();
+			Panel(screen);
+			c.rimsList = Kit.Widget<ScreenCustomizeRimsList>(screen, "Rims");
+			c.rimsList.controller = c;
+			c.cameraPlacer = Kit.Widget<CustomizationCameraPlacer>(screen, "Placer");
+			c.currentPaintWidgetOnButton = Kit.Widget<UISprite>(screen, "RimColor");
+			c.modeElementsChangeRims = Kit.Child(screen, "ModeRims"); c.modeElementsChangeColor = Kit.Child(screen, "ModeColor"); c.buttonChangeColor = Kit.Child(screen, "Button-Color");
+			var rv = Engine.NewPrefab("Element-Rim-Variant");
+			var v = rv.AddComponent<ScreenCustomizeRimVariant>();
+			v.selectedMark = Kit.Child(rv, "Selected");
+			v.rimTexture = Kit.Widget<UITexture>(rv, "Icon");
+			prefabs.Add(rv);
+
+			var cart = Prefab("Popup-Cart");
+			var list = Kit.Widget<UIDraggablePanel>(cart, "List");
+			list.gameObject.AddComponent<UIPanel>();
+			var cc = cart.AddComponent<ScreenCartList>();
+			Fields(cc, "listPanel", list, "buttonConfirmDisabler", Fields(Kit.Widget<UIButtonAnimatedDisabler>(cart, "Button-Confirm"), "widgets", new UIWidget[0]), "priceFree", Kit.Child(cart, "Free"));
+			foreach (var n in new[] { "priceNormalObject", "pricePremiumObject", "priceBothObject" }) Kit.Set(cc, n, Price(cart, "Cart-" + n));
+			var row = Engine.NewPrefab("Element-Cart-Position");
+			var pos = row.AddComponent<ScreenCartPosition>();
+			pos.background = Kit.Child(row, "Bg"); pos.textureIcon = Kit.Widget<UITexture>(row, "Icon"); pos.blinkTexture = Kit.Widget<UITexture>(row, "Blink"); pos.labelName = Label(row, "Name");
+			pos.prices = Fields(Kit.Widget<BackOrConfirmPrices>(row, "Prices"), "priceBoth", Price(row, "Both"), "priceNormal", Price(row, "Normal"), "pricePremium", Price(row, "Premium"));
+			pos.materialIcons = Kit.Child(row, "Finishes").transform; pos.customPaintIcons = Kit.Child(row, "Parts").transform;
+			pos.colorIconContainer = Kit.Child(row, "ColorIcon"); pos.colorIcon = Kit.Widget<UISprite>(pos.colorIconContainer, "Color");
+			Button(row, "Button-Delete", row, "OnDeletePressed");
+			prefabs.Add(row);
+		}
+
+		static BackOrConfirmPriceElement Price(GameObject parent, string name)
+		{
+			var e = Kit.Widget<BackOrConfirmPriceElement>(parent, name);
+			e.labelPriceNormal = Label(e.gameObject, name + "-Amount");
+			e.labelPricePremium = Amount(e.gameObject, name + "-Premium");
+			return e;
+		}
+
+		[Test]
+		public void RimsPickedThenDroppedFromTheCart()
+		{
+			Player(funds: 5000);
+			if (!online)
+			{
+				Current.StockCar.Customizations.Rims.ForEach(r => r.PriceId = 102); Current.StockCar.Customizations.StockTints.ForEach(t => t.PriceId = 101);
+				((OfflineSettings)Settings).AddPrice(102, 800); ((OfflineSettings)Settings).AddPrice(101, 300);
+			}
+			Build(RimsAndCart);
+			var hub = Show("Screen-Customization");
+			Frames(() => env.CurrentCar != null && Get<PurchaseManager>().IsCloned(), "car shown");
+			var rims = Go(hub, "Screen-Rims");
+			var tiles = rims.GetComponentsInChildren<ScreenCustomizeRimVariant>();
+			Assert.AreEqual(Current.StockCar.Customizations.Rims.Count, tiles.Length);
+			Assert.IsFalse(rims.GetFirstChildByName("Button-Color").activeSelf);
+			tiles[0].SendMessage("OnPress", true);
+			Engine.RunFrames(5);
+			Assert.IsTrue(tiles[0].selectedMark.activeSelf);
+			Assert.IsTrue(rims.GetFirstChildByName("Button-Color").activeSelf);
+			Assert.AreEqual("$ 800", Text(rims, "priceNormalObject-Amount").Replace(",", ""));
+			Assert.IsNotNull(env.CurrentCar.gameObject.GetFirstChildByName("rimfl").GetComponentInChildren<MeshRenderer>());
+			Press(rims, "Button-Confirm");
+			hub = Shown("Screen-Customization");
+			var tint = Go(hub, "Screen-Tint");
+			tint.GetComponentsInChildren<ScreenCustomizeTintVariant>()[0].SendMessage("OnPress", true);
+			Press(tint, "Button-Confirm");
+			hub = Shown("Screen-Customization");
+
+			// the cart: a row per change; the rims dropped, the total and the car follow; the last row dropped closes it
+			hub.GetComponent<CustomizationMainScreen>().cartPopupName = "Popup-Cart";
+			Press(hub, "Button-Cart");
+			var cart = Shown("Popup-Cart");
+			var rows = cart.GetComponentsInChildren<ScreenCartPosition>();
+			Assert.AreEqual(2, rows.Length);
+			Assert.AreEqual("$ 1100", Text(cart, "Cart-priceNormalObject-Amount").Replace(",", ""));
+			var rimRow = rows.Single(r => r.actionType == PurchaseManagerActions.CustomizationActionType.Rims);
+			Assert.AreEqual("icon-" + Current.StockCar.Customizations.Rims[0].AssetName, rimRow.textureIcon.mainTexture.name);
+			Press(rimRow.gameObject, "Button-Delete");
+			Assert.AreEqual(1, cart.GetComponentsInChildren<ScreenCartPosition>().Length);
+			Assert.AreEqual("$ 300", Text(cart, "Cart-priceNormalObject-Amount").Replace(",", ""));
+			Assert.AreEqual(300, Get<PurchaseManager>().purchaseActions.GetTotalPrice().Amount);
+			Press(cart.GetComponentInChildren<ScreenCartPosition>().gameObject, "Button-Delete");
+			Frames(() => !Screen("Popup-Cart") || !Screen("Popup-Cart").visible, "cart closed");
+			Assert.AreEqual(0, Get<PurchaseManager>().purchaseActions.Count);
+			Assert.IsFalse(hub.GetFirstChildByName("Button-Cart").activeSelf);
+			Assert.IsNull(Get<PurchaseManager>().customization.rims);
+			Assert.AreEqual(5000, Profile.Funds);
+		}
 	}
 }

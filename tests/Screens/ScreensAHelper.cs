@@ -34,14 +34,14 @@ namespace Tests.Screens
 		}
 
 		// The scene's environment of type T with its podium, main camera (ScreenFade, orbit mover), its render settings, and the
-		// bundles as Initializer prepares them, the cars' bundles downloaded.
+		// bundles as Initializer prepares them (the decal library too), the cars' bundles downloaded.
 		protected T Scene<T>(string name) where T : AbstractGarageEnvironment
 		{
 			foreach (var s in new[] { "Decal/ProjectDecalToTexture", "Decal/ProjectDecalToTexturePrev", "Decal/ProjectDecalToTextureNext", "Decal/FinalizePrev", "Decal/FinalizeNext", "Decal/StaticPaintMap" })
 				foreach (var n in new[] { s, s + "_Shape" }) Resources.Assets["coreResources/" + n] = Shader.Find("ShaderLibrary/" + n);
 			foreach (var f in new[] { "carbon_gloss", "gloss", "matte", "metallic", "normal", "pearl" }) Resources.Assets["CarsSharedAssetBundle/Carpaint_" + f] = new Material(Shader.Find("Mobile/CarPaintExtended"));
 			bool preloaded = false;
-			Get<BundleManager>().PrepareResourceBundles(() => Get<CarAssetManager>().PreloadAssets(() => preloaded = true));
+			Get<BundleManager>().PrepareResourceBundles(() => { Get<DecalLibrary>().Init(); Get<CarAssetManager>().PreloadAssets(() => preloaded = true); });
 			Run(() => preloaded, "car assets");
 			foreach (var car in Settings.Cars) CarBundles(car.AssetName);
 			T env = null;

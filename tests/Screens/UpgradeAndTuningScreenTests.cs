@@ -119,10 +119,7 @@ namespace Tests.Screens
 			var screen = Prefab("Screen-Tuning");
 			var c = screen.AddComponent<ScreenTuningActiveController>();
 			Panel(screen);
-			var chart = Kit.Widget<ScreenTuningChart>(screen, "Chart");
-			Kit.Child(chart.gameObject, "Scaler");
-			Fields(chart, "lines", Enumerable.Range(0, 12).Select(i => Kit.Child(chart.gameObject, "Line" + i).transform).ToArray(), "lineRed", Kit.Child(chart.gameObject, "Red").transform,
-				"labelMaxRPM", Label(screen, "MaxRPM"), "labelHalfRPM", Label(screen, "HalfRPM"), "labelMaxSpeed", Label(screen, "MaxSpeed"), "labelHalfSpeed", Label(screen, "HalfSpeed"), "labelSpeed", Label(screen, "Speed"));
+			var chart = Chart(screen);
 			var list = Kit.Widget<ScreenTuningSlidersList>(screen, "Sliders");
 			var sliders = new[] { "OverRev", "FinalDrive", "Gear1", "Gear2", "Gear3", "Gear4", "Gear5", "Gear6" }.Select(n =>
 			{
@@ -139,7 +136,30 @@ namespace Tests.Screens
 			var flipper = Kit.Child(screen, "Flipper");
 			flipper.transform.localScale = new Vector3(30, 20, 1);
 			Fields(c, "chartController", chart, "slidersList", list, "advancedModeFlippers", new[] { flipper.transform }, "resetButtonDisabler", Fields(Kit.Widget<UIButtonAnimatedDisabler>(screen, "Button-Reset"), "widgets", new UIWidget[0]));
+			// the save and load preset screens: the chart and a checkbox per preset (load: and the stock one, disabled while empty)
+			foreach (var (name, count) in new[] { ("Screen-Tuning-SavePreset", 8), ("Screen-Tuning-LoadPreset", 9) })
+			{
+				var p = Prefab(name);
+				var pc = count == 8 ? (MonoBehaviour)p.AddComponent<ScreenTuningSaveController>() : p.AddComponent<ScreenTuningLoadController>();
+				Panel(p);
+				Fields(pc, "chartController", Chart(p), "presetsButtons", Enumerable.Range(0, count).Select(i =>
+				{
+					var b = Kit.Child(p, "Preset" + i);
+					b.AddComponent<BoxCollider>();
+					Label(b, "Label-Preset" + i);
+					Fields(b.AddComponent<UIButtonAnimatedDisabler>(), "widgets", new UIWidget[0]);
+					return Fields(b.AddComponent<UIAnimatedCheckbox>(), "recieverGO", p, "messageName", "OnPresetPressed", "sendParameter", true, "alphaWidgets", new UIWidget[] { Kit.Widget<UISprite>(b, "Mark" + i) });
+				}).ToList());
+			}
 			Load();
+		}
+
+		static ScreenTuningChart Chart(GameObject screen)
+		{
+			var chart = Kit.Widget<ScreenTuningChart>(screen, "Chart");
+			Kit.Child(chart.gameObject, "Scaler");
+			return Fields(chart, "lines", Enumerable.Range(0, 12).Select(i => Kit.Child(chart.gameObject, "Line" + i).transform).ToArray(), "lineRed", Kit.Child(chart.gameObject, "Red").transform,
+				"labelMaxRPM", Label(screen, "MaxRPM"), "labelHalfRPM", Label(screen, "HalfRPM"), "labelMaxSpeed", Label(screen, "MaxSpeed"), "labelHalfSpeed", Label(screen, "HalfSpeed"), "labelSpeed", Label(screen, "Speed"));
 		}
 
 		static string Input(GameObject screen, string slider) { return screen.GetFirstChildByName("Input-" + slider).GetComponent<UIInput>().text; }
@@ -188,6 +208,62 @@ namespace Tests.Screens
 			Assert.AreEqual(3900, RaceTuning.testCarDetails.FinalDrive);
 			Assert.IsNull(RaceTuning.testOpponentGame);
 			RaceTuning.testCarDetails = null;
+		}
+
+		// A preset tapped as NGUI sends it (the checkbox animates, then tells its screen).
+		static void Preset(GameObject screen, int i) { screen.GetFirstChildByName("Preset" + i).SendMessage("OnPress", true); Engine.RunFrames(20); }
+
+		[Test]
+		public void PresetsSavedAndLoadedWithTheirChartsAndTheOverRevKept()
+		{
+			Player();
+			var d = Current.StockCar.Details;
+			if (!online) { d.Gears = new System.Collections.Generic.List<int> { 3300, 2100, 1500, 1150, 920 }; d.FinalDrive = 3500; d.TyresFrontDiam = d.TyresRearDiam = 18; d.TyresFrontProfile = d.TyresRearProfile = 40; d.TyresFrontWidth = d.TyresRearWidth = 245; }
+			BuildTuning();
+			var screen = Show("Screen-Tuning");
+			Frames(() => Input(screen, "FinalDrive") != "", "sliders");
+			string stockFd = Input(screen, "FinalDrive"), stockRpm = Text(screen, "MaxRPM");
+			var line = screen.GetFirstChildByName("Line0").transform;
+			var stockLine = line.localScale.x;
+
+			// a shorter final drive: the chart's first gear line stretched less far; saved to preset B 1/4 (index 3)
+			screen.GetFirstChildByName("FinalDrive").SendMessage("OnSubmit", "4.500");
+			Engine.RunFrames(5);
+			Assert.Less(line.localScale.x, stockLine);
+			Send(screen, "OnSavePressed");
+			var save = Shown("Screen-Tuning-SavePreset");
+			Assert.AreEqual(line.localScale.x, save.GetFirstChildByName("Line0").transform.localScale.x, 0.01f);
+			Assert.AreEqual(L("Preset_B_1_4"), Text(save, "Label-Preset3"));
+			Preset(save, 3);
+			Assert.IsTrue(save.GetFirstChildByName("Button-Confirm").activeSelf);
+			Press(save, "Button-Confirm");
+			Frames(() => Current.TuningPresets != null && Current.TuningPresets.ContainsKey(GearboxTuningPreset.B_1_4), "preset sent");
+			Assert.AreEqual(4500, Current.TuningPresets[GearboxTuningPreset.B_1_4].FinalDrive);
+			if (online) Assert.AreEqual(4500, User(Profile).Cars.Items.Single(x => x.Id == Current.Id).TuningPresets[GearboxTuningPreset.B_1_4].FinalDrive);
+
+			// the tuning and a raised rev limit confirmed: kept on the sliders once the server answered
+			var rev = (Current.StockCar.Details.RevLimiter * 1.1f).ToString("0");
+			screen.GetFirstChildByName("OverRev").SendMessage("OnSubmit", rev);
+			Press(screen, "Button-Confirm");
+			Send(Shown("Popup-AbstractConfirm"), "OnOkPressed");
+			Frames(() => !screen.GetComponent<ScreenTuningActiveController>().ConfirmingInProgress && screen.GetFirstChildByName("Button-Back").activeSelf, "tuned");
+			Assert.AreEqual("4.500", Input(screen, "FinalDrive"));
+			Assert.AreEqual(rev + ".000", Input(screen, "OverRev"));
+
+			// the load screen: the stock chart, then the preset loaded back onto the sliders
+			screen.GetFirstChildByName("FinalDrive").SendMessage("OnSubmit", "3.000");
+			Send(screen, "OnLoadPressed");
+			var load = Shown("Screen-Tuning-LoadPreset");
+			Assert.IsTrue(load.GetFirstChildByName("Preset3").collider.enabled);
+			Assert.IsFalse(load.GetFirstChildByName("Preset0").collider.enabled);
+			Preset(load, 8);
+			Assert.AreEqual(stockRpm, Text(load, "MaxRPM"));
+			Assert.AreEqual(stockLine, load.GetFirstChildByName("Line0").transform.localScale.x, 0.01f);
+			Preset(load, 3);
+			Press(load, "Button-Confirm");
+			Frames(() => screen.GetComponent<UIScreen>().visible, "back");
+			Assert.AreEqual("4.500", Input(screen, "FinalDrive"));
+			Assert.AreNotEqual(stockFd, Input(screen, "FinalDrive"));
 		}
 	}
 }

@@ -10,5 +10,7 @@ public class OfflineCarFactory : CarFactory
 
 	protected override void ApplyCarParams(CarDragRace car, EVTELIX.PlayerCars.PlayerCar playerCar)
 	{
+		if (playerCar.Details.NitroTorqueBonus > 0)
+			car.SetNitroData(playerCar.Details.NitroTorqueBonus, playerCar.Details.NitroDurationInMillis / 1000f);
 	}
 }

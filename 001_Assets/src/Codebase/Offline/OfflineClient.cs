@@ -102,9 +102,14 @@ public class OfflineClient : EVTELIX.Network.Client
 		Action onSuccess, Action<Exception> onFailure)
 	{
 		if (activeTuning != null)
+		{
 			playerCar.ThriftPlayerCar.ActiveTuning = activeTuning;
+			playerCar.Details = playerCar.Details.Clone();
+			playerCar.Details.FinalDrive = activeTuning.FinalDrive;
+			playerCar.Details.Gears = new List<int>(activeTuning.Gears);
+		}
 		if (tuningPresets != null && tuningPresets.Count > 0)
-			playerCar.ThriftPlayerCar.TuningPresets = tuningPresets;
+			playerCar.ThriftPlayerCar.TuningPresets = new Dictionary<GearboxTuningPreset, GearboxTuning>(tuningPresets); // a copy: the screen clears its own
 		if (overRevLimit != null)
 			playerCar.OverRevLimiter = overRevLimit.Value;
 		onSuccess();

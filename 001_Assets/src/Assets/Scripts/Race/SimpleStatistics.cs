@@ -60,7 +60,7 @@ public class SimpleStatistics : MonoBehaviour
 	public void CarFinish()
 	{
 		if (nitroOn)
-			SwitchDataList[0].lengthPercents = nitroIndex;
+			SwitchDataList[nitroIndex].lengthPercents = 1f - SwitchDataList[nitroIndex].relativePosition;
 	}
 
 	protected float GetTime()

@@ -183,7 +183,7 @@ public class TuningAndPresetsData
             }
 
 
-            return CarCalculator.GearRatioVsRpmAndSpeed(desc, CurrentRevLimiter, _launchAndShiftPoints);
+            return CarCalculator.GearRatioVsRpmAndSpeed(desc, stock ? StockRevLimiter : CurrentRevLimiter, _launchAndShiftPoints);
         }
 
         // Preset

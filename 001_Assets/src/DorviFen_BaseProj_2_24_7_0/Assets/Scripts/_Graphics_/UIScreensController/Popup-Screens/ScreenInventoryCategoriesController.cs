@@ -2,6 +2,11 @@ using UnityEngine;
 
 public class ScreenInventoryCategoriesController : UIScreenAbstractController
 {
+    protected override void OnShown()
+    {
+        foreach (ElementInventoryItemsCountLabel label in GetComponentsInChildren<ElementInventoryItemsCountLabel>()) label.Refresh();
+    }
+
     void OnAllSelected()
     {
         ScreenInventoryListController.Category = InventoryCategory.All;
