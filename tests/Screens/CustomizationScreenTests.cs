@@ -127,7 +127,115 @@ namespace Tests.Screens
 			Assert.IsTrue(tint.GetFirstChildByName("Button-Back").activeSelf);
 		}
 
-		// Screen-PaintCustom: the parts, the finishes, the colour picker (hue, saturation, brightness sliders) and the current paint.
+		// The colour picker (hue, saturation, brightness sliders) telling the screen of each change.
+		static ColorPicker Picker(GameObject parent, GameObject screen)
+		{
+			var picker = Kit.Widget<ColorPicker>(parent, "ColorPicker");
+			picker.eventsReciever = screen;
+			picker.background = Kit.Widget<UITexture>(picker.gameObject, "Wheel");
+			picker.background.material = new Material(Shader.Find("Unlit/Texture"));
+			foreach (var n in new[] { "hue", "saturation", "brightness" })
+			{
+				var sl = Kit.Widget<UISlider>(picker.gameObject, n);
+				sl.eventReceiver = picker.gameObject;
+				sl.thumb = Kit.Child(sl.gameObject, "Thumb").transform;
+				sl.thumb.gameObject.AddComponent<ColorPickerThumb>();
+				Kit.Set(picker, n + "Slider", sl);
+				Kit.Set(picker, n + "Indicator", Kit.Widget<UISprite>(picker.gameObject, n + "Indicator"));
+			}
+			return picker;
+		}
+
+		static Touch Finger(int id, float x, float y, TouchPhase phase) { return new Touch { fingerId = id, position = new Vector2(x, y), phase = phase }; }
+
+		// Touches as the engine reports them for one frame.
+		static void Touches(params Touch[] t) { Input.SimulateTouches(t); Engine.RunFrames(1); }
+
+		[Test]
+		public void DecalAddedPlacedColouredMirroredDeletedThenBought()
+		{
+			if (online) server.State.Cars.Items.ForEach(car => car.Customizations.Decals = CarDecals());
+			Player(funds: 5000);
+			if (!online) { Current.StockCar.Customizations.Decals = CarDecals(); ((OfflineSettings)Settings).AddPrice(100, 500); ((OfflineSettings)Settings).AddPrice(103, 200); }
+			DecalPack();
+			Current.CustomizationData.GetDecalsForSide(DecalView.TOP).layers.Add(new DecalLayer { Id = 7, DecalId = 999, Scale = 500, X = 500, Y = 500 });
+			Build(DecalEditor);
+			env.mainCamera.tag = "MainCamera";
+			var hub = Show("Screen-Customization");
+			Frames(() => env.CurrentCar != null && Get<PurchaseManager>().IsCloned(), "car shown");
+			var screen = Go(hub, "Screen-CustomizationDecals");
+			var decals = Get<PurchaseManager>().decals;
+			Assert.IsTrue(screen.GetFirstChildByName("Side-RIGHT").GetFirstChildByName("Selected").activeSelf);
+
+			// a decal picked in the popup is placed on the right side
+			Press(screen, "Button-Add");
+			var popup = Shown("Popup-SelectNewDecal");
+			var items = popup.GetFirstChildByName("List").transform.Cast<Transform>().ToList();
+			CollectionAssert.AreEqual(new[] { "flame_icon", "star_icon" }, items.Select(t => t.GetComponentInChildren<UITexture>().mainTexture.name));
+			items[0].SendMessage("OnPress", true);
+			Frames(() => decals.GetDecalsForSide(DecalView.RIGHT).layers.Count == 1, "decal added");
+			var layer = decals.GetDecalsForSide(DecalView.RIGHT).layers[0];
+			Assert.AreEqual("$ 500", Text(screen, "priceNormalObject-Amount").Replace(",", ""));
+
+			// one finger moves it; two fingers spread and turn it: twice the size, a quarter turn
+			int x = layer.X;
+			Touches(Finger(1, 640, 360, TouchPhase.Began)); Touches(Finger(1, 700, 360, TouchPhase.Moved)); Touches(Finger(1, 700, 360, TouchPhase.Ended)); Touches();
+			Assert.AreNotEqual(x, layer.X);
+			Touches(Finger(1, 600, 360, TouchPhase.Began)); Touches(Finger(1, 600, 360, TouchPhase.Stationary), Finger(2, 700, 360, TouchPhase.Began));
+			Touches(Finger(1, 600, 360, TouchPhase.Stationary), Finger(2, 600, 560, TouchPhase.Moved)); Touches(Finger(1, 600, 360, TouchPhase.Ended), Finger(2, 600, 560, TouchPhase.Ended)); Touches();
+			Assert.AreEqual(1000, layer.Scale);
+			Assert.AreEqual(90000, layer.Angle);
+
+			// flipped, coloured (the colour is priced), mirrored onto the left side (priced as another decal), then placed
+			Press(screen, "Button-Flip");
+			Assert.IsTrue(layer.Flipped);
+			Press(screen, "Button-Color");
+			var picker = screen.GetComponentInChildren<ColorPicker>();
+			picker.hueSlider.sliderValue = 0.5f; picker.saturationSlider.sliderValue = 1f; picker.brightnessSlider.sliderValue = 1f;
+			Engine.RunFrames(5);
+			Assert.AreEqual(CarCustomizationData.FromColor(picker.brightnessIndicator.color), layer.Color);
+			Assert.AreEqual("$ 700", Text(screen, "priceNormalObject-Amount").Replace(",", ""));
+			Press(screen, "Button-ColorDone");
+			Press(screen, "Button-Mirror", 100);
+			var mirrored = decals.GetDecalsForSide(DecalView.LEFT).layers.Single();
+			Assert.AreEqual(-layer.Angle, mirrored.Angle);
+			Assert.IsFalse(mirrored.Flipped);
+			Assert.AreEqual("$ 1400", Text(screen, "priceNormalObject-Amount").Replace(",", ""));
+			Press(screen, "Button-Confirm");
+			Assert.AreEqual(1400, Get<PurchaseManager>().purchaseActions.GetTotalPriceForDecals().Amount);
+
+			// the left one picked in the list of that side and deleted
+			screen.GetFirstChildByName("Side-LEFT").SendMessage("OnPress", true);
+			Engine.RunFrames(30);
+			var installed = screen.GetFirstChildByName("Installed").transform.Cast<Transform>().Where(t => t.name != "Button-Add").ToList();
+			Assert.AreEqual(1, installed.Count);
+			installed[0].SendMessage("OnPress", true);
+			Engine.RunFrames(10);
+			Press(screen, "Button-Delete");
+			Assert.IsEmpty(decals.GetDecalsForSide(DecalView.LEFT).layers);
+
+			// on the top a decal the car no longer lists: pressing it edits nothing
+			screen.GetFirstChildByName("Side-TOP").SendMessage("OnPress", true);
+			Engine.RunFrames(30);
+			screen.GetFirstChildByName("Installed").transform.Cast<Transform>().First(t => t.name != "Button-Add").SendMessage("OnPress", true);
+			Engine.RunFrames(10);
+			Assert.IsFalse(screen.GetFirstChildByName("Confirm").activeSelf);
+
+			// back in the hub the cart holds the coloured decal
+			Assert.AreEqual("$ 700", Text(screen, "priceNormalObject-Amount").Replace(",", ""));
+			Press(screen, "Button-Back");
+			hub = Shown("Screen-Customization");
+			Assert.AreEqual("$ 700", Text(hub, "priceNormalObject-Amount").Replace(",", ""));
+			Press(hub, "Button-Confirm");
+			Frames(() => Get<PurchaseManager>().purchaseActions.Count == 0, "bought");
+			Assert.AreEqual(4300, Profile.Funds);
+			var bought = Current.CustomizationData.GetDecalsForSide(DecalView.RIGHT).layers.Single();
+			Assert.AreEqual(900, bought.DecalId);
+			Assert.IsTrue(bought.Flipped && bought.__isset.color);
+			if (online) Assert.AreEqual(900, User(Profile).Cars.Items.Single(c => c.Id == Current.Id).Customization.Decals[DecalView.RIGHT].Single().DecalId);
+		}
+
+		// Screen-PaintCustom: the parts, the finishes, the colour picker and the current paint.
 		void CustomPaint()
 		{
 			var paint = Prefab("Screen-PaintCustom");
@@ -144,19 +252,7 @@ namespace Tests.Screens
 				v.paintType = f; v.backgroundsNormal = new UIWidget[0]; v.backgroundsSelected = new UIWidget[0]; v.textureFX = Kit.Widget<UITexture>(v.gameObject, "FX");
 				return v;
 			}).ToArray();
-			var picker = c.colorPicker = Kit.Widget<ColorPicker>(paint, "ColorPicker");
-			picker.eventsReciever = paint;
-			picker.background = Kit.Widget<UITexture>(picker.gameObject, "Wheel");
-			picker.background.material = new Material(Shader.Find("Unlit/Texture"));
-			foreach (var n in new[] { "hue", "saturation", "brightness" })
-			{
-				var sl = Kit.Widget<UISlider>(picker.gameObject, n);
-				sl.eventReceiver = picker.gameObject;
-				sl.thumb = Kit.Child(sl.gameObject, "Thumb").transform;
-				sl.thumb.gameObject.AddComponent<ColorPickerThumb>();
-				Kit.Set(picker, n + "Slider", sl);
-				Kit.Set(picker, n + "Indicator", Kit.Widget<UISprite>(picker.gameObject, n + "Indicator"));
-			}
+			c.colorPicker = Picker(paint, paint);
 			c.currentPaint = Kit.Widget<ScreenCurrentPaint>(paint, "CurrentPaint");
 			c.currentPaint.colorWidget = Kit.Widget<UISprite>(c.currentPaint.gameObject, "Color");
 			c.currentPaint.finishIcons = System.Enum.GetNames(typeof(PaintFinishType)).Select(f => Kit.Child(c.currentPaint.gameObject, "Icon-" + f)).ToArray();
@@ -166,6 +262,60 @@ namespace Tests.Screens
 			anim.labelTargets = new System.Collections.Generic.List<UIButtonAnimationColorScaleList.AnimationLabelElement>();
 			Fields(part.AddComponent<ScreenPaintElementButton>(), "backgroundSelectedContainer", Kit.Child(part, "Selected").transform, "detailsIconsAndLabels", new GameObject[0], "textureFX", Kit.Widget<UITexture>(part, "FX"));
 			prefabs.Add(part);
+		}
+
+		// The decal pack "street" downloaded (a shape that takes a colour, an image); the car's decals priced 500 and 200 for the colour.
+		void DecalPack()
+		{
+			var pack = Engine.NewPrefab("street").AddComponent<DecalPackDesc>();
+			Kit.Set(pack, "_info", new[] { "flame", "star" }.Select(n => new DecalPackDesc.DecalInfo { name = n, sizeInMemory = 1000 }).ToArray());
+			Bundle("Decals_street_desc", ("street", pack.gameObject));
+			Bundle("Decals_street_icons", ("flame_icon", new Texture2D(2, 2) { name = "flame_icon" }), ("star_icon", new Texture2D(2, 2) { name = "star_icon" }));
+			Bundle("Decals_street_content", new[] { ("flame", Decal.DecalType.Shape), ("star", Decal.DecalType.Image) }.Select(d => (d.Item1, (Object)Fields(Engine.NewPrefab(d.Item1).AddComponent<Decal>(),
+				"_decalType", d.Item2, "_bitmap", new Texture2D(8, 8), "_alpha", new Texture2D(8, 8)).gameObject)).ToArray());
+		}
+
+		static System.Collections.Generic.List<CustomizationAsset> CarDecals() { return new[] { "flame", "star" }.Select((n, i) => new CustomizationAsset { Id = 900 + i, AssetName = "street/" + n, PriceId = 100, PaintPriceId = 103 }).ToList(); }
+
+		// Screen-CustomizationDecals: the side buttons, the placed decals with the add button, the edit buttons, the colour mode with its picker; Popup-SelectNewDecal.
+		void DecalEditor()
+		{
+			var screen = Prefab("Screen-CustomizationDecals");
+			var c = screen.AddComponent<ScreenCustomizeDecalsController>();
+			Panel(screen);
+			c.cameraPlacers = Kit.Widget<CustomizationCameraPlacers>(screen, "Placers");
+			foreach (var side in new[] { "LEFT", "RIGHT", "TOP" }) Kit.Widget<CustomizationCameraPlacer>(c.cameraPlacers.gameObject, side);
+			c.modeDecalsElements = Kit.Child(screen, "ModeDecals");
+			c.modeColorElements = Kit.Child(screen, "ModeColor");
+			c.modeDecalsElements.AddComponent<UIPanel>(); c.modeColorElements.AddComponent<UIPanel>();
+			c.installedDecalsList = Kit.Widget<ScreenInstalledDecalsList>(c.modeDecalsElements, "Installed");
+			c.installedDecalsList.controller = c;
+			c.installedDecalsList.addButton = Kit.Child(c.installedDecalsList.gameObject, "Button-Add");
+			UIButtonAnimatedDisabler B(GameObject parent, string name, string message) { return Fields(Button(parent, name, screen, message).AddComponent<UIButtonAnimatedDisabler>(), "widgets", new UIWidget[0]); }
+			c.buttonDeleteAll = B(c.modeDecalsElements, "Button-DeleteAll", "OnDeleteAllPressed"); c.buttonDeleteOne = B(c.modeDecalsElements, "Button-Delete", "OnDeleteOnePressed");
+			c.buttonFlip = B(c.modeDecalsElements, "Button-Flip", "OnFlipPressed"); c.buttonMirror = B(c.modeDecalsElements, "Button-Mirror", "OnMirrorPressed");
+			c.buttonPreview = B(c.modeDecalsElements, "Button-Preview", "OnPreviewPressed"); c.buttonColor = B(c.modeDecalsElements, "Button-Color", "OnChangeColorPressed");
+			Button(c.modeColorElements, "Button-ColorDone", screen, "OnChangeColorEndPressed");
+			c.sideSelectionButtons = new[] { DecalView.LEFT, DecalView.RIGHT, DecalView.TOP }.Select(sd =>
+			{
+				var v = Fields(Kit.Widget<UIButtonAnimatedDisabler>(c.modeDecalsElements, "Side-" + sd), "widgets", new UIWidget[0]).gameObject.AddComponent<ScreenDecalsSideVariant>();
+				v.side = sd; v.controller = c; v.selectedMark = Kit.Child(v.gameObject, "Selected");
+				return v;
+			}).ToArray();
+			c.modeColorPulseFX = Kit.Child(c.modeColorElements, "Pulse");
+			Fields(c.modeColorPulseFX.AddComponent<UIAlphaChangeTwoAnimation>(), "widget1", Kit.Widget<UISprite>(c.modeColorPulseFX, "W1"), "widget2", Kit.Widget<UISprite>(c.modeColorPulseFX, "W2"));
+			c.currentDecalPaint = Kit.Widget<ScreenCurrentPaint>(c.modeColorElements, "CurrentPaint");
+			c.currentDecalPaint.colorWidget = Kit.Widget<UISprite>(c.currentDecalPaint.gameObject, "Color");
+			c.currentDecalPaint.finishIcons = new GameObject[0];
+			c.currentDecalPaintOnButton = Kit.Widget<UISprite>(c.buttonColor.gameObject, "Color");
+			c.colorPicker = Picker(c.modeColorElements, screen);
+			var item = Engine.NewPrefab("Element-InstalledDecal");
+			Kit.Widget<UITexture>(item, "Icon"); Kit.Child(item, "SelectedMark");
+			var popup = Prefab("Popup-SelectNewDecal");
+			popup.AddComponent<ScreenSelectNewDecalController>().listTransform = Kit.Child(popup, "List").transform;
+			var variant = Engine.NewPrefab("Element-NewDecal-Variant");
+			Kit.Widget<UITexture>(variant, "Icon");
+			prefabs.AddRange(new[] { item, variant });
 		}
 
 		[Test]

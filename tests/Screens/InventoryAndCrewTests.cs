@@ -4,6 +4,7 @@ using EVTELIX.Network.Thrift.Model;
 using NUnit.Framework;
 using Tests.UI;
 using UnityEngine;
+using EventType = EVTELIX.Network.Thrift.Model.EventType;
 
 namespace Tests.Screens
 {
@@ -264,6 +265,38 @@ namespace Tests.Screens
 			Frames(() => Application.loadedLevelName == "RaceDriver", "test race");
 			Assert.AreEqual(online ? 10 : 7, Profile.PremiumFunds);
 			Assert.IsTrue(Profile.GetCrewMember(CrewSpeciality.RACER).LastUseTime > 0);
+		}
+
+		// The promoter lists the special events; one the car lacks is created for the current car.
+		[Test]
+		public void PromoterCreatesASpecialEvent()
+		{
+			Player(10, new List<InventoryItem>());
+			var p = Prefab("Popup-CrewMember-Promoter");
+			var list = Kit.Child(p, "List");
+			list.AddComponent<UIPanel>();
+			Fields(p.AddComponent<ScreenCrewMemberPromoterController>(), "memberIcon", Crew(p, CrewSpeciality.PROMOTER), "listContainerTransform", list.transform, "draggablePanel", list.AddComponent<UIDraggablePanel>(),
+				"labelActionDescription", Label(p, "Action"), "buttonActionDisabler", Disabled(p, "Button-Create", p, "OnCreateEventPressed"));
+			var e = Engine.NewPrefab("Element-PromoterEvent");
+			Fields(e.AddComponent<ScreenPromoterEvent>(), "backgroundSelected", Kit.Child(e, "Selected"), "iconCircle", Kit.Widget<UISprite>(e, "Circle"), "labelName", Label(e, "Name"), "iconsContainerTransform", Kit.Child(e, "Icons").transform);
+			prefabs.Add(e);
+			Common();
+			Load();
+			var screen = Show("Popup-CrewMember-Promoter");
+			var events = screen.GetComponentsInChildren<ScreenPromoterEvent>();
+			Assert.AreEqual(9, events.Length);
+			Assert.IsFalse(events[0].AvailableForCreating, "no clan race completed");
+			Assert.AreEqual(L("labelNoSpecialEventsAvailable"), Text(screen, "Action"));
+			var nitro = events.Single(x => x.eventType == EventType.CONSUMABLE_NITROUS_KIT);
+			Assert.IsTrue(nitro.AvailableForCreating);
+			nitro.SendMessage("OnClick");
+			Assert.AreEqual("Create " + L("CONSUMABLE_NITROUS_KIT"), Text(screen, "Action"));
+			Press(screen, "Button-Create");
+			WakeIfAsleep();
+			Frames(() => Screen("Popup-CrewMember-Promoter") == null, "event created");
+			Assert.AreEqual(1, Current.Events.Count(x => x.Type == EventType.CONSUMABLE_NITROUS_KIT));
+			Assert.IsTrue(Profile.GetCrewMember(CrewSpeciality.PROMOTER).LastUseTime > 0);
+			Assert.AreEqual(online ? 10 : 7, Profile.PremiumFunds);
 		}
 
 		// The car header offers the transition (online: the first car becomes its race version; offline cars have none).

@@ -1,6 +1,7 @@
 using System.Linq;
 using EVTELIX.Network.Thrift.Model;
 using NUnit.Framework;
+using Tests.Network;
 using Tests.UI;
 using UnityEngine;
 
@@ -77,6 +78,10 @@ namespace Tests.Screens
 			Fields(cls.AddComponent<ScreenShopFilterClassesListElement>(), "textureFX", Kit.Widget<UITexture>(cls, "FX"), "background", Kit.Widget<UISprite>(cls, "Bg"), "labelName", Label(cls, "Name"),
 				"labelTier", Label(cls, "Tier")).Gray();
 			prefabs.AddRange(new[] { brand, cls, Engine.NewPrefab("Element-Brand-Empty") });
+
+			var dl = Prefab("Popup-ConfirmDownloadCars");
+			Fields(dl.AddComponent<DownloadCarsScreen>(), "message", Label(dl, "Message"), "sizeLabel", Label(dl, "Size"), "sizeAllLabel", Label(dl, "SizeAll"),
+				"downloadButton", Button(dl, "Button-Download", dl, "Download"), "downloadAllButton", Button(dl, "Button-DownloadAll", dl, "DownloadAll"));
 
 			var rename = Prefab("Popup-CarRename");
 			var rc = rename.AddComponent<ScreenCarRenameController>();
@@ -219,6 +224,41 @@ namespace Tests.Screens
 			Assert.AreEqual(car.ModelName, Current.Name);
 			Assert.AreEqual(5, Profile.PremiumFunds);
 			if (online) Assert.AreEqual(5, User(Profile).Profile.PremiumFunds);
+		}
+
+		// A car whose bundles the server lists, after the start, newer than those here: its tile offers the download (offline all cars are shipped);
+		// the files come over HTTP from the config's endpoint, then the car is shown.
+		[Test]
+		public void CarBundlesDownloadedFromTheShop()
+		{
+			var names = new[] { "-garage", "-shared", "-race" }.Select(x => "mustang_gt" + x).ToArray();
+			var http = new Endpoint(names.ToDictionary(n => n + "-2-" + BundleManager.GetBundlesHash() + BundleManager.GetPlatformSuffix() + ".bytes", n => new byte[100000]), false);
+			try
+			{
+				Player(funds: 30000);
+				server.State.Config.ResourceDownload.Endpoints.Add(new ResourceDownloadEndpoint { Url = http.Url, Priority = 1 });
+				foreach (var n in names) server.State.Bundles.Add(new EVTELIX.Network.Thrift.Model.Bundle { Name = n, Timestamp = 2, Size = 100000 });
+				bool synced = !online;
+				if (online) new Updater().Request(Settings).Update(Client, () => synced = true, e => Assert.Fail(e.Message));
+				Run(() => synced, "bundle list");
+				Build();
+				var main = Show("Screen-ShopMain");
+				Frames(() => main.GetComponent<ShopMainScreen>().CanPreview, "shown");
+				Assert.AreEqual(online, Cards(main).Any(x => x.NotDownloaded));
+				if (!online) return;
+				var card = Cards(main).Single(x => x.NotDownloaded);
+				Assert.AreEqual("mustang_gt", Settings.Cars[card.carId].AssetName);
+				Tap(card, "OnClick");
+				var popup = Shown("Popup-ConfirmDownloadCars");
+				Assert.AreEqual(L("carDownloadConfirm").Replace("%n", "Mustang GT"), Text(popup, "Message"));
+				Assert.AreEqual("0.3 Mb", Text(popup, "Size"));
+				Press(popup, "Button-Download");
+				Frames(() => !card.NotDownloaded && env.CurrentCar != null && env.CurrentCar.name == "mustang_gt", "downloaded and shown");
+				Assert.IsTrue(names.All(n => Settings.Bundles[n].IsDownloadedLatest));
+				Assert.AreEqual(3, http.Requests);
+				Assert.AreSame(card, Selected(main));
+			}
+			finally { http.Stop(); }
 		}
 	}
 

@@ -13,7 +13,7 @@ namespace Tests.Screens
 	{
 		public UpgradeAndTuningScreenTests(bool online) : base(online) { }
 
-		void BuildUpgrades()
+		void BuildUpgrades(System.Action<GameObject> more = null)
 		{
 			var screen = Prefab("Screen-Upgrades-3D");
 			var c = screen.AddComponent<ScreenUpgrades3DController>();
@@ -46,6 +46,7 @@ namespace Tests.Screens
 					"StockLabel", Label(b, "Stock"), "FxGO", Kit.Widget<UISprite>(b, "FX").gameObject, "reactOnClick", !name.EndsWith("Market"));
 				prefabs.Add(b);
 			}
+			more?.Invoke(screen);
 			NotEnoughPopups();
 			Load();
 		}
@@ -111,6 +112,45 @@ namespace Tests.Screens
 			Send(popup, "OnBackPressed");
 			Assert.IsNull(Current.GetActiveUpgrade(UpgradeCategory.ENGINE, UpgradeUnit.UNIT_1));
 			Assert.AreEqual(500, Profile.Funds);
+		}
+
+		// The category panels around the car's points (the screen camera's anchors, a panel per category with its border,
+		// label and tweens, the leader-line prefabs); the screen opens before the car is on the podium, which comes a moment later.
+		[Test]
+		public void CategoryPanelsPlacedOnceTheCarArrives()
+		{
+			Player();
+			var env = Scene<GarageEnvironment>("GarageEnvironment");
+			BuildUpgrades(screen =>
+			{
+				var cam = screen.GetFirstChildByName("Camera");
+				foreach (var (side, at) in new[] { (UIAnchor.Side.Left, new Vector3(-640, 0)), (UIAnchor.Side.Top, new Vector3(0, 360)), (UIAnchor.Side.Bottom, new Vector3(0, -360)) })
+				{
+					var a = Kit.Widget<UIAnchor>(cam, "Anchor-" + side);
+					a.side = side; a.transform.localPosition = at;
+				}
+				var cp = screen.GetComponent<ScreenUpgrades3DController>().categoryPanels = Kit.Widget<CategoryPanels>(cam, "Categories");
+				cp.linePrefab = Engine.NewPrefab("Line"); cp.linePrefab.AddComponent<UISprite>();
+				cp.circlePrefab = Engine.NewPrefab("Circle"); cp.circlePrefab.AddComponent<UISprite>();
+				foreach (UpgradeCategory c in System.Enum.GetValues(typeof(UpgradeCategory)))
+				{
+					var e = Kit.Widget<ElementUpgrades3DCategory>(cp.gameObject, "Category-" + c);
+					e.categoryPanels = cp; e.category = c; e.markWidgets = new UIWidget[0];
+					Kit.Widget<UISprite>(e.gameObject, "Border-Normal"); Label(e.gameObject, "Label", c.ToString()).gameObject.AddComponent<UIAnchor>();
+					Kit.Widget<UISprite>(Kit.Child(e.gameObject, "TweenPanel"), "Bg").transform.localScale = new Vector3(200, 200, 1); Kit.Child(e.gameObject, "TweenScale");
+				}
+			});
+			var screen = Show("Screen-Upgrades-3D");
+			Assert.IsNull(env.CurrentCar);
+			env.ShowPlayerCar(Current, () => { });
+			Engine.RunFrames(300);
+			Assert.IsNotNull(env.CurrentCar);
+			var panels = screen.GetComponentsInChildren<ElementUpgrades3DCategory>();
+			Assert.IsTrue(panels.All(e => e.gameObject.GetFirstChildByName("Circle") != null && e.transform.localPosition != Vector3.zero));
+			var nitro = panels.Single(e => e.category == UpgradeCategory.NITRO);
+			nitro.SendMessage("OnPress", true);
+			Engine.RunFrames(20);
+			Assert.IsTrue(nitro.Selected);
 		}
 
 		// Screen-Tuning: the chart, the sliders (over-rev, final drive, six gears), the flipped arrows of the advanced mode.

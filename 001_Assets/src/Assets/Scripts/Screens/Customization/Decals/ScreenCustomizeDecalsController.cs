@@ -582,7 +582,7 @@ public class ScreenCustomizeDecalsController : AbstractCustomizationScreen
 	{
 		if (decalsActionState != DecalsActionState.Idle) return;
 
-		if (decalLayer != null)
+		if (decalLayer != null && _purchaseManager.decals.GetDecalInfo(decalLayer.DecalId) != null)
 		{
 			currentDecal = new DecalLayerInfo(currentSelectedSide, decalLayer);
 			currentDecal.Clone();

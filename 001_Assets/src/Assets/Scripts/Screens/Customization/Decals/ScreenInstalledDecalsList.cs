@@ -72,8 +72,7 @@ public class ScreenInstalledDecalsList : MonoBehaviour
 			AddMessage(item, "OnItemPressed");
 			_items[item] = layer;
 			CustomizationAsset info = _purchaseManager.decals.GetDecalInfo(layer.DecalId);
-			iconIDs.Add(info != null ? info.AssetName : string.Empty);
-			itemsInOrder.Add(item);
+			if (info != null) { iconIDs.Add(info.AssetName); itemsInOrder.Add(item); }
 			ix += step;
 		}
 		if (addButton != null)

@@ -81,6 +81,7 @@ public class CategoryPanels : MonoBehaviour {
 	private IEnumerator CreateCarPoints(CarGarage car) {
 		if (car == null) {
 			yield return new WaitForSeconds(2f);
+			car = garageManager.GetGarageEnvironment().CurrentCar;
 		}
 		
 		carPoints[0] = car.gameObject.GetFirstChildByNamePart(ENGINE).transform;
