@@ -495,7 +495,7 @@ namespace GameServer
             if (error != null) return new CrewManagerResponse { Error = error.Value };
             int id = r.__isset.itemPricelistId ? r.ItemPricelistId : 0;
             u.Profile.ManagerRacesCount += id == network_commonConstants.CREW_MANAGER_10_RACES_PRICE_ID ? 10
-                : id == network_commonConstants.CREW_MANAGER_50_RACES_PRICE_ID ? 50 : id == network_commonConstants.CREW_MANAGER_200_RACES_PRICE_ID ? 200 : 5;
+                : id == network_commonConstants.CREW_MANAGER_50_RACES_PRICE_ID ? 50 : id == network_commonConstants.CREW_MANAGER_200_RACES_PRICE_ID ? 200 : 3;
             u.Profile.Crew[CrewSpeciality.MANAGER].LastUseTime = State.Now();
             return new CrewManagerResponse { Profile = Changed() };
         }

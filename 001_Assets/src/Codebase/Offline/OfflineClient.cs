@@ -251,12 +251,10 @@ public class OfflineClient : EVTELIX.Network.Client
 	{
 		if (!Charge(price, onFailure))
 			return;
-		if (itemPriceID.HasValue)
-		{
-			int id = itemPriceID.Value;
-			int races = id == network_commonConstants.CREW_MANAGER_10_RACES_PRICE_ID ? 10 : id == network_commonConstants.CREW_MANAGER_50_RACES_PRICE_ID ? 50 : 200;
-			Store(new Profile2 { ManagerRacesCount = settings_.Profile.ManagerRacesCount + races });
-		}
+		// The free variant, with no price id, is the manager's 3 races (ScreenCrewMemberManagerController).
+		int? id = itemPriceID;
+		int races = id == null ? 3 : id == network_commonConstants.CREW_MANAGER_10_RACES_PRICE_ID ? 10 : id == network_commonConstants.CREW_MANAGER_50_RACES_PRICE_ID ? 50 : 200;
+		Store(new Profile2 { ManagerRacesCount = settings_.Profile.ManagerRacesCount + races });
 		UseCrewMember(CrewSpeciality.MANAGER);
 		onSuccess();
 	}
