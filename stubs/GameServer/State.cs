@@ -147,13 +147,18 @@ namespace GameServer
                 || (u.Profile.Email != null && string.Equals(u.Profile.Email, usernameOrEmail, StringComparison.OrdinalIgnoreCase)));
         }
 
-        // A new player: funds, an unlocked game, a crew, and the first stock car.
+        // What a new player has unlocked: the street tier and the first car's class, training and career events.
+        // Nothing here unlocks more; a test that starts behind the licences sets this itself.
+        public UnlockableContent[] NewPlayerUnlocks = { UnlockableContent.TIER_STREET, UnlockableContent.CAR_CLASS_S_COMPACT_SPORTS,
+            UnlockableContent.EVENT_GROUP_TRAINING, UnlockableContent.EVENT_GROUP_CAREER };
+
+        // A new player: funds, the new player's unlocks, a crew, and the first stock car.
         public User CreateUser(byte[] password)
         {
             var user = new User { Id = NextId() };
             user.PasswordHash = EVTELIX.Util.Password.RehashPassword(password, user.Id);
             var unlocked = new BitArray(48);
-            foreach (int content in Enum.GetValues<UnlockableContent>()) unlocked[content] = true;
+            foreach (int content in NewPlayerUnlocks) unlocked[(int)content] = true;
             var bytes = new byte[6];
             unlocked.CopyTo(bytes, 0);
             user.Profile = new Profile

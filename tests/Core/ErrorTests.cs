@@ -24,6 +24,7 @@ namespace Tests.Core
             Run(() => Screen("Popup-NetworkError") != null && Screen("Popup-NetworkError").visible, "network error popup");
 
             server = new GameServer.Server(port);
+            server.State.NewPlayerUnlocks = System.Enum.GetValues<EVTELIX.Network.Thrift.Model.UnlockableContent>(); // the tests' players start behind the licences
             server.Start();
             Press(Screen("Popup-NetworkError").transform.Find("Button-TryAgain").gameObject);
             Run(() => Application.loadedLevelName == "Map", "registered after trying again");

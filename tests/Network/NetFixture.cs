@@ -29,6 +29,7 @@ namespace Tests.Network
             SetSettingsFile("");
             typeof(Initializer).GetField("prefabsLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false); // none in a fresh engine
             server = new GameServer.Server(0);
+            server.State.NewPlayerUnlocks = System.Enum.GetValues<EVTELIX.Network.Thrift.Model.UnlockableContent>(); // the tests' players start behind the licences
             server.Start();
             Options.Host = server.Host + ":" + server.Port;
         }
