@@ -54,7 +54,11 @@ namespace Tests.Screens
 			GameObject ci = Kit.Child(info.gameObject, "ConsumableInfo"), bi = Kit.Child(info.gameObject, "BlueprintInfo");
 			Fields(info, "ConsumableInfoGO", ci, "BlueprintInfoGO", bi, "ConsumableNameLabel", Label(ci, "ItemName"), "ConsumableDescLabel", Label(ci, "ItemDesc"),
 				"ConsumableIcon", Tile(Kit.Child(ci, "ItemIcon")), "ConsumableSellButtonDisabler", Disabled(ci, "Button-Sell", info.gameObject, "OnSellPressed"),
-				"BlueprintSellButtonDisabler", Disabled(bi, "Button-SellPart", info.gameObject, "OnSellPressed"));
+				"BlueprintSellButtonDisabler", Disabled(bi, "Button-SellPart", info.gameObject, "OnSellPressed"), "BlueprintNameLabel", Label(bi, "PartName"), "BlueprintDescLabel", Label(bi, "PartDesc"),
+				"BlueprintIcon", Tile(Kit.Child(bi, "PartIcon")), "BlueprintCarRestrictionLabel", Label(bi, "PartCar"), "BlueprintUnitSprite", Kit.Widget<UISprite>(bi, "PartUnit"),
+				"ParameterNameLabelsList", Enumerable.Range(0, 3).Select(i => Label(bi, "ParamName" + i)).ToList(), "ParameterValueLabelsList", Enumerable.Range(0, 3).Select(i => Label(bi, "ParamValue" + i)).ToList(),
+				"ParameterArrowsList", Enumerable.Range(0, 3).Select(i => Kit.Widget<UISprite>(bi, "ParamArrow" + i)).ToList(), "BlueprintPrice", Fields(Kit.Widget<ElementUpgradePrice>(bi, "PartPrice"),
+				"AmountLabel", Label(bi, "PartPriceAmount"), "ConsumableGO", Kit.Child(bi, "PartPriceConsumable"), "MechanicGO", Kit.Child(bi, "PartPriceMechanic")));
 		}
 
 		void Common()
@@ -157,6 +161,32 @@ namespace Tests.Screens
 			Send(Shown("Popup-AbstractConfirm-PremiumPrice"), "OnOkPressed");
 			Assert.IsTrue(Shown("Popup-NotEnoughPremium").activeSelf);
 			Assert.AreEqual(11, Profile.InventorySlotsTotal);
+		}
+
+		// A part sold: its info (car, unit, install price), then the dialogue at the car's sale price for it, one only.
+		[Test]
+		public void SellAPart()
+		{
+			var part = Part();
+			Player(20, new List<InventoryItem> { new InventoryItem { Id = 504, UpgradeBlueprint = part } });
+			var unit = Settings.Cars[part.CarId].Upgrades.Engine.Unit_1; // the part's prices as the car data holds them
+			unit.BlueprintInstallPrice = new Dictionary<int, Price> { [1] = new Price { Amount = 300 } };
+			unit.BlueprintSalePrice = new Dictionary<int, Price> { [1] = new Price { Amount = 700 } };
+			BuildInventory();
+			Press(Show("Popup-Inventory"), "Button-Blueprints");
+			var list = Shown("Popup-Inventory-List");
+			Tap(Tiles(list)[0]);
+			Assert.AreEqual(L("Item-Blueprint-Car").Replace("{1}", Settings.Cars[part.CarId].ModelName), Text(list, "PartCar"));
+			Assert.AreEqual("Node-ENGINE-UNIT_1", list.GetFirstChildByName("PartUnit").GetComponent<UISprite>().spriteName);
+			Assert.AreEqual("$ 300", Text(list, "PartPriceAmount"));
+			Press(list, "Button-SellPart");
+			Press(list, "Button-Plus");
+			Assert.AreEqual("$ 700", Text(list, "SellFunds"));
+			Press(list, "Button-SellConfirm");
+			Frames(() => !list.GetFirstChildByName("SellDialogue").activeSelf, "sold");
+			Assert.AreEqual(100700, Profile.Funds);
+			Assert.IsNull(Own(504));
+			if (online) Assert.IsEmpty(User(Profile).Profile.InventoryItems);
 		}
 
 		// A won part that did not fit: its slot is offered beside it; cancelled, then bought, the part reaches the inventory.

@@ -11,6 +11,7 @@ namespace Tests.Visuals
 	{
 		static readonly string[] Points = { "Front1", "Front2", "Camera", "Poi" };
 		static readonly Vector3 CloseUp = new Vector3(4f, 1.5f, -6f);
+		static readonly Quaternion Flyover = Quaternion.Euler(20f, 90f, 0f);
 
 		static AnimationCurve Line(float v0, float v1) { return new AnimationCurve(new Keyframe(0f, v0, v1 - v0, v1 - v0), new Keyframe(1f, v1, v1 - v0, v1 - v0)); }
 
@@ -23,10 +24,11 @@ namespace Tests.Visuals
 			return clip;
 		}
 
-		// The tracks as the artists made them: a start cut scene moving along x at 5 m up; the race camera's path, 500 m of the
-		// player's front point (from the start at x=10) with the camera 8 m behind, 2 m up, 6 m aside, looking at the middle of
-		// the road, a relative-position clip over 10 m of lead, blank nitro and finish clips; the close-up 1.5 s to 0.2 s before
-		// the finish when the cars are within 100 m, slowing time from 0.5 s before it.
+		// The tracks as the artists made them: a start cut scene moving along x at 5 m up, two one-second flyover clips along x
+		// at 10 m up; the race camera's path, 500 m of the player's front point (from the start at x=10) with the camera 8 m
+		// behind, 2 m up, 6 m aside, looking at the middle of the road, a relative-position clip over 10 m of lead, blank nitro
+		// and finish clips; the close-up 1.5 s to 0.2 s before the finish when the cars are within 100 m, slowing time from 0.5 s
+		// before it.
 		[SetUp]
 		public void CameraAssets()
 		{
@@ -34,6 +36,9 @@ namespace Tests.Visuals
 			{
 				var env = (RaceEnvironment)Resources.Assets[track + "/" + track];
 				env.startCutSceneController.animation.AddClip(Clip(new[] { "" }, new[] { new Vector3(0f, 5f, -20f) }, new[] { new Vector3(10f, 5f, -20f) }), "start_1");
+				env.flyoverSceneController.transform.rotation = Flyover;
+				env.flyoverSceneController.animation.AddClip(Clip(new[] { "" }, new[] { new Vector3(0f, 10f, -30f) }, new[] { new Vector3(30f, 10f, -30f) }), "flyover_1");
+				env.flyoverSceneController.animation.AddClip(Clip(new[] { "" }, new[] { new Vector3(100f, 10f, -30f) }, new[] { new Vector3(130f, 10f, -30f) }), "flyover_2");
 				var go = new GameObject("SplineCamera");
 				go.transform.parent = env.transform;
 				var camera = go.AddComponent<SplineDrivenCameraController>();
@@ -59,6 +64,30 @@ namespace Tests.Visuals
 				SetField(env.closeupCameraTrigger, "_timeBeforeFinishEnd", 0.2f);
 				SetField(env.closeupCameraTrigger, "_distanceThreshold", 100f);
 			}
+		}
+
+		[Test]
+		public void FlyoverCameraRidesItsQueuedClipsAfterTheStartCutScene()
+		{
+			Event();
+			Application.LoadLevel("Race");
+			Run(() => Env != null && Env.flyoverSceneController.enabled, "flyover");
+			Transform camera = Env.mainCamera.transform;
+			Engine.RunFrames(1);
+			var xs = new System.Collections.Generic.List<float>();
+			Run(() =>
+			{
+				if (!Env.flyoverSceneController.enabled) return true;
+				xs.Add(camera.position.x);
+				Assert.AreEqual(10f, camera.position.y, 1e-4, "the camera rides the flyover's clips");
+				Assert.AreEqual(-30f, camera.position.z, 1e-4);
+				Assert.AreEqual(0f, Quaternion.Angle(Flyover, camera.rotation), 1e-2);
+				return false;
+			}, "flyover ends");
+			Assert.AreEqual(100, xs.Count, 3, "both clips, one after the other");
+			Assert.IsTrue(xs.Any(x => x > 25f && x <= 30f) && xs.Any(x => x > 125f && x <= 130f), "each clip played to its end");
+			Run(() => Controller.FirstAccelCallback != null, "race ready");
+			CollectionAssert.IsEmpty(Engine.Exceptions);
 		}
 
 		[Test]

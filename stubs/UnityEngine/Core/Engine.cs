@@ -41,7 +41,7 @@ namespace UnityEngine
 	/// <c>Engine.RunUntil(cond, maxFrames)</c> runs frames until cond() holds (true) or maxFrames ran (false);
 	/// <c>Engine.Frame()</c> runs one. Every frame advances time by <c>FrameTime</c> (unscaled, default 0.02 s),
 	/// so runs repeat. A frame: pending level load, Start, FixedUpdate steps (Time.fixedDeltaTime) with
-	/// WaitForFixedUpdate, Update, Invoke, coroutines (null, WaitForSeconds, AsyncOperation), LateUpdate,
+	/// WaitForFixedUpdate, Update, Invoke, coroutines (null, WaitForSeconds, AsyncOperation), playing animations, LateUpdate,
 	/// WaitForEndOfFrame, pending Destroy, pending level load, quit. <c>BuildScene(build)</c> runs build with Awake and
 	/// OnEnable held back until it returns (as a scene's serialized fields are set before Awake); <c>NewPrefab</c>
 	/// makes a GameObject outside the scene (never updated) to Instantiate from; <c>Reset()</c> clears everything.
@@ -120,6 +120,7 @@ namespace UnityEngine
 			foreach (Coroutine c in s_coroutines.ToArray())
 				if ((c.m_kind == 0 && s_frame > c.m_frame) || (c.m_kind == 1 && s_frame > c.m_frame && s_time >= c.m_until - 1e-7) || (c.m_kind == 5 && c.m_op.isDone))
 					Step(c);
+			Animation.Animate();
 			ForEach("LateUpdate");
 			foreach (Coroutine c in s_coroutines.ToArray()) if (c.m_kind == 3) Step(c);
 			foreach (var d in s_destroy.ToArray())

@@ -149,7 +149,7 @@ namespace UnityEngine
 				return l;
 			}
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Dictionary<,>)) return Activator.CreateInstance(t, v);
-			if (!Serializable(t) || t.Assembly == typeof(Object).Assembly) return v;
+			if (!Serializable(t) || t.Assembly == typeof(Object).Assembly && !(v is AnimationState)) return v; // an Animation's states are its own
 			object n = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
 				? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 			CopyFields(v, n, map, depth + 1);

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: legacy Animation with its states and clips; states keep time by the game clock, clips' position curves are applied only when sampled
+// Stand-in for the Unity engine: legacy Animation with its states and clips; states keep time by the game clock, clips' position curves are applied when sampled and, for playing states, each frame after Update
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,6 +20,7 @@ namespace UnityEngine
 		}
 	}
 
+	[System.Serializable]
 	public class AnimationState
 	{
 		bool m_enabled;
@@ -48,12 +49,14 @@ namespace UnityEngine
 		}
 		internal bool looping { get { WrapMode w = wrapMode == WrapMode.Default ? m_owner.wrapMode : wrapMode; return w == WrapMode.Loop || w == WrapMode.PingPong || w == WrapMode.ClampForever; } }
 		internal bool playing { get { return m_enabled && (looping || time < length); } }
-		internal void Start(float at) { m_enabled = true; weight = 1f; m_time = 0f; m_since = at; }
+		internal bool running { get { return playing && Time.time >= m_since; } }
+		internal void Start(float at) { m_enabled = true; weight = 1f; m_time = 0f; m_since = at; if (!Animation.s_played.Contains(m_owner)) Animation.s_played.Add(m_owner); }
 	}
 
 	public class Animation : Behaviour, IEnumerable
 	{
 		readonly List<AnimationState> m_states = new List<AnimationState>();
+		internal static readonly List<Animation> s_played = new List<Animation>();
 
 		public AnimationClip clip { get; set; }
 		public WrapMode wrapMode { get; set; }
@@ -94,6 +97,13 @@ namespace UnityEngine
 		public void Stop() { foreach (AnimationState s in m_states) { s.enabled = false; s.time = 0f; } }
 		public void Rewind() { foreach (AnimationState s in m_states) s.time = 0f; }
 		public void Sample() { foreach (AnimationState s in m_states) if (s.enabled && s.weight > 0f) gameObject.SampleAnimation(s.clip, s.time); }
+		// The engine moves what the playing states (queued ones once their turn comes) animate, once a frame after Update.
+		internal static void Animate()
+		{
+			s_played.RemoveAll(a => !a);
+			foreach (Animation a in s_played.ToArray())
+				if (a.enabled && a.gameObject.activeInHierarchy) foreach (AnimationState s in a.m_states.ToArray()) if (s.running) a.gameObject.SampleAnimation(s.clip, s.time);
+		}
 		public IEnumerator GetEnumerator() { return m_states.ToList().GetEnumerator(); }
 	}
 }
