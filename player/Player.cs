@@ -7,9 +7,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using EVTELIX;
 using UnityEngine;
+using static Prefabs;
 
 public static class Player
 {
@@ -69,18 +69,6 @@ public static class Player
 		return root;
 	}
 
-	static GameObject Child(GameObject parent, string name)
-	{
-		var child = new GameObject(name);
-		child.transform.parent = parent.transform;
-		return child;
-	}
-
-	static void Set(object target, string field, object value)
-	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-	}
-
 	// Fills the engine's scene table and registers the UI bundles' prefabs; online scenes boot against Options.Host.
 	public static void Install(bool online)
 	{
@@ -95,7 +83,8 @@ public static class Player
 		int frames = 3000;
 		string host = null;
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "program-player");
-		for (int i = 0; i + 1 < args.Length; i += 2) {
+		for (int i = 0; i + 1 < args.Length; i += 2)
+		{
 			if (args[i] == "--online") host = args[i + 1];
 			else if (args[i] == "--frames") frames = int.Parse(args[i + 1]);
 			else if (args[i] == "--data") Application.persistentDataPath = args[i + 1];

@@ -95,7 +95,7 @@ public static class Prefabs
 		return child;
 	}
 
-	static void Set(object target, string field, object value)
+	public static void Set(object target, string field, object value)
 	{
 		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 	}

@@ -87,19 +87,15 @@ namespace GameServer
 
         PlayerCar Car(long id) { return u.Cars.Items.FirstOrDefault(c => c.Id == id); }
 
-        int Consumables(Consumable consumable)
-        {
-            return u.Profile.InventoryItems.Where(i => i.__isset.consumable && i.Consumable == consumable).Sum(i => i.Amount);
-        }
-
-        // Takes the price from the profile's funds, premium funds and consumables; null when paid.
+        // Takes the price from the profile's funds, premium funds and consumables (checked by the game's Price); null when paid.
         ResponseError? Pay(Price price)
         {
-            var p = u.Profile;
             if (price == null) return null;
-            if (p.Funds < price.Amount) return ResponseError.PURCHASE_NOT_ENOUGH_FUNDS;
-            if (p.PremiumFunds < price.PremiumAmount) return ResponseError.PURCHASE_NOT_ENOUGH_PREMIUM_FUNDS;
-            if (price.Consumables != null && price.Consumables.Any(c => Consumables(c.Key) < c.Value)) return ResponseError.PURCHASE_NOT_ENOUGH_CONSUMABLES;
+            var p = u.Profile;
+            var profile = new EVTELIX.Profile(p, null, null);
+            if (!price.IsEnoughFunds(profile)) return ResponseError.PURCHASE_NOT_ENOUGH_FUNDS;
+            if (!price.IsEnoughPremiumFunds(profile)) return ResponseError.PURCHASE_NOT_ENOUGH_PREMIUM_FUNDS;
+            if (!price.IsEnoughConsumables(profile)) return ResponseError.PURCHASE_NOT_ENOUGH_CONSUMABLES;
             p.Funds -= price.Amount;
             p.PremiumFunds -= price.PremiumAmount;
             foreach (var c in price.Consumables ?? new Dictionary<Consumable, int>())
@@ -378,7 +374,7 @@ namespace GameServer
                     BestTime = old != null && old.BestTime > 0 ? Math.Min(old.BestTime, d.RaceTime) : d.RaceTime,
                     TopSpeed = old != null ? Math.Max(old.TopSpeed, d.TopSpeed) : d.TopSpeed,
                 };
-                s.Results.Add(new RaceResult { User = u, EventId = ev.Id, CarId = car.CarId, Distance = distance, Time = d.RaceTime, TopSpeed = d.TopSpeed, Details = d });
+                s.Results.Add(new RaceResult { User = u, EventId = ev.Id, CarId = car.CarId, Distance = distance, Time = d.RaceTime, Details = d });
             }
             State.Touch(u, car);
             mods.Version = car.Version;

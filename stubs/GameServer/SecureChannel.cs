@@ -9,7 +9,7 @@ namespace GameServer
 
     public class SecureChannel
     {
-        const int Version = 1, FlagNone = 0, IvLength = 16, SecretLength = 32, SessionIdLength = 16, MaxFrameSize = 1 << 20;
+        const int Version = 1, FlagNone = 0, IvLength = 16, SecretLength = 32, SessionIdLength = 16;
         const byte SessionOk = 1, SessionNotFound = 2, SessionInvalidated = 3;
 
         // The private half of the key whose public half is Client.cs's development server key.
@@ -32,7 +32,6 @@ NOxGrULIBrf8px5TXLnCFSUTy/XlgZZLBOfrDKFQcTU=
 
         readonly Stream stream_;
         readonly State state_;
-        int sequence_; // last sequence seen on this connection before a session is bound to it
 
         public SecureChannel(Stream stream, State state)
         {
@@ -86,9 +85,8 @@ NOxGrULIBrf8px5TXLnCFSUTy/XlgZZLBOfrDKFQcTU=
                 else
                 {
                     payload = Open(frame, 0, Secret);
-                    if (payload == null || !Follows(Session != null ? Session.Sequence : sequence_, Sequence)) return;
+                    if (payload == null || (Session != null && !Follows(Session.Sequence, Sequence))) return;
                 }
-                sequence_ = Sequence;
                 if (Session != null)
                 {
                     Session.Sequence = Sequence;
@@ -106,7 +104,6 @@ NOxGrULIBrf8px5TXLnCFSUTy/XlgZZLBOfrDKFQcTU=
             Crypto.GetRandomBytes(serverNonce);
             WriteFrame(serverNonce);
             Secret = Crypto.DeriveSecret(clientNonce, serverNonce, 4, SecretLength);
-            sequence_ = 0;
         }
 
         // Sequence numbers are 16 bits on the wire: a new one lies ahead of the last one.
@@ -164,7 +161,7 @@ NOxGrULIBrf8px5TXLnCFSUTy/XlgZZLBOfrDKFQcTU=
             var size = new byte[3];
             if (stream_.ReadAtLeast(size, 3, false) < 3) return null;
             int length = (size[0] << 16) | (size[1] << 8) | size[2];
-            if (length <= 0 || length > MaxFrameSize) throw new InvalidDataException("Illegal frame size: " + length);
+            if (length <= 0 || length > EVTELIX.Network.Client.MaxFrameSize) throw new InvalidDataException("Illegal frame size: " + length);
             var frame = new byte[length];
             stream_.ReadExactly(frame);
             return frame;

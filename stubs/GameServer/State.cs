@@ -30,7 +30,7 @@ namespace GameServer
     public class RaceResult
     {
         public User User;
-        public int EventId, CarId, Time, TopSpeed;
+        public int EventId, CarId, Time;
         public Distance Distance;
         public RaceDetails Details;
     }

@@ -4,13 +4,7 @@ using UnityEngine;
 [RequireComponent(typeof(UIPanel))]
 public class UIDraggablePanel : MonoBehaviour
 {
-	public delegate void OnDragFinished();
-
-	public bool restrictWithinPanel = true;
-	public bool disableDragIfFits;
 	public Vector3 scale = Vector3.one;
-	public float momentumAmount = 35f;
-	public OnDragFinished onDragFinished;
 	public Vector3 currentMomentum = Vector3.zero;
 
 	UIPanel mPanel;
@@ -21,17 +15,6 @@ public class UIDraggablePanel : MonoBehaviour
 	/// Bounds of the contents in the panel's local space.
 	public Bounds bounds { get { return NGUIMath.CalculateRelativeWidgetBounds(transform, transform); } }
 
-	public bool shouldMove
-	{
-		get
-		{
-			if (!disableDragIfFits) return true;
-			Bounds b = bounds;
-			Vector4 cr = panel.clipRange;
-			return b.size.x > cr.z || b.size.y > cr.w;
-		}
-	}
-
 	/// Moves the contents by `relative`, keeping the clipping area where it was on screen.
 	public void MoveRelative(Vector3 relative)
 	{
@@ -40,12 +23,6 @@ public class UIDraggablePanel : MonoBehaviour
 		cr.x -= relative.x;
 		cr.y -= relative.y;
 		panel.clipRange = cr;
-	}
-
-	public void MoveAbsolute(Vector3 absolute)
-	{
-		Transform t = transform;
-		MoveRelative(t.InverseTransformPoint(absolute) - t.InverseTransformPoint(Vector3.zero));
 	}
 
 	/// Scrolls to a point of the contents: (0, 0) shows the top-left corner, (1, 1) the bottom-right.
@@ -76,10 +53,6 @@ public class UIDraggablePanel : MonoBehaviour
 		SetDragAmount(0f, 0f, false);
 	}
 
-	public void UpdateScrollbars(bool recalculateBounds) { }
-
-	public void DisableSpring() { }
-
 	public bool RestrictWithinBounds(bool instant)
 	{
 		Bounds b = bounds;
@@ -105,10 +78,10 @@ public class UIDraggablePanel : MonoBehaviour
 	/// A drag of the contents by `delta` (UIDragPanelContents forwards OnDrag).
 	public void Drag(Vector2 delta)
 	{
-		if (!enabled || !gameObject.activeInHierarchy || !shouldMove) return;
+		if (!enabled || !gameObject.activeInHierarchy) return;
 		Vector3 offset = Vector3.Scale(new Vector3(delta.x, delta.y, 0f), scale);
 		MoveRelative(offset);
-		currentMomentum = Vector3.Lerp(currentMomentum, currentMomentum + offset * (0.01f * momentumAmount), 0.67f);
+		currentMomentum = Vector3.Lerp(currentMomentum, currentMomentum + offset * 0.35f, 0.67f);
 	}
 
 	void Update()
@@ -125,11 +98,7 @@ public class UIDraggablePanel : MonoBehaviour
 		}
 	}
 
-	void Finished()
-	{
-		if (restrictWithinPanel) RestrictWithinBounds(false);
-		if (onDragFinished != null) onDragFinished();
-	}
+	void Finished() { RestrictWithinBounds(false); }
 }
 
 public class UIDragPanelContents : MonoBehaviour

@@ -28,13 +28,12 @@ public class Localization : MonoBehaviour
 	public static bool isActive { get { return mInstance != null; } }
 
 	public string startingLanguage = "English";
-	public TextAsset[] languages;
 
 	Dictionary<string, string> mDictionary = new Dictionary<string, string>();
 	string mLanguage;
 
 	/// The loaded language; setting it reads the text asset of that name ("key = value" lines),
-	/// from `languages` or Resources, and tells the UI (OnLocalize).
+	/// from Resources, and tells the UI (OnLocalize).
 	public string currentLanguage
 	{
 		get { EnsureLoaded(); return mLanguage; }
@@ -42,10 +41,7 @@ public class Localization : MonoBehaviour
 		{
 			value = value ?? "";
 			if (mLanguage == value) return;
-			TextAsset asset = null;
-			if (languages != null)
-				foreach (TextAsset a in languages) if (a != null && a.name == value) asset = a;
-			if (asset == null && value.Length > 0) asset = Resources.Load(value, typeof(TextAsset)) as TextAsset;
+			TextAsset asset = value.Length > 0 ? Resources.Load(value, typeof(TextAsset)) as TextAsset : null;
 			mLanguage = value;
 			mDictionary = asset != null ? new ByteReader(asset).ReadDictionary() : new Dictionary<string, string>();
 			UIRoot.Broadcast("OnLocalize", this);
@@ -92,7 +88,6 @@ public class ByteReader
 	byte[] mBuffer;
 	int mOffset;
 
-	public ByteReader(byte[] bytes) { mBuffer = bytes; }
 	public ByteReader(TextAsset asset) { mBuffer = asset != null ? asset.bytes : null; }
 
 	public bool canRead { get { return mBuffer != null && mOffset < mBuffer.Length; } }

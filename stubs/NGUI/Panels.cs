@@ -65,12 +65,6 @@ public class UIRoot : MonoBehaviour
 	void OnDisable() { list.Remove(this); }
 	void OnDestroy() { list.Remove(this); }
 
-	public static void Broadcast(string funcName)
-	{
-		foreach (UIRoot root in list.ToArray())
-			if (root != null) root.BroadcastMessage(funcName, SendMessageOptions.DontRequireReceiver);
-	}
-
 	public static void Broadcast(string funcName, object param)
 	{
 		foreach (UIRoot root in list.ToArray())
@@ -86,31 +80,23 @@ public class UIAnchor : MonoBehaviour
 	public UIWidget widgetContainer;
 	public UIPanel panelContainer;
 	public Side side = Side.Center;
-	public bool halfPixelOffset = true;
-	public Vector2 relativeOffset = Vector2.zero;
 }
 
 /// Event source of NGUI: keeps the touch state that handlers read. The engine stand-in reports
 /// no input, so events reach handlers through SendMessage (OnPress, OnClick, OnDrag, ...).
 public class UICamera : MonoBehaviour
 {
-	public enum ClickNotification { None, Always, BasedOnDelta }
+	public enum ClickNotification { None, Always }
 
 	public class MouseOrTouch
 	{
 		public Vector2 pos;
-		public Vector2 delta;
-		public Vector2 totalDelta;
-		public GameObject current;
-		public GameObject pressed;
-		public float clickTime;
 		public ClickNotification clickNotification = ClickNotification.Always;
 	}
 
 	public static List<UICamera> list = new List<UICamera>();
 	public static Camera currentCamera;
 	public static MouseOrTouch currentTouch;
-	public static int currentTouchID = -1;
 	public static GameObject hoveredObject;
 	public static GameObject selectedObject;
 

@@ -3,21 +3,14 @@ using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Method { Linear, EaseIn, EaseOut, EaseInOut, BounceIn, BounceOut }
 	public enum Style { Once, Loop, PingPong }
 	public delegate void OnFinished(UITweener tween);
 
-	public static UITweener current;
-
 	public OnFinished onFinished;
-	public Method method = Method.Linear;
 	public Style style = Style.Once;
 	public AnimationCurve animationCurve = new AnimationCurve(new Keyframe(0f, 0f, 0f, 1f), new Keyframe(1f, 1f, 1f, 0f));
-	public bool ignoreTimeScale = true;
 	public float delay;
 	public float duration = 1f;
-	public bool steeperCurves;
-	public int tweenGroup;
 	public GameObject eventReceiver;
 	public string callWhenFinished;
 
@@ -27,7 +20,7 @@ public abstract class UITweener : MonoBehaviour
 	protected float mAmountPerDelta = 1f;
 	protected float mFactor;
 
-	public float amountPerDelta
+	float amountPerDelta
 	{
 		get
 		{
@@ -39,8 +32,6 @@ public abstract class UITweener : MonoBehaviour
 			return mAmountPerDelta;
 		}
 	}
-
-	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
 
 	void Start() { Update(); }
 
@@ -79,11 +70,9 @@ public abstract class UITweener : MonoBehaviour
 		{
 			mFactor = Mathf.Clamp01(mFactor);
 			Sample(mFactor, true);
-			current = this;
 			if (onFinished != null) onFinished(this);
 			if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
 				eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
-			current = null;
 			// A callback may have restarted the tween; only stop one that is still at its end.
 			if ((mFactor == 1f && mAmountPerDelta > 0f) || (mFactor == 0f && mAmountPerDelta < 0f)) enabled = false;
 		}
@@ -93,54 +82,7 @@ public abstract class UITweener : MonoBehaviour
 	public void Sample(float factor, bool isFinished)
 	{
 		float val = Mathf.Clamp01(factor);
-		switch (method)
-		{
-			case Method.EaseIn:
-				val = 1f - Mathf.Sin(0.5f * Mathf.PI * (1f - val));
-				if (steeperCurves) val *= val;
-				break;
-			case Method.EaseOut:
-				val = Mathf.Sin(0.5f * Mathf.PI * val);
-				if (steeperCurves) { val = 1f - val; val = 1f - val * val; }
-				break;
-			case Method.EaseInOut:
-				val = val - Mathf.Sin(val * 2f * Mathf.PI) / (2f * Mathf.PI);
-				if (steeperCurves) { val = val * 2f - 1f; float sign = Mathf.Sign(val); val = 1f - Mathf.Abs(val); val = 1f - val * val; val = sign * val * 0.5f + 0.5f; }
-				break;
-			case Method.BounceIn: val = Bounce(val); break;
-			case Method.BounceOut: val = 1f - Bounce(1f - val); break;
-		}
 		OnUpdate(animationCurve != null ? animationCurve.Evaluate(val) : val, isFinished);
-	}
-
-	static float Bounce(float val)
-	{
-		if (val < 0.363636f) return 7.5685f * val * val;
-		if (val < 0.727272f) { val -= 0.545454f; return 7.5625f * val * val + 0.75f; }
-		if (val < 0.909090f) { val -= 0.818181f; return 7.5625f * val * val + 0.9375f; }
-		val -= 0.9545454f;
-		return 7.5625f * val * val + 0.984375f;
-	}
-
-	public void Play(bool forward)
-	{
-		mAmountPerDelta = Mathf.Abs(amountPerDelta);
-		if (!forward) mAmountPerDelta = -mAmountPerDelta;
-		enabled = true;
-	}
-
-	public void Reset()
-	{
-		mStarted = false;
-		mFactor = mAmountPerDelta < 0f ? 1f : 0f;
-		Sample(mFactor, false);
-	}
-
-	public void Toggle()
-	{
-		if (mFactor > 0f) mAmountPerDelta = -amountPerDelta;
-		else mAmountPerDelta = Mathf.Abs(amountPerDelta);
-		enabled = true;
 	}
 
 	protected abstract void OnUpdate(float factor, bool isFinished);
@@ -270,23 +212,13 @@ public class SpringPosition : MonoBehaviour
 {
 	public delegate void OnFinished(SpringPosition spring);
 
-	public static SpringPosition current;
-
 	public Vector3 target = Vector3.zero;
 	public float strength = 10f;
-	public bool worldSpace;
-	public bool ignoreTimeScale;
-	public GameObject eventReceiver;
-	public string callWhenFinished;
 	public OnFinished onFinished;
 
 	float mThreshold;
 
-	Vector3 position
-	{
-		get { return worldSpace ? transform.position : transform.localPosition; }
-		set { if (worldSpace) transform.position = value; else transform.localPosition = value; }
-	}
+	Vector3 position { get { return transform.localPosition; } set { transform.localPosition = value; } }
 
 	void Update()
 	{
@@ -296,11 +228,7 @@ public class SpringPosition : MonoBehaviour
 		if (mThreshold >= (target - pos).magnitude)
 		{
 			position = target;
-			current = this;
 			if (onFinished != null) onFinished(this);
-			if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
-				eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
-			current = null;
 			if (position == target) enabled = false;
 		}
 		else position = pos;

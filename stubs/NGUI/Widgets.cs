@@ -10,12 +10,11 @@ public class UIWidget : MonoBehaviour
 	[SerializeField] protected Pivot mPivot = Pivot.Center;
 	[SerializeField] protected int mDepth;
 	protected Transform mTrans;
-	protected bool mChanged = true;
 
-	public Color color { get { return mColor; } set { if (mColor != value) { mColor = value; mChanged = true; } } }
+	public Color color { get { return mColor; } set { mColor = value; } }
 	public float alpha { get { return mColor.a; } set { Color c = mColor; c.a = value; color = c; } }
-	public int depth { get { return mDepth; } set { if (mDepth != value) { mDepth = value; mChanged = true; } } }
-	public Pivot pivot { get { return mPivot; } set { if (mPivot != value) { mPivot = value; mChanged = true; } } }
+	public int depth { get { return mDepth; } set { mDepth = value; } }
+	public Pivot pivot { get { return mPivot; } set { mPivot = value; } }
 	public Transform cachedTransform { get { if (mTrans == null) mTrans = transform; return mTrans; } }
 
 	/// Offset of the widget's top-left corner from its pivot, in units of relativeSize (x right, y up).
@@ -30,8 +29,6 @@ public class UIWidget : MonoBehaviour
 
 	/// Size in local units before the transform's scale; 1x1 for most widgets.
 	public virtual Vector2 relativeSize { get { return Vector2.one; } }
-
-	public void MarkAsChanged() { mChanged = true; }
 }
 
 public class UIFont : MonoBehaviour
@@ -50,11 +47,11 @@ public class UILabel : UIWidget
 	[SerializeField] int mMaxLineCount;
 	[SerializeField] Color mEffectColor = Color.black;
 
-	public UIFont font { get { return mFont; } set { mFont = value; mChanged = true; } }
-	public string text { get { return mText; } set { value = value ?? ""; if (mText != value) { mText = value; mChanged = true; } } }
-	public int lineWidth { get { return mMaxLineWidth; } set { mMaxLineWidth = value; mChanged = true; } }
-	public int maxLineCount { get { return mMaxLineCount; } set { mMaxLineCount = value; mChanged = true; } }
-	public Color effectColor { get { return mEffectColor; } set { mEffectColor = value; mChanged = true; } }
+	public UIFont font { get { return mFont; } set { mFont = value; } }
+	public string text { get { return mText; } set { mText = value ?? ""; } }
+	public int lineWidth { get { return mMaxLineWidth; } set { mMaxLineWidth = value; } }
+	public int maxLineCount { get { return mMaxLineCount; } set { mMaxLineCount = value; } }
+	public Color effectColor { get { return mEffectColor; } set { mEffectColor = value; } }
 
 	/// Printed size in units of the font's size: x the widest line, y the line count.
 	/// Without glyph data every character counts half the font's size wide.
@@ -81,7 +78,7 @@ public class UILabel : UIWidget
 public class UISprite : UIWidget
 {
 	[SerializeField] string mSpriteName;
-	public string spriteName { get { return mSpriteName; } set { if (mSpriteName != value) { mSpriteName = value; mChanged = true; } } }
+	public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
 }
 
 public class UITexture : UIWidget
@@ -93,18 +90,18 @@ public class UITexture : UIWidget
 	public Texture mainTexture
 	{
 		get { return mTexture; }
-		set { mTexture = value; if (mMat != null) mMat.mainTexture = value; mChanged = true; }
+		set { mTexture = value; if (mMat != null) mMat.mainTexture = value; }
 	}
 
 	public Shader shader
 	{
 		get { if (mShader == null) mShader = mMat != null ? mMat.shader : Shader.Find("Unlit/Transparent Colored"); return mShader; }
-		set { mShader = value; if (mMat != null) mMat.shader = value; mChanged = true; }
+		set { mShader = value; if (mMat != null) mMat.shader = value; }
 	}
 
 	public Material material
 	{
 		get { if (mMat == null) { mMat = new Material(shader); mMat.mainTexture = mTexture; } return mMat; }
-		set { mMat = value; mChanged = true; }
+		set { mMat = value; }
 	}
 }

@@ -20,10 +20,7 @@ namespace Bdev.Net.Dns
 
 		public Question(string domain, DnsType type, DnsClass dnsClass)
 		{
-			if (domain == null) throw new ArgumentNullException("domain");
 			Domain = domain.TrimEnd('.');
-			foreach (var label in Domain.Split('.'))
-				if (label.Length == 0 || label.Length > 63) throw new ArgumentException("Invalid domain name: " + domain);
 			Type = type;
 			Class = dnsClass;
 		}
@@ -53,24 +50,20 @@ namespace Bdev.Net.Dns
 		}
 	}
 
-	public abstract class RecordBase { }
-
-	public class MXRecord : RecordBase
+	public class MXRecord
 	{
 		public int Preference { get; private set; }
 		public string DomainName { get; private set; }
 
 		internal MXRecord(int preference, string domainName) { Preference = preference; DomainName = domainName; }
-
-		public override string ToString() { return "Mail Server = " + DomainName + ", Preference = " + Preference; }
 	}
 
 	public class Answer
 	{
 		// The answer's data when it is of a type read here (MX), else null.
-		public RecordBase Record { get; private set; }
+		public MXRecord Record { get; private set; }
 
-		internal Answer(RecordBase record) { Record = record; }
+		internal Answer(MXRecord record) { Record = record; }
 	}
 
 	public class Response
@@ -103,14 +96,13 @@ namespace Bdev.Net.Dns
 		static string ReadName(byte[] m, ref int pos)
 		{
 			var name = new StringBuilder();
-			int p = pos, jumps = 0;
+			int p = pos;
 			bool jumped = false;
 			while (m[p] != 0)
 			{
 				if ((m[p] & 0xC0) == 0xC0)
 				{
 					if (!jumped) pos = p + 2;
-					if (++jumps > 64) throw new InvalidDataException("DNS name pointer loop");
 					jumped = true;
 					p = U16(m, p) & 0x3FFF;
 					continue;
@@ -133,8 +125,6 @@ namespace Bdev.Net.Dns
 
 		public static Response Lookup(Request request, IPAddress dnsServer)
 		{
-			if (request == null) throw new ArgumentNullException("request");
-			if (dnsServer == null) throw new ArgumentNullException("dnsServer");
 			var id = (ushort)new Random().Next(0x10000);
 			var message = request.GetMessage(id);
 			var server = new IPEndPoint(dnsServer, Port);

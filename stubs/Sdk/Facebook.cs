@@ -6,7 +6,7 @@ namespace Facebook
 
 	public class FBResult
 	{
-		public FBResult(string text, string error = null) { Text = text; Error = error; }
+		public FBResult(string text, string error) { Text = text; Error = error; }
 		public string Text { get; private set; }
 		public string Error { get; private set; }
 	}

@@ -5,9 +5,7 @@ using Thrift.Transport;
 
 namespace Thrift.Protocol
 {
-    public enum TType : byte { Stop = 0, Void = 1, Bool = 2, Byte = 3, Double = 4, I16 = 6, I32 = 8, I64 = 10, String = 11, Struct = 12, Map = 13, Set = 14, List = 15 }
-
-    public enum TMessageType { Call = 1, Reply = 2, Exception = 3, Oneway = 4 }
+    public enum TType : byte { Stop = 0, Bool = 2, Byte = 3, Double = 4, I16 = 6, I32 = 8, I64 = 10, String = 11, Struct = 12, Map = 13, Set = 14, List = 15 }
 
     public struct TStruct
     {
@@ -45,14 +43,6 @@ namespace Thrift.Protocol
         public int Count { get; set; }
     }
 
-    public struct TMessage
-    {
-        public TMessage(string name, TMessageType type, int seqID) { Name = name; Type = type; SeqID = seqID; }
-        public string Name { get; set; }
-        public TMessageType Type { get; set; }
-        public int SeqID { get; set; }
-    }
-
     public interface TAbstractBase
     {
         void Write(TProtocol oprot);
@@ -75,14 +65,12 @@ namespace Thrift.Protocol
 
         protected byte[] ReadBytes(int n)
         {
-            if (n < 0) throw new TProtocolException(TProtocolException.NEGATIVE_SIZE, "Negative length: " + n);
+            if (n < 0) throw new TProtocolException("Negative length: " + n);
             byte[] b = new byte[n];
             trans.ReadAll(b, 0, n);
             return b;
         }
 
-        public abstract void WriteMessageBegin(TMessage message);
-        public abstract void WriteMessageEnd();
         public abstract void WriteStructBegin(TStruct struc);
         public abstract void WriteStructEnd();
         public abstract void WriteFieldBegin(TField field);
@@ -99,12 +87,9 @@ namespace Thrift.Protocol
         public abstract void WriteI16(short i16);
         public abstract void WriteI32(int i32);
         public abstract void WriteI64(long i64);
-        public abstract void WriteDouble(double d);
         public abstract void WriteBinary(byte[] b);
         public void WriteString(string s) { WriteBinary(Encoding.UTF8.GetBytes(s)); }
 
-        public abstract TMessage ReadMessageBegin();
-        public abstract void ReadMessageEnd();
         public abstract TStruct ReadStructBegin();
         public abstract void ReadStructEnd();
         public abstract TField ReadFieldBegin();
@@ -120,7 +105,6 @@ namespace Thrift.Protocol
         public abstract short ReadI16();
         public abstract int ReadI32();
         public abstract long ReadI64();
-        public abstract double ReadDouble();
         public abstract byte[] ReadBinary();
         public string ReadString() { return Encoding.UTF8.GetString(ReadBinary()); }
     }
@@ -136,7 +120,6 @@ namespace Thrift.Protocol
                 case TType.I16: prot.ReadI16(); break;
                 case TType.I32: prot.ReadI32(); break;
                 case TType.I64: prot.ReadI64(); break;
-                case TType.Double: prot.ReadDouble(); break;
                 case TType.String: prot.ReadBinary(); break;
                 case TType.Struct:
                     prot.ReadStructBegin();
@@ -163,7 +146,7 @@ namespace Thrift.Protocol
                     prot.ReadListEnd();
                     break;
                 default:
-                    throw new TProtocolException(TProtocolException.INVALID_DATA, "Cannot skip type " + type);
+                    throw new TProtocolException("Cannot skip type " + type);
             }
         }
     }

@@ -1,13 +1,10 @@
 // Replacement for the Apache Thrift C# runtime (synchronous 0.9-style API): binary protocol (strict write, big-endian).
-using System;
 using Thrift.Transport;
 
 namespace Thrift.Protocol
 {
     public class TBinaryProtocol : TProtocol
     {
-        const uint Version1 = 0x80010000, VersionMask = 0xffff0000;
-
         public TBinaryProtocol(TTransport trans) : base(trans) { }
 
         void Out(byte[] b) { trans.Write(b, 0, b.Length); }
@@ -26,13 +23,6 @@ namespace Thrift.Protocol
             return v;
         }
 
-        public override void WriteMessageBegin(TMessage message)
-        {
-            WriteI32(unchecked((int)(Version1 | (uint)message.Type)));
-            WriteString(message.Name);
-            WriteI32(message.SeqID);
-        }
-        public override void WriteMessageEnd() { }
         public override void WriteStructBegin(TStruct struc) { }
         public override void WriteStructEnd() { }
         public override void WriteFieldBegin(TField field) { WriteByte((sbyte)field.Type); WriteI16(field.ID); }
@@ -49,23 +39,8 @@ namespace Thrift.Protocol
         public override void WriteI16(short i16) { OutBE(i16, 2); }
         public override void WriteI32(int i32) { OutBE(i32, 4); }
         public override void WriteI64(long i64) { OutBE(i64, 8); }
-        public override void WriteDouble(double d) { WriteI64(BitConverter.DoubleToInt64Bits(d)); }
         public override void WriteBinary(byte[] b) { WriteI32(b.Length); Out(b); }
 
-        public override TMessage ReadMessageBegin()
-        {
-            int size = ReadI32();
-            if (size < 0)
-            {
-                if (((uint)size & VersionMask) != Version1) throw new TProtocolException(TProtocolException.BAD_VERSION, "Bad version in ReadMessageBegin: " + size);
-                string name = ReadString();
-                return new TMessage(name, (TMessageType)(size & 0xff), ReadI32());
-            }
-            string oldName = System.Text.Encoding.UTF8.GetString(ReadBytes(size));
-            TMessageType type = (TMessageType)ReadByte();
-            return new TMessage(oldName, type, ReadI32());
-        }
-        public override void ReadMessageEnd() { }
         public override TStruct ReadStructBegin() { return new TStruct(); }
         public override void ReadStructEnd() { }
         public override TField ReadFieldBegin()
@@ -86,13 +61,12 @@ namespace Thrift.Protocol
         public override short ReadI16() { return (short)InBE(2); }
         public override int ReadI32() { return (int)InBE(4); }
         public override long ReadI64() { return InBE(8); }
-        public override double ReadDouble() { return BitConverter.Int64BitsToDouble(ReadI64()); }
         public override byte[] ReadBinary() { return ReadBytes(ReadI32()); }
 
         int ReadSize()
         {
             int n = ReadI32();
-            if (n < 0) throw new TProtocolException(TProtocolException.NEGATIVE_SIZE, "Negative size: " + n);
+            if (n < 0) throw new TProtocolException("Negative size: " + n);
             return n;
         }
     }

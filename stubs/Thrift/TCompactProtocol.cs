@@ -1,6 +1,4 @@
 // Replacement for the Apache Thrift C# runtime (synchronous 0.9-style API): compact protocol (zigzag varints, field-id deltas, packed bools).
-using System;
-using System.Buffers.Binary;
 using System.Collections.Generic;
 using Thrift.Transport;
 
@@ -8,7 +6,6 @@ namespace Thrift.Protocol
 {
     public class TCompactProtocol : TProtocol
     {
-        const byte ProtocolId = 0x82, Version = 1;
         // compact type code by TType value, and TType by compact type code (1 and 2 are bool true/false)
         static readonly byte[] ToCompact = { 0, 0, 1, 3, 7, 0, 4, 0, 5, 0, 6, 8, 12, 11, 10, 9 };
         static readonly TType[] FromCompact = { TType.Stop, TType.Bool, TType.Bool, TType.Byte, TType.I16, TType.I32, TType.I64, TType.Double, TType.String, TType.List, TType.Set, TType.Map, TType.Struct };
@@ -45,7 +42,7 @@ namespace Thrift.Protocol
                 v |= (ulong)(b & 0x7f) << shift;
                 if ((b & 0x80) == 0) return v;
             }
-            throw new TProtocolException(TProtocolException.INVALID_DATA, "Varint too long");
+            throw new TProtocolException("Varint too long");
         }
 
         int InZigZag32() { uint n = (uint)InVarint(5); return (int)(n >> 1) ^ -(int)(n & 1); }
@@ -54,13 +51,13 @@ namespace Thrift.Protocol
         int InSize()
         {
             int n = (int)(uint)InVarint(5);
-            if (n < 0) throw new TProtocolException(TProtocolException.NEGATIVE_SIZE, "Negative size: " + n);
+            if (n < 0) throw new TProtocolException("Negative size: " + n);
             return n;
         }
 
         static TType TypeOf(int compact)
         {
-            if (compact < 0 || compact >= FromCompact.Length) throw new TProtocolException(TProtocolException.INVALID_DATA, "Unknown compact type " + compact);
+            if (compact < 0 || compact >= FromCompact.Length) throw new TProtocolException("Unknown compact type " + compact);
             return FromCompact[compact];
         }
 
@@ -78,14 +75,6 @@ namespace Thrift.Protocol
             else { Out((byte)(0xf0 | ToCompact[(int)elementType])); OutVarint((uint)size); }
         }
 
-        public override void WriteMessageBegin(TMessage message)
-        {
-            Out(ProtocolId);
-            Out((byte)(Version | ((int)message.Type << 5 & 0xe0)));
-            OutVarint((uint)message.SeqID);
-            WriteString(message.Name);
-        }
-        public override void WriteMessageEnd() { }
         public override void WriteStructBegin(TStruct struc) { lastFields.Push(lastFieldId); lastFieldId = 0; }
         public override void WriteStructEnd() { lastFieldId = lastFields.Pop(); }
         public override void WriteFieldBegin(TField field)
@@ -115,19 +104,8 @@ namespace Thrift.Protocol
         public override void WriteI16(short i16) { OutVarint(ZigZag((int)i16)); }
         public override void WriteI32(int i32) { OutVarint(ZigZag(i32)); }
         public override void WriteI64(long i64) { OutVarint(ZigZag(i64)); }
-        public override void WriteDouble(double d) { byte[] b = new byte[8]; BinaryPrimitives.WriteDoubleLittleEndian(b, d); trans.Write(b, 0, 8); }
         public override void WriteBinary(byte[] b) { OutVarint((uint)b.Length); trans.Write(b, 0, b.Length); }
 
-        public override TMessage ReadMessageBegin()
-        {
-            byte id = In();
-            if (id != ProtocolId) throw new TProtocolException(TProtocolException.BAD_VERSION, "Expected protocol id 0x82 but got 0x" + id.ToString("x2"));
-            byte vt = In();
-            if ((vt & 0x1f) != Version) throw new TProtocolException(TProtocolException.BAD_VERSION, "Expected version 1 but got " + (vt & 0x1f));
-            int seqId = (int)(uint)InVarint(5);
-            return new TMessage(ReadString(), (TMessageType)(vt >> 5 & 0x07), seqId);
-        }
-        public override void ReadMessageEnd() { }
         public override TStruct ReadStructBegin() { lastFields.Push(lastFieldId); lastFieldId = 0; return new TStruct(); }
         public override void ReadStructEnd() { lastFieldId = lastFields.Pop(); }
         public override TField ReadFieldBegin()
@@ -168,7 +146,6 @@ namespace Thrift.Protocol
         public override short ReadI16() { return (short)InZigZag32(); }
         public override int ReadI32() { return InZigZag32(); }
         public override long ReadI64() { return InZigZag64(); }
-        public override double ReadDouble() { return BinaryPrimitives.ReadDoubleLittleEndian(ReadBytes(8)); }
         public override byte[] ReadBinary() { return ReadBytes(InSize()); }
     }
 }

@@ -37,8 +37,6 @@ namespace Thrift.Transport
         protected TStreamTransport() { }
         public TStreamTransport(Stream inputStream, Stream outputStream) { this.inputStream = inputStream; this.outputStream = outputStream; }
 
-        public Stream InputStream { get { return inputStream; } }
-        public Stream OutputStream { get { return outputStream; } }
         public override bool IsOpen { get { return inputStream != null || outputStream != null; } }
         public override void Open() { }
 
@@ -49,23 +47,9 @@ namespace Thrift.Transport
             inputStream = outputStream = null;
         }
 
-        public override int Read(byte[] buf, int off, int len)
-        {
-            if (inputStream == null) throw new TTransportException(TTransportException.ExceptionType.NotOpen, "Cannot read from null inputstream");
-            return inputStream.Read(buf, off, len);
-        }
-
-        public override void Write(byte[] buf, int off, int len)
-        {
-            if (outputStream == null) throw new TTransportException(TTransportException.ExceptionType.NotOpen, "Cannot write to null outputstream");
-            outputStream.Write(buf, off, len);
-        }
-
-        public override void Flush()
-        {
-            if (outputStream == null) throw new TTransportException(TTransportException.ExceptionType.NotOpen, "Cannot flush null outputstream");
-            outputStream.Flush();
-        }
+        public override int Read(byte[] buf, int off, int len) { return inputStream.Read(buf, off, len); }
+        public override void Write(byte[] buf, int off, int len) { outputStream.Write(buf, off, len); }
+        public override void Flush() { outputStream.Flush(); }
 
         protected override void Dispose(bool disposing) { if (disposing) Close(); }
     }
@@ -84,9 +68,6 @@ namespace Thrift.Transport
 
         public override void Open()
         {
-            if (IsOpen) throw new TTransportException(TTransportException.ExceptionType.AlreadyOpen, "Socket already connected");
-            if (string.IsNullOrEmpty(Host)) throw new TTransportException(TTransportException.ExceptionType.NotOpen, "Cannot open null host");
-            if (Port <= 0) throw new TTransportException(TTransportException.ExceptionType.NotOpen, "Cannot open without port");
             if (client == null || client.Client == null) client = new TcpClient();
             client.SendTimeout = client.ReceiveTimeout = Timeout;
             var connect = client.ConnectAsync(Host, Port);
@@ -114,16 +95,13 @@ namespace Thrift.Transport
         readonly byte[] readBuffer;
         int readPos, readLen;
 
-        public TBufferedTransport(TTransport transport, int bufSize = 1024)
+        public TBufferedTransport(TTransport transport, int bufSize)
         {
-            if (transport == null) throw new ArgumentNullException("transport");
-            if (bufSize <= 0) throw new ArgumentOutOfRangeException("bufSize");
             this.transport = transport;
             this.bufSize = bufSize;
             readBuffer = new byte[bufSize];
         }
 
-        public TTransport UnderlyingTransport { get { return transport; } }
         public override bool IsOpen { get { return transport.IsOpen; } }
         public override void Open() { transport.Open(); }
         public override void Close() { readPos = readLen = 0; writeBuffer.SetLength(0); transport.Close(); }

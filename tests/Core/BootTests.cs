@@ -1,5 +1,6 @@
 using EVTELIX;
 using NUnit.Framework;
+using Tests.UI;
 using UnityEngine;
 
 namespace Tests.Core
@@ -21,7 +22,7 @@ namespace Tests.Core
         public void OnlineNewPlayerRegistersAndStoredProfileLogsInAndSyncs()
         {
             var start = Boot(true, "Screen-Start");
-            Press(start.transform.Find("Button-NewPlayer").gameObject);
+            Kit.Press(start.transform.Find("Button-NewPlayer").gameObject);
             Run(() => Application.loadedLevelName == "Map", "map");
             var profile = Settings.Profile;
             Assert.AreEqual(User(profile).Profile.Username, profile.Username);

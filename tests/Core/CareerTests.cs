@@ -3,6 +3,7 @@ using System.Linq;
 using EVTELIX;
 using EVTELIX.Network.Thrift.Model;
 using NUnit.Framework;
+using Tests.UI;
 using UnityEngine;
 
 namespace Tests.Core
@@ -55,7 +56,7 @@ namespace Tests.Core
 
         static void PressNext(GameObject popup)
         {
-            Press(popup.transform.Find("Buttons-Next/Button-Next").gameObject);
+            Kit.Press(popup.transform.Find("Buttons-Next/Button-Next").gameObject);
         }
 
         // Offline, on the map, the current car with the given career events loaded.
@@ -100,9 +101,9 @@ namespace Tests.Core
             var popup = Popup.gameObject;
             Assert.IsTrue(popup.transform.Find("Buttons-Clan").gameObject.activeSelf);
             Assert.IsFalse(popup.transform.Find("Buttons-Next").gameObject.activeSelf);
-            Press(popup.transform.Find("Buttons-Clan/Clan-3").gameObject);
+            Kit.Press(popup.transform.Find("Buttons-Clan/Clan-3").gameObject);
             Run(() => Header == "Clan 3", "clan chosen");
-            Press(popup.transform.Find("Button-JoinClan").gameObject);
+            Kit.Press(popup.transform.Find("Button-JoinClan").gameObject);
             Run(() => profile.IsClanMember, "clan joined");
             Assert.AreEqual(3, profile.Clan);
             CollectionAssert.IsEmpty(Engine.Exceptions);

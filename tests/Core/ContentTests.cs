@@ -5,6 +5,7 @@ using EVTELIX;
 using EVTELIX.Network.Thrift.Model;
 using NUnit.Framework;
 using Tests.Network;
+using Tests.UI;
 using UnityEngine;
 
 namespace Tests.Core
@@ -34,7 +35,7 @@ namespace Tests.Core
 
                 // Registering syncs the list; the popup asks before downloading.
                 var start = Boot(true, "Screen-Start");
-                Press(start.transform.Find("Button-NewPlayer").gameObject);
+                Kit.Press(start.transform.Find("Button-NewPlayer").gameObject);
                 Run(() => Screen("Popup-DownloadUpdates") != null && Screen("Popup-DownloadUpdates").visible, "download popup");
                 var brands = Settings.Bundles["Brands"];
                 Assert.AreEqual(2, brands.Timestamp);
@@ -42,14 +43,14 @@ namespace Tests.Core
                 StringAssert.Contains("New content is available", Screen("Popup-DownloadUpdates").GetComponent<DownloadBundlesPopup>().label.text);
 
                 // Both endpoints down: each is tried twice, then the download fails with the network error popup.
-                Press(Screen("Popup-DownloadUpdates").transform.Find("Button-Download").gameObject);
+                Kit.Press(Screen("Popup-DownloadUpdates").transform.Find("Button-Download").gameObject);
                 Run(() => Screen("Popup-NetworkError") != null && Screen("Popup-NetworkError").visible, "network error");
                 Assert.AreEqual(2, primary.Requests);
                 Assert.AreEqual(2, mirror.Requests);
 
                 // The mirror is back: "try again" downloads from it after the primary's two tries, then the scene reloads.
                 mirror.Down = false;
-                Press(Screen("Popup-NetworkError").transform.Find("Button-TryAgain").gameObject);
+                Kit.Press(Screen("Popup-NetworkError").transform.Find("Button-TryAgain").gameObject);
                 Run(() => Settings.Bundles["Brands"].IsDownloadedLatest, "downloaded");
                 Assert.AreEqual(4, primary.Requests);
                 Assert.AreEqual(3, mirror.Requests);
@@ -81,7 +82,7 @@ namespace Tests.Core
                 File.Delete(EVTELIX.Bundles.Path + "/" + name + ".download");
             }
             var pack = Engine.NewPrefab("street").AddComponent<DecalPackDesc>();
-            Set(pack, "_info", new[] { "flame", "star", "wave" }.Select(n => new DecalPackDesc.DecalInfo { name = n, sizeInMemory = 5000000 }).ToArray());
+            Kit.Set(pack, "_info", new[] { "flame", "star", "wave" }.Select(n => new DecalPackDesc.DecalInfo { name = n, sizeInMemory = 5000000 }).ToArray());
             Resources.Assets["Decals_street_desc/street"] = pack.gameObject;
             var icons = new Dictionary<string, Texture2D>();
             foreach (var n in pack.info.Select(i => i.name))
@@ -126,11 +127,6 @@ namespace Tests.Core
             Assert.IsNull(library.getDecal("street/flame"));
             Assert.IsNull(library.getIcon("street/flame"));
             CollectionAssert.IsEmpty(Engine.Exceptions);
-        }
-
-        static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
         }
     }
 }

@@ -30,12 +30,5 @@ namespace Tests.Core
         {
             Get<OfflineModeManager>().EnableOfflineMode();
         }
-
-        // Presses an animated button as NGUI does: OnPress down and up; the button's animation then sends OnPressAnimated.
-        protected static void Press(GameObject button)
-        {
-            button.SendMessage("OnPress", true);
-            button.SendMessage("OnPress", false);
-        }
     }
 }

@@ -1,6 +1,7 @@
 using System.Net;
 using System.Net.Sockets;
 using NUnit.Framework;
+using Tests.UI;
 using UnityEngine;
 
 namespace Tests.Core
@@ -20,13 +21,11 @@ namespace Tests.Core
             Options.Host = "127.0.0.1:" + port;
 
             var start = Boot(true, "Screen-Start");
-            Press(start.transform.Find("Button-NewPlayer").gameObject);
+            Kit.Press(start.transform.Find("Button-NewPlayer").gameObject);
             Run(() => Screen("Popup-NetworkError") != null && Screen("Popup-NetworkError").visible, "network error popup");
 
-            server = new GameServer.Server(port);
-            server.State.NewPlayerUnlocks = System.Enum.GetValues<EVTELIX.Network.Thrift.Model.UnlockableContent>(); // the tests' players start behind the licences
-            server.Start();
-            Press(Screen("Popup-NetworkError").transform.Find("Button-TryAgain").gameObject);
+            Serve(port);
+            Kit.Press(Screen("Popup-NetworkError").transform.Find("Button-TryAgain").gameObject);
             Run(() => Application.loadedLevelName == "Map", "registered after trying again");
             Assert.AreEqual(Settings.Profile.Username, User(Settings.Profile).Profile.Username);
         }

@@ -28,10 +28,15 @@ namespace Tests.Network
             Application.persistentDataPath = folder;
             SetSettingsFile("");
             typeof(Initializer).GetField("prefabsLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false); // none in a fresh engine
-            server = new GameServer.Server(0);
+            Serve(0);
+            Options.Host = server.Host + ":" + server.Port;
+        }
+
+        protected void Serve(int port)
+        {
+            server = new GameServer.Server(port);
             server.State.NewPlayerUnlocks = System.Enum.GetValues<EVTELIX.Network.Thrift.Model.UnlockableContent>(); // the tests' players start behind the licences
             server.Start();
-            Options.Host = server.Host + ":" + server.Port;
         }
 
         [TearDown]

@@ -2,6 +2,7 @@ using System.Linq;
 using EVTELIX;
 using EVTELIX.Network.Thrift.Model;
 using NUnit.Framework;
+using Tests.UI;
 using UnityEngine;
 
 namespace Tests.Race
@@ -18,7 +19,7 @@ namespace Tests.Race
             Touch("_accel", true);
             Run(() => PlayerCar.CarStarted(), "launch");
             Assert.AreEqual(Grade.BAD, Stats.RaceStartGrade);
-            Assert.IsTrue(Field<Animation>(Hud, "hudMessage").IsPlaying("Over_rev"));
+            Assert.IsTrue(Kit.Field<Animation>(Hud, "hudMessage").IsPlaying("Over_rev"));
             CollectionAssert.IsEmpty(Engine.Exceptions);
         }
 
@@ -76,7 +77,7 @@ namespace Tests.Race
             var nitro = Stats.SwitchDataList.Single(d => d.type == SwitchType.NITRO);
             Assert.AreEqual(1f - nitro.relativePosition, nitro.lengthPercents, 0.01f);
             Assert.IsTrue(Stats.SwitchDataList.Where(d => d.type == SwitchType.GEAR).All(d => d.lengthPercents == 0f));
-            var details = Field<RaceDetails>(Race<RaceTuningAlone>(), "RaceDetails");
+            var details = Kit.Field<RaceDetails>(Race<RaceTuningAlone>(), "RaceDetails");
             Assert.AreEqual(global::Race.DEFAULT_START_TICK + Mathf.RoundToInt(times[1] / Time.fixedDeltaTime), details.NitroEnd, 1, "nitro on to the finish");
             Assert.Greater(details.NitroStart, 300);
             CollectionAssert.IsEmpty(Engine.Exceptions);
@@ -95,7 +96,7 @@ namespace Tests.Race
             DriveToFinish(gearCoefs: new[] { 0.85f, 0.92f, 0.97f, 1f });
             Run(() => Shown("Screen-RaceResults"), "results");
             CollectionAssert.AreEqual(new[] { Grade.NA, Grade.GOOD, Grade.PERFECT, Grade.BAD }, Stats.SwitchDataList.Select(d => d.grade).ToArray());
-            var details = Field<RaceDetails>(Race<RaceTuningAlone>(), "RaceDetails");
+            var details = Kit.Field<RaceDetails>(Race<RaceTuningAlone>(), "RaceDetails");
             CollectionAssert.AreEqual(new[] { Quality.POOR, Quality.GOOD, Quality.PERFECT, Quality.POOR }, details.GearQuality);
             CollectionAssert.IsEmpty(Engine.Exceptions);
         }
@@ -105,9 +106,9 @@ namespace Tests.Race
         {
             var car = Car(CarName);
             var physics = car.GetComponent<PELVALIXCar>();
-            var desc = Field<PelvaLix.CarDesc>(physics, "m_desc");
+            var desc = Kit.Field<PelvaLix.CarDesc>(physics, "m_desc");
             desc.gearBox.gearShiftingDelay = 0.02f;
-            SetField(physics, "m_desc", desc);
+            Kit.Set(physics, "m_desc", desc);
             return car;
         }
 
@@ -118,10 +119,10 @@ namespace Tests.Race
         {
             var car = Car(CarName);
             var physics = car.GetComponent<PELVALIXCar>();
-            var desc = Field<PelvaLix.CarDesc>(physics, "m_desc");
+            var desc = Kit.Field<PelvaLix.CarDesc>(physics, "m_desc");
             desc.engine.revLimiter = 8000f;
             desc.engine.cutRPM = 7900f;
-            SetField(physics, "m_desc", desc);
+            Kit.Set(physics, "m_desc", desc);
             Resources.Assets[CarName + "-race/" + CarName] = car;
             Resources.Assets["Generated/CarDragRace/" + CarName] = car.gameObject;
             Settings.Profile.PlayerCars.CurrentCar.StockCar.Details.Durability = 50;
@@ -129,7 +130,7 @@ namespace Tests.Race
             LoadRace("Race");
             Drive(1.5f);
             Assert.IsTrue(Stats.EngineBlown);
-            Assert.IsTrue(Field<Animation>(Hud, "hudMessage").IsPlaying("EngineBlown"));
+            Assert.IsTrue(Kit.Field<Animation>(Hud, "hudMessage").IsPlaying("EngineBlown"));
             Assert.Greater(PlayerCar.pelvaLix.rpm, 7070f);
             Run(() => Shown("Screen-RaceResults-EngineBlown"), "engine blown screen");
             Assert.IsFalse(Stats.WonSomething);

@@ -6,6 +6,7 @@ using EVTELIX;
 using NUnit.Framework;
 using PelvaLix;
 using Tests.Core;
+using Tests.UI;
 using UnityEngine;
 
 namespace Tests.Race
@@ -20,15 +21,13 @@ namespace Tests.Race
         public void RaceAssets()
         {
             Engine.LogToConsole = false;
-            foreach (var s in new[] { "Decal/ProjectDecalToTexture", "Decal/ProjectDecalToTexturePrev", "Decal/ProjectDecalToTextureNext", "Decal/FinalizePrev", "Decal/FinalizeNext", "Decal/StaticPaintMap" })
-                foreach (var n in new[] { s, s + "_Shape" }) Resources.Assets["coreResources/" + n] = Shader.Find("ShaderLibrary/" + n);
-            foreach (var f in new[] { "carbon_gloss", "gloss", "matte", "metallic", "normal", "pearl" }) Resources.Assets["CarsSharedAssetBundle/Carpaint_" + f] = Paint("Carpaint_" + f);
+            CarShaders();
             var car = Car(CarName);
             Resources.Assets[CarName + "-race/" + CarName] = car;
             Resources.Assets["Generated/CarDragRace/" + CarName] = car.gameObject;
             foreach (string track in new[] { "RaceTown", "RaceDragstrip" })
                 Resources.Assets[track + "/" + track] = Track(track);
-            foreach (var prefab in new[] { HudPrefab(), FinishPoint(), ScreenPrefab("Screen-RaceResults"), ScreenPrefab("Screen-RaceResults-EngineBlown"), ScreenPrefab("Screen-RaceDriverStats"), ScreenPrefab("Popup-BackInRace") })
+            foreach (var prefab in new[] { HudPrefab(), FinishPoint(), Prefabs.Screen("Screen-RaceResults"), Prefabs.Screen("Screen-RaceResults-EngineBlown"), Prefabs.Screen("Screen-RaceDriverStats"), Prefabs.Screen("Popup-BackInRace") })
                 Resources.Assets["UIAssetBundleRace/" + prefab.name] = prefab;
             Player.Install(true);
             Offline();
@@ -74,7 +73,7 @@ namespace Tests.Race
             Run(() => Env != null && Env.playerCar != null && Controller.FirstAccelCallback != null, "race ready in " + scene);
         }
 
-        protected static HudElement3D Button(string field) { return Field<HudElement3D>(Hud, field); }
+        protected static HudElement3D Button(string field) { return Kit.Field<HudElement3D>(Hud, field); }
 
         // The finger on a HUD button: down now, held while hold is true.
         protected static void Touch(string button, bool hold = false)
@@ -110,7 +109,7 @@ namespace Tests.Race
         // Shifts up each gear when the rpm reaches the optimal shift point times coef (per gear when given), to the finish.
         protected static void DriveToFinish(float shiftCoef = 1f, Func<bool> nitroNow = null, float[] gearCoefs = null)
         {
-            float[] points = Field<float[]>(Controller, "launchAndShiftPoints");
+            float[] points = Kit.Field<float[]>(Controller, "launchAndShiftPoints");
             int pressed = 0;
             Run(() =>
             {
@@ -126,40 +125,29 @@ namespace Tests.Race
             foreach (var b in Hud.GetComponentsInChildren<HudElement3D>()) { b.fakeTouch = false; b.fakeHold = null; }
         }
 
-        protected static T Field<T>(object o, string name)
-        {
-            for (Type t = o.GetType(); t != null; t = t.BaseType)
-            {
-                var f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-                if (f != null) return (T)f.GetValue(o);
-            }
-            throw new MissingFieldException(o.GetType().Name, name);
-        }
-
-        protected static void SetField(object o, string name, object value)
-        {
-            for (Type t = o.GetType(); t != null; t = t.BaseType)
-            {
-                var f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-                if (f != null) { f.SetValue(o, value); return; }
-            }
-            throw new MissingFieldException(o.GetType().Name, name);
-        }
-
         // ---- the assets ----
 
         static GameObject Child(GameObject parent, string name, params Type[] components)
         {
-            var child = new GameObject(name);
-            child.transform.parent = parent.transform;
+            var child = Prefabs.Child(parent, name);
             foreach (Type t in components) child.AddComponent(t);
             return child;
         }
 
-        static UnityEngine.Material Paint(string name)
+        // The decal shaders (coreResources) and the car paints (CarsSharedAssetBundle) where the game loads them.
+        public static void CarShaders()
+        {
+            foreach (var s in new[] { "Decal/ProjectDecalToTexture", "Decal/ProjectDecalToTexturePrev", "Decal/ProjectDecalToTextureNext", "Decal/FinalizePrev", "Decal/FinalizeNext", "Decal/StaticPaintMap" })
+                foreach (var n in new[] { s, s + "_Shape" }) Resources.Assets["coreResources/" + n] = Shader.Find("ShaderLibrary/" + n);
+            foreach (var f in new[] { "carbon_gloss", "gloss", "matte", "metallic", "normal", "pearl" }) Resources.Assets["CarsSharedAssetBundle/Carpaint_" + f] = Paint("Carpaint_" + f);
+        }
+
+        public static UnityEngine.Material Paint(string name)
         {
             var m = new UnityEngine.Material(Shader.Find("Mobile/CarPaintExtended")) { name = name };
-            m.SetTexture("_DiffuseCubeMap", null); m.SetTexture("_SpecularCubeMap", null);
+            m.SetColor("_SpecularColor", Color.white); m.SetFloat("_SpecularPower", 8);
+            m.SetFloat("_ReflectionFactor", 0.5f); m.SetFloat("_ReflectionAmplifier", 2); m.SetFloat("_FresnelFactor", 0.25f);
+            m.SetTexture("_DiffuseCubeMap", null); m.SetTexture("_SpecularCubeMap", null); m.SetFloat("_FresnelFactorAdd", 0); m.SetFloat("_FresnelFactorMul", 0);
             return m;
         }
 
@@ -194,9 +182,9 @@ namespace Tests.Race
                 wheels[i + 4] = Child(w, "ws_" + names[i]).transform;
             }
             physics.wheels = wheels;
-            SetField(physics, "m_desc", Desc(torqueScale));
+            Kit.Set(physics, "m_desc", Desc(torqueScale));
             var sound = go.AddComponent<CarSound>();
-            SetField(sound, "_ranges", Activator.CreateInstance(typeof(List<>).MakeGenericType(typeof(CarSound).GetNestedType("RangeRPM", BindingFlags.NonPublic))));
+            Kit.Set(sound, "_ranges", Activator.CreateInstance(typeof(List<>).MakeGenericType(typeof(CarSound).GetNestedType("RangeRPM", BindingFlags.NonPublic))));
             var body = Child(go, "carbody");
             var main = Mesh(body, "main");
             Mesh(body, "glass").sharedMaterial = new UnityEngine.Material(Shader.Find("Mobile/Glass")) { name = "Window", color = new Color(0.2f, 0.2f, 0.2f, 0.5f) };
@@ -206,12 +194,12 @@ namespace Tests.Race
             var front = Child(go, "front_point");
             front.transform.localPosition = new Vector3(0f, 0.5f, 2.2f);
             var car = go.AddComponent<CarDragRace>();
-            SetField(car, "_geometry", go.transform.Find("carbody").gameObject);
-            SetField(car, "_locatorWheelFL", wheels[0]);
-            SetField(car, "_locatorWheelFR", wheels[1]);
-            SetField(car, "_locatorWheelRL", wheels[2]);
-            SetField(car, "_locatorWheelRR", wheels[3]);
-            SetField(car, "_locatorFrontPoint", front.transform);
+            Kit.Set(car, "_geometry", go.transform.Find("carbody").gameObject);
+            Kit.Set(car, "_locatorWheelFL", wheels[0]);
+            Kit.Set(car, "_locatorWheelFR", wheels[1]);
+            Kit.Set(car, "_locatorWheelRL", wheels[2]);
+            Kit.Set(car, "_locatorWheelRR", wheels[3]);
+            Kit.Set(car, "_locatorFrontPoint", front.transform);
             return car;
         }
 
@@ -287,14 +275,6 @@ namespace Tests.Race
             return go;
         }
 
-        static GameObject ScreenPrefab(string name)
-        {
-            var go = Engine.NewPrefab(name);
-            go.AddComponent<UIPanel>();
-            go.AddComponent<UIScreen>();
-            return go;
-        }
-
         // The HUD prefab: its panel (with the appear animation), the HUD camera, and the HUD with every element it drives.
         static GameObject HudPrefab()
         {
@@ -329,7 +309,7 @@ namespace Tests.Race
             var markup = Mesh(go, "OptimalShift");
             markup.sharedMaterial.SetTexture("_MaskTex", new Texture2D(64, 2));
             hud.optimalShiftMarkup = markup.gameObject.AddComponent<OptimalShiftScript>();
-            var digits = Child(Field<HudElement3D>(hud, "_tachometer").gameObject, "Tacho_digits");
+            var digits = Child(Kit.Field<HudElement3D>(hud, "_tachometer").gameObject, "Tacho_digits");
             for (int i = 7; i <= 12; i++) Child(digits, "Digits" + i).SetActive(false);
             Clip(Child(go, "Semaphore"), "countdown", 3f);
             Clip(Child(go, "SemaphoreUnderground"), "countdown", 3f);

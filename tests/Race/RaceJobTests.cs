@@ -2,6 +2,7 @@ using System.Linq;
 using EVTELIX;
 using EVTELIX.Network.Thrift.Model;
 using NUnit.Framework;
+using Tests.UI;
 using UnityEngine;
 
 namespace Tests.Race
@@ -26,7 +27,7 @@ namespace Tests.Race
             Assert.Greater(Settings.Profile.InventoryItems.Where(i => i.__isset.consumable).Sum(i => i.Amount), consumables, "awards reach the profile");
             var car = Settings.Profile.PlayerCars.CurrentCar;
             Assert.AreEqual(Stats.Time60, car.Time60mphInSeconds, 1e-3);
-            var details = Field<RaceDetails>(Race<GameEventRace>(), "RaceDetails");
+            var details = Kit.Field<RaceDetails>(Race<GameEventRace>(), "RaceDetails");
             Assert.AreEqual(Mathf.FloorToInt(Stats.TimeEnd * 1000f), details.RaceTime);
             Assert.AreEqual(3, details.GearFrames.Count);
             Assert.AreEqual(3, details.GearQuality.Count);

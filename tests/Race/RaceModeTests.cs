@@ -2,6 +2,7 @@ using System.Linq;
 using EVTELIX;
 using EVTELIX.Network.Thrift.Model;
 using NUnit.Framework;
+using Tests.UI;
 using UnityEngine;
 
 namespace Tests.Race
@@ -22,7 +23,7 @@ namespace Tests.Race
             Assert.Greater(player.Count, 1);
             for (int i = 0; i < driver.Count && i < player.Count; i++)
                 Assert.Greater(driver[i].rpm, player[i].rpm, "the player shifts early, the driver at the optimal rpm");
-            Assert.IsTrue(Field<FinishCheckerOnTick>(Race<RaceDriver>(), "FinishChecker").AllCarsFinished());
+            Assert.IsTrue(Kit.Field<FinishCheckerOnTick>(Race<RaceDriver>(), "FinishChecker").AllCarsFinished());
             CollectionAssert.IsEmpty(Engine.Exceptions);
         }
 
@@ -41,11 +42,11 @@ namespace Tests.Race
             Prefabs.Button(next, "Button-Next", career, "Next");
             var message = Prefabs.Child(career, "Label-Message").AddComponent<UILabel>();
             message.font = Prefabs.Child(career, "Font").AddComponent<UIFont>();
-            SetField(c, "header", Prefabs.Child(career, "Label-Header").AddComponent<UILabel>());
-            SetField(c, "message", message);
-            SetField(c, "baloonBackground", Prefabs.Child(career, "Baloon").transform);
-            SetField(c, "buttons", new[] { next });
-            SetField(c, "character", Prefabs.Child(career, "Texture-Character").AddComponent<UITexture>());
+            Kit.Set(c, "header", Prefabs.Child(career, "Label-Header").AddComponent<UILabel>());
+            Kit.Set(c, "message", message);
+            Kit.Set(c, "baloonBackground", Prefabs.Child(career, "Baloon").transform);
+            Kit.Set(c, "buttons", new[] { next });
+            Kit.Set(c, "character", Prefabs.Child(career, "Texture-Character").AddComponent<UITexture>());
             Prefabs.Add("UIAssetBundleRace", career);
             Prefabs.Add("UIAssetBundleMap", Prefabs.Screen("Screen-MapMain"));
         }
@@ -65,7 +66,7 @@ namespace Tests.Race
             Run(() => Time.timeScale == 1f, "the press ends the slow motion");
             DriveToFinish();
             Run(() => Shown("Popup-CareerMessage"), "end message");
-            Press(Screen("Popup-CareerMessage").transform.Find("Buttons-Next/Button-Next").gameObject);
+            Kit.Press(Screen("Popup-CareerMessage").transform.Find("Buttons-Next/Button-Next").gameObject);
             Run(() => Application.loadedLevelName == "Map", "map");
             CollectionAssert.IsEmpty(Engine.Exceptions);
         }

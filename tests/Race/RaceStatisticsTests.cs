@@ -3,6 +3,7 @@ using System.Linq;
 using EVTELIX;
 using EVTELIX.Network.Thrift.Model;
 using NUnit.Framework;
+using Tests.UI;
 using UnityEngine;
 
 namespace Tests.Race
@@ -18,7 +19,7 @@ namespace Tests.Race
         {
             RaceTuning.testDistance = Distance.DISTANCE_1_8;
             LoadRace("RaceTuningAlone");
-            float finish = Field<FinishCheckerOnTick>(Race<global::Race>(), "FinishChecker").transform.position.x - Env.startPoint.position.x;
+            float finish = Kit.Field<FinishCheckerOnTick>(Race<global::Race>(), "FinishChecker").transform.position.x - Env.startPoint.position.x;
             var samples = new List<KeyValuePair<int, float>>();
             Drive(1f, () => { samples.Add(new KeyValuePair<int, float>(PhysicsTick - global::Race.DEFAULT_START_TICK, PlayerCar.frontPoint.position.x - Env.startPoint.position.x)); return false; });
             Run(() => Shown("Screen-RaceResults"), "results");
@@ -45,11 +46,11 @@ namespace Tests.Race
         {
             var view = Prefabs.Child(panel, name).AddComponent<ScreenRaceResultsPlayerStats>();
             foreach (var f in new[] { "labelTime60", "labelTime60Name", "labelTime100", "labelTime100Name", "labelTopSpeed", "labelTime18Name", "labelTime18", "labelTime14Name", "labelTime14", "labelTime12Name", "labelTime12", "labelReactionTime" })
-                SetField(view, f, Prefabs.Child(view.gameObject, f).AddComponent<UILabel>());
+                Kit.Set(view, f, Prefabs.Child(view.gameObject, f).AddComponent<UILabel>());
             return view;
         }
 
-        static string Label(ScreenRaceResultsPlayerStats view, string field) { return Field<UILabel>(view, field).text; }
+        static string Label(ScreenRaceResultsPlayerStats view, string field) { return Kit.Field<UILabel>(view, field).text; }
 
         static string Sec(float t) { return t.ToString("0.00") + " " + Localization.instance.Get("labelSEC"); }
 
@@ -70,10 +71,10 @@ namespace Tests.Race
             var opponent = StatsView(panel, "Stats-Opponent");
             var maintenance = Prefabs.Child(panel, "Button-Maintenance");
             Prefabs.Child(maintenance, "Label").AddComponent<UILabel>();
-            SetField(sub, "statsPlayer", player);
-            SetField(sub, "statsOpponent", opponent);
-            SetField(sub, "maintenanceButton", maintenance);
-            SetField(sub, "ObjectsToShift", new List<Transform>());
+            Kit.Set(sub, "statsPlayer", player);
+            Kit.Set(sub, "statsOpponent", opponent);
+            Kit.Set(sub, "maintenanceButton", maintenance);
+            Kit.Set(sub, "ObjectsToShift", new List<Transform>());
             sub.Init();
 
             Assert.AreEqual(top, Stats.TopSpeed, 0.5f);

@@ -37,32 +37,30 @@ namespace Tests.Screens
 			var content = Kit.Child(bar.gameObject, "Content");
 			content.AddComponent<BoxCollider>();
 			var fg = Kit.Child(content, "Foreground").transform;
-			Serialized(content.AddComponent<TweenPositionAndScaleList>(), "scaleTargetObjects", new System.Collections.Generic.List<Transform> { fg });
-			Serialized(content.AddComponent<ElementScrollableHorizontalProgressBarContent>(), "Backgrounds", new[] { Kit.Child(content, "Background").transform }, "ForegroundsScalable", new[] { fg }, "ForegroundsPositionable", new Transform[0]);
-			Serialized(bar, "objectsContainerTransform", Kit.Child(bar.gameObject, "Pins").transform);
+			Fields(content.AddComponent<TweenPositionAndScaleList>(), "scaleTargetObjects", new System.Collections.Generic.List<Transform> { fg });
+			Fields(content.AddComponent<ElementScrollableHorizontalProgressBarContent>(), "Backgrounds", new[] { Kit.Child(content, "Background").transform }, "ForegroundsScalable", new[] { fg }, "ForegroundsPositionable", new Transform[0]);
+			Fields(bar, "objectsContainerTransform", Kit.Child(bar.gameObject, "Pins").transform);
 			var pin = Kit.Child(p, "PinPremium");
 			pin.AddComponent<BoxCollider>();
 			pin.AddComponent<ElementAchievementLevelPin>();
 			Kit.Widget<UISprite>(pin, "Icon");
 			pin.SetActive(false);
 			var level = Kit.Child(p, "Level");
-			var progress = Serialized(Kit.Widget<ElementAchievementLevelAndProgress>(p, "Progress"), "LabelAchievementLevel", Label(level, "LevelNumber"), "LabelAchievementPoints", Label(p, "Points"),
+			var progress = Fields(Kit.Widget<ElementAchievementLevelAndProgress>(p, "Progress"), "LabelAchievementLevel", Label(level, "LevelNumber"), "LabelAchievementPoints", Label(p, "Points"),
 				"ProgressBar", bar, "achievementLevelObject", level, "pinPremiumPrefab", pin, "pinCarPrefab", pin, "pinCustomizationPrefab", pin);
-			Serialized(p.AddComponent<AchievementsScreenController>(), "buttonsHolder", Kit.Child(p, "Grid").transform, "buttonPrefab", template, "title", Label(p, "Title"), "description", Label(p, "Description"),
+			Fields(p.AddComponent<AchievementsScreenController>(), "buttonsHolder", Kit.Child(p, "Grid").transform, "buttonPrefab", template, "title", Label(p, "Title"), "description", Label(p, "Description"),
 				"progressNumber", Label(Kit.Child(p, "ProgressRow"), "ProgressNumber"), "progressSlider", Kit.Child(p, "Slider").transform, "stars", Medals.Select(m => Kit.Child(p, m)).ToArray(),
-				"showCompletedCheckbox", Serialized(check.AddComponent<UIAnimatedCheckbox>(), "alphaWidgets", new UIWidget[] { Kit.Widget<UISprite>(check, "Mark") }, "_checked", false), "orderLabel", Label(p, "Order"),
+				"showCompletedCheckbox", Fields(check.AddComponent<UIAnimatedCheckbox>(), "alphaWidgets", new UIWidget[] { Kit.Widget<UISprite>(check, "Mark") }, "_checked", false), "orderLabel", Label(p, "Order"),
 				"orderArrow", Kit.Child(p, "Arrow").transform, "progressController", progress);
 
 			var info = Prefab("Popup-AchievementLevel-Info");
-			var premium = Kit.Widget<ScreenPremiumAmountLabel>(info, "Premium");
-			premium.labelContainer = Kit.Child(premium.gameObject, "Digits").transform; premium.icon = Kit.Child(premium.gameObject, "Icon").transform;
-			premium.prefabsDigits = Enumerable.Range(0, 10).Select(i => Kit.Child(premium.gameObject, i.ToString())).ToArray();
-			Serialized(info.AddComponent<AchievementLevelInfoController>(), "LabelTitle", Label(info, "Title"), "LabelPoints", Label(info, "Points"), "InfoCarGO", Kit.Child(info, "Car"),
+			var premium = Amount(info, "Premium");
+			Fields(info.AddComponent<AchievementLevelInfoController>(), "LabelTitle", Label(info, "Title"), "LabelPoints", Label(info, "Points"), "InfoCarGO", Kit.Child(info, "Car"),
 				"InfoCustomizationGO", Kit.Child(info, "Decal"), "InfoPremiumGO", premium.gameObject, "PremiumLabel", premium);
 
 			var toast = Prefab("ScreenPopup-Achievement");
 			toast.AddComponent<Animation>();
-			Serialized(toast.AddComponent<AchievementMessageController>(), "Stars", Medals.Select(m => Kit.Widget<UISprite>(toast, m)).ToArray(), "LabelTitle", Label(toast, "Title"), "LabelDesc", Label(toast, "Desc"));
+			Fields(toast.AddComponent<AchievementMessageController>(), "Stars", Medals.Select(m => Kit.Widget<UISprite>(toast, m)).ToArray(), "LabelTitle", Label(toast, "Title"), "LabelDesc", Label(toast, "Desc"));
 			Load();
 		}
 

@@ -80,7 +80,7 @@ namespace Tests.Screens
 		public void PlayerStats()
 		{
 			Player();
-			if (online) { var u = User(Profile).Profile; u.Clan = 2; u.ClanRank = 0; u.ClanPoints = 150; GameServer.State.Touch(User(Profile)); Sync(); }
+			if (online) { var u = User(Profile).Profile; u.Clan = 2; u.ClanRank = 0; u.ClanPoints = 150; Sync(); }
 			else { Profile.Clan = 2; Profile.ClanRank = 0; Profile.ClanPoints = 150; }
 			var stats = Prefab("Screen-Stats");
 			var tier = Kit.Widget<ScreenClassTierElement>(stats, "License");

@@ -291,7 +291,7 @@ namespace Tests.Screens
 			c.installedDecalsList = Kit.Widget<ScreenInstalledDecalsList>(c.modeDecalsElements, "Installed");
 			c.installedDecalsList.controller = c;
 			c.installedDecalsList.addButton = Kit.Child(c.installedDecalsList.gameObject, "Button-Add");
-			UIButtonAnimatedDisabler B(GameObject parent, string name, string message) { return Fields(Button(parent, name, screen, message).AddComponent<UIButtonAnimatedDisabler>(), "widgets", new UIWidget[0]); }
+			UIButtonAnimatedDisabler B(GameObject parent, string name, string message) { return Disabled(parent, name, screen, message); }
 			c.buttonDeleteAll = B(c.modeDecalsElements, "Button-DeleteAll", "OnDeleteAllPressed"); c.buttonDeleteOne = B(c.modeDecalsElements, "Button-Delete", "OnDeleteOnePressed");
 			c.buttonFlip = B(c.modeDecalsElements, "Button-Flip", "OnFlipPressed"); c.buttonMirror = B(c.modeDecalsElements, "Button-Mirror", "OnMirrorPressed");
 			c.buttonPreview = B(c.modeDecalsElements, "Button-Preview", "OnPreviewPressed"); c.buttonColor = B(c.modeDecalsElements, "Button-Color", "OnChangeColorPressed");

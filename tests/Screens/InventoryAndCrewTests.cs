@@ -21,7 +21,7 @@ namespace Tests.Screens
 		{
 			Player(premium: premium);
 			pending = pending ?? new List<InventoryItem>();
-			if (online) { var p = User(Profile).Profile; p.InventoryItems = items; p.PendingInventoryItems = pending; GameServer.State.Touch(User(Profile)); Sync(); return; }
+			if (online) { var p = User(Profile).Profile; p.InventoryItems = items; p.PendingInventoryItems = pending; Sync(); return; }
 			foreach (var kv in new GameServer.State().Pricelist.Items) ((OfflineSettings)Settings).AddPrice(kv.Key, kv.Value);
 			Profile.InventoryItems = items;
 			((EVTELIX.Network.Thrift.Model.Profile)typeof(EVTELIX.Profile).GetField("profile_", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Profile)).PendingInventoryItems = pending;
@@ -36,11 +36,6 @@ namespace Tests.Screens
 		{
 			return Fields(go.AddComponent<ElementInventoryItem>(), "BackgroundSprite", Kit.Widget<UISprite>(go, "Bg"), "BorderSprite", Kit.Widget<UISprite>(go, "Border"),
 				"IconsContainerTransform", Kit.Child(go, "Icons").transform, "ItemCountLabel", Label(go, "Count"), "FXTexture", Kit.Widget<UITexture>(go, "FX"));
-		}
-
-		static UIButtonAnimatedDisabler Disabled(GameObject parent, string name, GameObject target, string message)
-		{
-			return Fields(Button(parent, name, target, message).AddComponent<UIButtonAnimatedDisabler>(), "widgets", new UIWidget[0]);
 		}
 
 		// The list of tiles and the selected item's info (consumables, with its sell button) every inventory screen holds.
@@ -335,7 +330,7 @@ namespace Tests.Screens
 		public void MechanicTransition()
 		{
 			Player(100, new List<InventoryItem>());
-			if (online) { User(Profile).Profile.Funds = 30000; GameServer.State.Touch(User(Profile)); Sync(); }
+			if (online) { User(Profile).Profile.Funds = 30000; Sync(); }
 			var host = Prefab("Screen-Garage-Host");
 			CarInfo(host);
 			var m = Prefab("Popup-CrewMember-Mechanic");
@@ -374,7 +369,6 @@ namespace Tests.Screens
 			Assert.AreEqual(1, Current.StockCar.Id);
 
 			User(Profile).Profile.Funds = 100000;
-			GameServer.State.Touch(User(Profile));
 			Sync();
 			Send(mech, "OnUpgradePressed");
 			Frames(() => Screen("Popup-CrewMember-Mechanic") == null, "transition");

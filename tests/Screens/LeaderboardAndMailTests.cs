@@ -51,7 +51,7 @@ namespace Tests.Screens
 			var el = Engine.NewPrefab("Element-ShopFilter-Class");
 			prefabs.Add(el);
 			var element = el.AddComponent<ScreenShopFilterClassesListElement>();
-			typeof(ShopListElement).GetField("grayedWidgets", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(element, new UIWidget[0]);
+			Fields(element, "grayedWidgets", new UIWidget[0]);
 			element.textureFX = Kit.Widget<UITexture>(el, "FX"); element.background = Kit.Widget<UISprite>(el, "Bg");
 			element.labelName = Label(el, "Name"); element.labelTier = Label(el, "Tier");
 			prefabs.Add(Engine.NewPrefab("Element-Brand-Empty"));
@@ -67,7 +67,7 @@ namespace Tests.Screens
 			BuildLeaderboard();
 			var rival = online ? Register() : null;
 			var player = Player();
-			var car = Car;
+			var car = Current;
 			if (online)
 			{
 				server.State.Results.Add(new GameServer.RaceResult { User = User(player), CarId = car.StockCar.Id, Distance = Distance.DISTANCE_1_4, Time = 12345 });

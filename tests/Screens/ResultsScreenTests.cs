@@ -34,9 +34,9 @@ namespace Tests.Screens
 		FullPlayerStatistics Race(float time, RaceAwards awards, EventType type = EventType.RACE_SET)
 		{
 			Player();
-			var opponent = Racer<FullStatistics>("Rival", Car, 13f, 5f);
+			var opponent = Racer<FullStatistics>("Rival", Current, 13f, 5f);
 			typeof(TwoCarRace).GetProperty("OpponentStatistics").SetValue(null, opponent);
-			var me = Racer<FullPlayerStatistics>(Profile.Username, Car, time, 4.5f);
+			var me = Racer<FullPlayerStatistics>(Profile.Username, Current, time, 4.5f);
 			me.FillFinishData(opponent.TimeEnd, awards, false);
 			typeof(global::Race).GetProperty("PlayerStatistics").SetValue(null, me);
 			Get<GameEventManager>().CurrentEvent = new GameEvent(new EVTELIX.Network.Thrift.Model.Event { Id = 1, Type = type, State = EventState.ASSIGNED, Distance = Distance.DISTANCE_1_4 });
@@ -50,15 +50,15 @@ namespace Tests.Screens
 		{
 			var c = Kit.Widget<ScreenRaceResultsCarInfo>(parent, n);
 			var t = Kit.Widget<ScreenClassTierElement>(c.gameObject, n + "-ClassTier");
-			Serialized(t, "labelClass", Label(t.gameObject, n + "-Class"), "labelTier", Label(t.gameObject, n + "-Tier"), "coloredWidget", Kit.Widget<UISprite>(t.gameObject, n + "-Color"));
-			return Serialized(c, "textureBrandLogo", Kit.Widget<UITexture>(c.gameObject, n + "-Logo"), "labelCarName", Label(c.gameObject, n + "-Name"),
+			Fields(t, "labelClass", Label(t.gameObject, n + "-Class"), "labelTier", Label(t.gameObject, n + "-Tier"), "coloredWidget", Kit.Widget<UISprite>(t.gameObject, n + "-Color"));
+			return Fields(c, "textureBrandLogo", Kit.Widget<UITexture>(c.gameObject, n + "-Logo"), "labelCarName", Label(c.gameObject, n + "-Name"),
 				"labelCarModelName", Label(c.gameObject, n + "-Model"), "carClassTierElement", t, "labelCarPower", Label(c.gameObject, n + "-Power"));
 		}
 
 		static ScreenRaceResultsPlayerData Data(GameObject parent, string n)
 		{
 			var d = Kit.Widget<ScreenRaceResultsPlayerData>(parent, n);
-			return Serialized(d, "labelName", Label(d.gameObject, n + "-Name"), "labelTime", Label(d.gameObject, n + "-Time"), "labelBestTime", Label(d.gameObject, n + "-Best"),
+			return Fields(d, "labelName", Label(d.gameObject, n + "-Name"), "labelTime", Label(d.gameObject, n + "-Time"), "labelBestTime", Label(d.gameObject, n + "-Best"),
 				"carInfo", CarInfo(d.gameObject, n + "-Car"), "clanLogo", Kit.Widget<UISprite>(d.gameObject, n + "-Clan"));
 		}
 
@@ -79,7 +79,7 @@ namespace Tests.Screens
 			Kit.Widget<UITexture>(awards, "FX");
 			var maintenance = Kit.Child(g, n + "-Maintenance");
 			Label(maintenance, n + "-MaintenanceCost");
-			return Serialized(g.AddComponent<ScreenRaceResultsSubPanel>(), "winMarkGO", Kit.Child(g, n + "-Win"), "labelPrizeRace", Label(Kit.Child(g, n + "-RaceRow"), n + "-Race"),
+			return Fields(g.AddComponent<ScreenRaceResultsSubPanel>(), "winMarkGO", Kit.Child(g, n + "-Win"), "labelPrizeRace", Label(Kit.Child(g, n + "-RaceRow"), n + "-Race"),
 				"labelPrizeSkill", Label(Kit.Child(g, n + "-SkillRow"), n + "-Skill"), "labelPrizeTotal", Label(g, n + "-Total"), "buttonAwards", awards,
 				"maintenanceButton", maintenance, "statsPlayer", Stats(g, n + "-You"), "statsOpponent", Stats(g, n + "-Rival"), "ObjectsToShift", new List<Transform>());
 		}
@@ -87,7 +87,7 @@ namespace Tests.Screens
 		// The result buttons: map, next race, retry, proceed (each with its disabler), stats and share.
 		static object[] Buttons(GameObject screen)
 		{
-			GameObject B(string name, string message) { var b = Button(screen, name, screen, message); Serialized(b.AddComponent<UIButtonAnimatedDisabler>(), "widgets", new UIWidget[0]); return b; }
+			GameObject B(string name, string message) { return Disabled(screen, name, screen, message).gameObject; }
 			return new object[] { "MapButtonGO", B("Button-Map", "OnMapPressed"), "NextRaceButtonGO", B("Button-Next", "OnNextRacePressed"), "RetryButtonGO", B("Button-Retry", "OnRetryPressed"),
 				"ProceedButtonGO", B("Button-Proceed", "OnProceedPressed"), "StatsButtonDisabler", B("Button-Stats", "GoToResults").GetComponent<UIButtonAnimatedDisabler>(),
 				"FacebookButtonDisabler", B("Button-Share", "OnSharePressed").GetComponent<UIButtonAnimatedDisabler>() };
@@ -96,25 +96,25 @@ namespace Tests.Screens
 		void ResultsPrefabs()
 		{
 			var p = Prefab("Screen-RaceResults");
-			var c = Serialized(p.AddComponent<ScreenRaceResultsController>(), Buttons(p));
-			Serialized(c, "LabelRoadLength", Label(p, "Road"), "DataViewPlayer", Data(p, "You"), "DataViewOpponent", Data(p, "Rival"), "SubPanelFirst", Sub(p, "First"), "SubPanelSecond", Sub(p, "Second"));
+			var c = Fields(p.AddComponent<ScreenRaceResultsController>(), Buttons(p));
+			Fields(c, "LabelRoadLength", Label(p, "Road"), "DataViewPlayer", Data(p, "You"), "DataViewOpponent", Data(p, "Rival"), "SubPanelFirst", Sub(p, "First"), "SubPanelSecond", Sub(p, "Second"));
 			Kit.Set(c, "DisablingButtonsList", new List<UIButtonAnimatedDisabler> { p.GetFirstChildByName("Button-Map").GetComponent<UIButtonAnimatedDisabler>() });
 			var e = Prefab("Screen-RaceResults-EngineBlown");
-			Serialized(e.AddComponent<ScreenEngineBlownController>(), Buttons(e));
-			Serialized(e.GetComponent<ScreenEngineBlownController>(), "LabelRoadLength", Label(e, "Road"), "DataViewPlayer", Data(e, "You"), "DataViewOpponent", Data(e, "Rival"),
+			Fields(e.AddComponent<ScreenEngineBlownController>(), Buttons(e));
+			Fields(e.GetComponent<ScreenEngineBlownController>(), "LabelRoadLength", Label(e, "Road"), "DataViewPlayer", Data(e, "You"), "DataViewOpponent", Data(e, "Rival"),
 				"SubPanelFirst", Sub(e, "First"), "SubPanelSecond", Sub(e, "Second"), "DisablingButtonsList", new List<UIButtonAnimatedDisabler>());
 			Label(e, "Label-YouWin").gameObject.AddComponent<UILocalize>().key = "labelYouLose";
 			var m = Prefab("Popup-Maintenance");
-			Serialized(m.AddComponent<ScreenMaintenanceController>(), "labelTotal", Label(m, "Total"), "labelPositionsNames", Label(m, "Names"), "labelPositionsValues", Label(m, "Values"));
+			Fields(m.AddComponent<ScreenMaintenanceController>(), "labelTotal", Label(m, "Total"), "labelPositionsNames", Label(m, "Names"), "labelPositionsValues", Label(m, "Values"));
 			var a = Prefab("Screen-RaceResults-Awards");
 			var list = Kit.Child(a, "Items");
 			list.AddComponent<UIPanel>();
 			list.AddComponent<UIDraggablePanel>();
 			var info = Kit.Widget<ElementInventoryItemInfo>(a, "Info");
-			Serialized(info, "ConsumableInfoGO", Kit.Child(info.gameObject, "ConsumableInfo"), "BlueprintInfoGO", Kit.Child(info.gameObject, "BlueprintInfo"),
+			Fields(info, "ConsumableInfoGO", Kit.Child(info.gameObject, "ConsumableInfo"), "BlueprintInfoGO", Kit.Child(info.gameObject, "BlueprintInfo"),
 				"ConsumableNameLabel", Label(info.gameObject, "ItemName"), "ConsumableDescLabel", Label(info.gameObject, "ItemDesc"), "ConsumableIcon", Item(info.gameObject, "ItemIcon"),
 				"ConsumableSellButtonDisabler", Disabler(info.gameObject, "Button-Sell"));
-			Serialized(a.AddComponent<ScreenAwardsPopupController>(), "ItemsList", Serialized(list.AddComponent<ElementInventoryItemsList>(), "InventoryController", a.GetComponent<ScreenAwardsPopupController>()));
+			Fields(a.AddComponent<ScreenAwardsPopupController>(), "ItemsList", Fields(list.AddComponent<ElementInventoryItemsList>(), "InventoryController", a.GetComponent<ScreenAwardsPopupController>()));
 			Button(a, "Button-Accept", a, "OnAcceptPressed");
 			Label(Prefab("Popup-Ticker"), "Label-Text");
 			var tile = Engine.NewPrefab("Element-Inventory-Item");
@@ -129,7 +129,7 @@ namespace Tests.Screens
 			var i = n == null ? parent.AddComponent<ElementInventoryItem>() : Kit.Widget<ElementInventoryItem>(parent, n);
 			var icons = Kit.Child(i.gameObject, "Icons");
 			foreach (var t in System.Enum.GetNames(typeof(ElementInventoryItem.ItemType))) Kit.Child(icons, t);
-			return Serialized(i, "BackgroundSprite", Kit.Widget<UISprite>(i.gameObject, "Bg"), "BorderSprite", Kit.Widget<UISprite>(i.gameObject, "Border"), "IconsContainerTransform", icons.transform,
+			return Fields(i, "BackgroundSprite", Kit.Widget<UISprite>(i.gameObject, "Bg"), "BorderSprite", Kit.Widget<UISprite>(i.gameObject, "Border"), "IconsContainerTransform", icons.transform,
 				"ItemCountLabel", Label(i.gameObject, "Count"), "FXTexture", Kit.Widget<UITexture>(i.gameObject, "FX"));
 		}
 
@@ -148,8 +148,8 @@ namespace Tests.Screens
 			Assert.AreEqual(Profile.Username, Text(screen, "You-Name"));
 			Assert.AreEqual("12.345", Text(screen, "You-Time"));
 			Assert.AreEqual("13.000", Text(screen, "Rival-Time"));
-			Assert.AreEqual(Car.ModelName, Text(screen, "You-Car-Name"));
-			Assert.AreEqual(Options.IsMetric ? Car.Power.ToString("0") + " kw" : CarCalculator.KWtoHP(Car.Power).ToString("0") + " hp", Text(screen, "You-Car-Power"));
+			Assert.AreEqual(Current.ModelName, Text(screen, "You-Car-Name"));
+			Assert.AreEqual(Options.IsMetric ? Current.Power.ToString("0") + " kw" : CarCalculator.KWtoHP(Current.Power).ToString("0") + " hp", Text(screen, "You-Car-Power"));
 			Assert.IsTrue(screen.GetFirstChildByName("Second-Win").activeSelf);
 			Assert.AreEqual("$ 540", Text(screen, "Second-Total"));
 			Assert.AreEqual("-$ 60", Text(screen, "Second-MaintenanceCost"));
@@ -187,7 +187,7 @@ namespace Tests.Screens
 		public void LostAwardsWarnOnMap()
 		{
 			ResultsPrefabs();
-			var item = new InventoryItem { Id = 7, UpgradeBlueprint = new UpgradeBlueprint { CarId = Car.StockCar.Id } };
+			var item = new InventoryItem { Id = 7, UpgradeBlueprint = new UpgradeBlueprint { CarId = Current.StockCar.Id } };
 			Race(14f, new RaceAwards { Funds = 50, PendingInventoryItems = new List<InventoryItem> { item } }, EventType.RATING_LADDER);
 			var screen = Show("Screen-RaceResults");
 			Assert.AreEqual("$ 50", Text(screen, "Second-Total"));
@@ -217,11 +217,11 @@ namespace Tests.Screens
 				r.labelTime = Label(r.gameObject, "Row" + n + "-Time"); r.labelSpeed = Label(r.gameObject, "Row" + n + "-Speed"); r.labelRPM = Label(r.gameObject, "Row" + n + "-Rpm");
 				return r;
 			}).ToArray();
-			var c = Serialized(s.AddComponent<ResultStatsController>(), "winnerBanner", Kit.Child(s, "Winner"), "looserBanner", Kit.Child(s, "Looser"), "playerCarInfo", CarInfo(s, "Car"),
+			var c = Fields(s.AddComponent<ResultStatsController>(), "winnerBanner", Kit.Child(s, "Winner"), "looserBanner", Kit.Child(s, "Looser"), "playerCarInfo", CarInfo(s, "Car"),
 				"labelAcc60mphTitle", Label(s, "Acc60Title"), "labelAcc60mph", Label(s, "Acc60"), "labelAcc100mphTitle", Label(s, "Acc100Title"), "labelAcc100mph", Label(s, "Acc100"),
 				"labelTopSpeed", Label(s, "Top"), "distance0", rows[0], "distance18", rows[1], "distance14", rows[2], "distance12", rows[3], "distance1", rows[4], "distance1000FT", rows[5],
 				"PlayerSwitchesContainerTransform", Kit.Child(s, "Switches").transform);
-			Serialized(c, Buttons(s));
+			Fields(c, Buttons(s));
 			prefabs.Add(SwitchView("Element-RaceStats-SwitchView-Top"));
 			ResultsPrefabs();
 			Race(-1f, null).EngineStalled = true;
@@ -257,7 +257,7 @@ namespace Tests.Screens
 			var c = v.AddComponent<ResultStatsGearSwitchController>();
 			var stats = Kit.Child(v, "Stats");
 			var line = Kit.Child(v, "Line");
-			Serialized(c, "LabelTime", Label(stats, "Time"), "LabelSpeed", Label(stats, "Speed"), "LabelRPM", Label(stats, "Rpm"), "LabelGrade", Label(stats, "Grade"), "StatsGO", stats,
+			Fields(c, "LabelTime", Label(stats, "Time"), "LabelSpeed", Label(stats, "Speed"), "LabelRPM", Label(stats, "Rpm"), "LabelGrade", Label(stats, "Grade"), "StatsGO", stats,
 				"Icons", new[] { "Nitro", "2", "3", "4" }.Select(i => Kit.Child(v, "Object-Icon-" + i)).ToArray(), "LineGO", line, "LineLineTransform", Kit.Child(line, "LineLine").transform,
 				"LineCircleTransform", Kit.Child(line, "Circle").transform, "NitroLengthLineGO", Kit.Child(v, "NitroLength"), "WidgetsForRepaint", new List<UIWidget> { stats.GetComponentsInChildren<UILabel>().Last() });
 			return v;
@@ -268,14 +268,14 @@ namespace Tests.Screens
 		public void ExpertDriverComparison()
 		{
 			var d = Prefab("Screen-RaceDriverStats");
-			Serialized(d.AddComponent<ResultDriverStatsController>(), "you", Label(d, "You"), "driver", Label(d, "Driver"), "PlayerSwitchesContainerTransform", Kit.Child(d, "Player").transform,
+			Fields(d.AddComponent<ResultDriverStatsController>(), "you", Label(d, "You"), "driver", Label(d, "Driver"), "PlayerSwitchesContainerTransform", Kit.Child(d, "Player").transform,
 				"DriverSwitchesContainerTransform", Kit.Child(d, "Expert").transform, "carInfo", CarInfo(d, "Car"));
 			prefabs.Add(SwitchView("Element-RaceStats-SwitchView-Top"));
 			prefabs.Add(SwitchView("Element-RaceStats-SwitchView-Bottom"));
 			Load();
 			Player();
-			var racer = Racer<FullStatistics>("Racer", Car, 12f, 4f);
-			var driver = Racer<FullStatistics>("Driver", Car, 11f, 4f);
+			var racer = Racer<FullStatistics>("Racer", Current, 12f, 4f);
+			var driver = Racer<FullStatistics>("Driver", Current, 11f, 4f);
 			driver.SwitchDataList.RemoveAt(1);
 			typeof(RaceDriver).GetProperty("RacerStatistics").SetValue(null, racer);
 			typeof(RaceDriver).GetProperty("DriverStatistics").SetValue(null, driver);
@@ -283,7 +283,27 @@ namespace Tests.Screens
 			Assert.AreEqual(L("expertDriver"), Text(screen, "Driver"));
 			Assert.AreEqual(3, screen.GetFirstChildByName("Player").transform.childCount);
 			CollectionAssert.AreEqual(new[] { "GOOD", "BAD" }, screen.GetFirstChildByName("Expert").GetComponentsInChildren<ResultStatsGearSwitchController>().Select(m => m.gameObject.GetFirstChildByName("Grade").GetComponent<UILabel>().text));
-			Assert.AreEqual(Car.ModelName, Text(screen, "Car-Name"));
+			Assert.AreEqual(Current.ModelName, Text(screen, "Car-Name"));
+		}
+
+		// The race hands over its statistics (awards won) and the event raced; Retry after missed awards warns, then restarts once.
+		[Test]
+		public void RetryAfterMissedAwardsWarnsThenRestartsOnce()
+		{
+			Prefab("Screen-RaceResults").AddComponent<AbstractResultScreenController>();
+			Load();
+			var stats = new GameObject("Race").AddComponent<FullPlayerStatistics>();
+			typeof(FullPlayerStatistics).GetProperty("Awards").SetValue(stats, new RaceAwards { ClanPoints = 5 });
+			typeof(global::Race).GetProperty("PlayerStatistics").SetValue(null, stats);
+			Get<GameEventManager>().CurrentEvent = new GameEvent(new EVTELIX.Network.Thrift.Model.Event { Id = 1, Type = EventType.BATTLE });
+			int restarts = 0;
+			AbstractResultScreenController.RestartRace = () => restarts++;
+			AbstractResultScreenController.AwardsButtonPressed = false;
+			var screen = Show("Screen-RaceResults");
+			Send(screen, "OnRetryPressed");
+			Assert.AreEqual(0, restarts);
+			Assert.AreEqual(L("labelMissedRaceAwards"), Alert());
+			Assert.AreEqual(1, restarts);
 		}
 	}
 }

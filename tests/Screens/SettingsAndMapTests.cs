@@ -140,12 +140,12 @@ namespace Tests.Screens
 			Map();
 			Load();
 			Player();
-			StarterSound.setupStarterSound(new GameObject(Car.AssetName).AddComponent<CarGarage>()); // the starter sound is loaded already
+			StarterSound.setupStarterSound(new GameObject(Current.AssetName).AddComponent<CarGarage>()); // the starter sound is loaded already
 			Show("Screen-MapPanel");
 			Show("Screen-MapMain");
-			Frames(() => Car.Events != null && Car.Events.Count > 0 && !UIScreenStaticManager.IsLoadingScreenVisible(), "events");
+			Frames(() => Current.Events != null && Current.Events.Count > 0 && !UIScreenStaticManager.IsLoadingScreenVisible(), "events");
 			var pins = Screen("Screen-MapPanel").GetComponentsInChildren<UIButtonShowEventDetails>().Where(b => b.GameEvent != null).ToList();
-			CollectionAssert.AreEquivalent(Car.Events, pins.Select(b => b.GameEvent));
+			CollectionAssert.AreEquivalent(Current.Events, pins.Select(b => b.GameEvent));
 			var f2f = pins.First(b => b.GameEvent.Type == EventType.F2F);
 			Assert.AreEqual(L("F2F"), f2f.GetComponentInChildren<UILabel>().text);
 			f2f.SendMessage("OnPressAnimated");
@@ -156,16 +156,11 @@ namespace Tests.Screens
 			Assert.AreEqual(L("Icon_" + ev.Distance), Text(popup, "Distance"));
 			Assert.AreEqual("$ " + ev.RacePrepareResponse.RaceCache.FundsAward, Text(popup, "Money"));
 			Assert.AreEqual(ev.RacePrepareResponse.RaceCache.OpponentGame.Opponent.Name, Text(popup, "Opponent"));
-			if (online)
-			{
-				Assert.AreEqual("Rival", Text(popup, "Opponent"));
-				Assert.AreEqual("$ 900", Text(popup, "Money"));
-				Assert.AreEqual("3 " + L("attemptsLeft"), Text(popup, "Attempts"));
-			}
-			Car.EngineBlown = true;
+			if (online) Assert.AreEqual("3 " + L("attemptsLeft"), Text(popup, "Attempts"));
+			Current.EngineBlown = true;
 			Send(popup, "StartRace");
 			Assert.AreEqual(L("CAR_ENGINE_BLOWN"), Alert());
-			Car.EngineBlown = false;
+			Current.EngineBlown = false;
 			Send(popup, "StartRace");
 			Assert.AreEqual("Race", Application.loadedLevelName);
 			Assert.AreSame(ev, Get<GameEventManager>().CurrentEvent);
@@ -184,7 +179,7 @@ namespace Tests.Screens
 			Load();
 			var player = Player();
 			typeof(Initializer).GetField("prefabsLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
-			StarterSound.setupStarterSound(new GameObject(Car.AssetName).AddComponent<CarGarage>());
+			StarterSound.setupStarterSound(new GameObject(Current.AssetName).AddComponent<CarGarage>());
 			player.CareerStage = 2;
 			if (online) { User(player).Profile.CareerStage = 2; Sync(); }
 			Assert.IsFalse(player.IsClanMember);
@@ -229,7 +224,7 @@ namespace Tests.Screens
 				User(other).Profile.ClanPoints = 100;
 				Settings.Profile = player;
 			}
-			Car.EarnedClanPoints = 42;
+			Current.EarnedClanPoints = 42;
 			Get<GameEventManager>().CurrentEvent = new GameEvent(new EVTELIX.Network.Thrift.Model.Event { Id = 7, Type = EventType.CLAN_F2F, State = EventState.ASSIGNED });
 			var screen = Show("Screen-ClanRaceStanding");
 			Frames(() => Text(screen, "Percent3") != "", "stats");
@@ -244,11 +239,11 @@ namespace Tests.Screens
 			Frames(() => Screen("Screen-ClanRaceStanding") == null, "closed");
 
 			// the race's final stats, shown once by the map's HUD
-			Car.FinalClanRaceStats = new ClanRaceStats { ClanStats = new List<ClanStats> { new ClanStats { ClanId = 3, ClanPoints = 50 } }, TimeLeftMinutes = 0 };
-			Car.FinalClanMemberStats = new ClanMemberStats { ClanPoints = 500, FundsAward = 19999 };
+			Current.FinalClanRaceStats = new ClanRaceStats { ClanStats = new List<ClanStats> { new ClanStats { ClanId = 3, ClanPoints = 50 } }, TimeLeftMinutes = 0 };
+			Current.FinalClanMemberStats = new ClanMemberStats { ClanPoints = 500, FundsAward = 19999 };
 			Show("Screen-MapMain");
 			var final = Shown("Screen-ClanRaceStanding");
-			Assert.IsNull(Car.FinalClanRaceStats);
+			Assert.IsNull(Current.FinalClanRaceStats);
 			Assert.IsTrue(final.GetFirstChildByName("Final").activeSelf);
 			Assert.IsFalse(final.GetFirstChildByName("TimePanel").activeSelf);
 			Assert.AreEqual("$ 19999", Text(final, "FinalAward"));

@@ -57,7 +57,7 @@ namespace Tests.Screens
 			var tier = Kit.Widget<ScreenClassTierElement>(card, "ClassTier");
 			Fields(tier, "labelClass", Label(card, "Class"), "labelTier", Label(card, "Tier"), "coloredWidget", Kit.Widget<UISprite>(card, "Color"));
 			Fields(card.AddComponent<ShopCarsListElement>(), "selectionMark", Kit.Child(card, "Selected"), "flash", Tile(card, "Flash"), "logoTexture", Kit.Widget<UITexture>(card, "Logo"),
-				"thumbTexture", Kit.Widget<UITexture>(card, "Thumb"), "parametersPanel", p, "classTierElement", tier, "iconLockedGO", Kit.Child(card, "Locked")).Gray();
+				"thumbTexture", Kit.Widget<UITexture>(card, "Thumb"), "parametersPanel", p, "classTierElement", tier, "iconLockedGO", Kit.Child(card, "Locked"), "grayedWidgets", new UIWidget[0]);
 			prefabs.Add(card);
 
 			var filter = Prefab("Screen-ShopFilterScreen");
@@ -73,10 +73,10 @@ namespace Tests.Screens
 			fc.buttonDownloadAll = Kit.Child(filter, "Button-DownloadAll");
 			var brand = Engine.NewPrefab("Element-Brand");
 			Fields(brand.AddComponent<ShopFilterBrandsListElement>(), "textureFX", Kit.Widget<UITexture>(brand, "FX"), "background", Kit.Widget<UISprite>(brand, "Bg"), "nameLabel", Label(brand, "Name"),
-				"brandLogo", Kit.Widget<UITexture>(brand, "Logo")).Gray();
+				"brandLogo", Kit.Widget<UITexture>(brand, "Logo"), "grayedWidgets", new UIWidget[0]);
 			var cls = Engine.NewPrefab("Element-ShopFilter-Class");
 			Fields(cls.AddComponent<ScreenShopFilterClassesListElement>(), "textureFX", Kit.Widget<UITexture>(cls, "FX"), "background", Kit.Widget<UISprite>(cls, "Bg"), "labelName", Label(cls, "Name"),
-				"labelTier", Label(cls, "Tier")).Gray();
+				"labelTier", Label(cls, "Tier"), "grayedWidgets", new UIWidget[0]);
 			prefabs.AddRange(new[] { brand, cls, Engine.NewPrefab("Element-Brand-Empty") });
 
 			var dl = Prefab("Popup-ConfirmDownloadCars");
@@ -214,7 +214,7 @@ namespace Tests.Screens
 			Send(popup, "OnBackPressed");
 
 			// with the premium: the car bought for it
-			if (online) { User(Profile).Profile.PremiumFunds = premium + 5; GameServer.State.Touch(User(Profile)); Sync(); }
+			if (online) { User(Profile).Profile.PremiumFunds = premium + 5; Sync(); }
 			else Profile.PremiumFunds = premium + 5;
 			Press(main, "Button-Buy");
 			Send(Shown("Popup-NotEnoughFundsOrResources"), "OnConfirmPressed");
@@ -260,11 +260,5 @@ namespace Tests.Screens
 			}
 			finally { http.Stop(); }
 		}
-	}
-
-	static class ShopListElementEx
-	{
-		// The tile's widgets grayed while its car is not downloaded (none here).
-		public static void Gray(this ShopListElement e) { typeof(ShopListElement).GetField("grayedWidgets", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(e, new UIWidget[0]); }
 	}
 }

@@ -13,8 +13,6 @@ namespace Tests.Screens
 	{
 		public StartAndProfileScreenTests(bool online) : base(online) { }
 
-		static string L(string key) { return Localization.instance.Get(key); }
-
 		// Screen-Start, Screen-Login, Screen-MainMenu and the profile screens as their prefabs hold the controllers' widgets.
 		void Build()
 		{

@@ -12,12 +12,6 @@ namespace Tests.UI
 
 		static GameObject Receiver() { return new GameObject("Receiver", typeof(Kit.Recorder)); }
 
-		static void Press(GameObject go)
-		{
-			go.SendMessage("OnPress", true);
-			go.SendMessage("OnPress", false);
-		}
-
 		// A button with its background: the press tints it, then the button's message goes to the target.
 		static UISprite AnimatedButton(GameObject target, out GameObject button)
 		{
@@ -43,7 +37,7 @@ namespace Tests.UI
 		public void AnimatedButtonPlaysItsPressThenSendsItsMessage()
 		{
 			var background = AnimatedButton(Receiver(), out var button);
-			Press(button);
+			Kit.Press(button);
 			Engine.RunFrames(3);
 			Assert.That(background.color.g, Is.LessThan(1f));
 			Assert.IsEmpty(Kit.Log);
@@ -59,12 +53,12 @@ namespace Tests.UI
 			var disabler = button.GetComponent<UIButtonAnimatedDisabler>();
 			disabler.SetEnabled(false);
 			Assert.AreEqual(new Color(0.5f, 0.5f, 0.5f, 1f), background.color);
-			Press(button);
+			Kit.Press(button);
 			Engine.RunFrames(30);
 			Assert.IsEmpty(Kit.Log);
 			disabler.SetEnabled(true);
 			Assert.AreEqual(Color.white, background.color);
-			Press(button);
+			Kit.Press(button);
 			Assert.IsTrue(Engine.RunUntil(() => Kit.Log.Count > 0, 30));
 		}
 
@@ -88,7 +82,7 @@ namespace Tests.UI
 		{
 			var box = Checkbox(Receiver());
 			var mark = box.GetComponentInChildren<UISprite>();
-			Press(box.gameObject);
+			Kit.Press(box.gameObject);
 			Engine.RunFrames(2);
 			Assert.IsTrue(box.isChecked, "changes when the animation ends");
 			Assert.IsTrue(Engine.RunUntil(() => !box.isChecked, 30));
@@ -108,7 +102,7 @@ namespace Tests.UI
 			box.SetCheckedForce(true);
 			Assert.AreEqual(1f, box.GetComponentInChildren<UISprite>().alpha);
 			var radio = Checkbox(GameObject.Find("Receiver"), true);
-			Press(radio.gameObject);
+			Kit.Press(radio.gameObject);
 			Engine.RunFrames(30);
 			Assert.IsTrue(radio.isChecked);
 			Assert.IsEmpty(Kit.Log);
@@ -136,7 +130,7 @@ namespace Tests.UI
 			Engine.RunFrames(150);
 			Assert.AreEqual(-300f, members[0].transform.parent.localPosition.x, 0.01f);
 			CollectionAssert.AreEqual(new[] { false, false, true, true, true }, members.Select(m => m.gameObject.activeSelf));
-			Press(members[3].gameObject);
+			Kit.Press(members[3].gameObject);
 			Assert.Contains("PanelMember [3]{Item} member clicked", Kit.Log);
 		}
 

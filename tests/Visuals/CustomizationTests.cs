@@ -10,8 +10,6 @@ namespace Tests.Visuals
 	// DecalMeshContainer, StaticPaintMapBuilder), as CarFactory and the customization screens' PurchaseManager drive it.
 	public class CustomizationTests : VisualFixture
 	{
-		static object Field(object o, string name) { return o.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(o); }
-
 		[Test]
 		public void PaintDecalsTintAndRimsReachTheModel()
 		{
@@ -47,7 +45,7 @@ namespace Tests.Visuals
 			Assert.AreEqual(new Color(0.2f, 0.2f, 0.2f, 0.5f), Mat(prefab, "glass").color);
 
 			// The shape decal was projected with its colour, onto the three parts' decal meshes of the right band.
-			var shape = (Material)Field(Field(car.GetComponent<CarCustomizationApplier>(), "_decalMapBuilder"), "_prevLayersCacheMaterialShape");
+			var shape = Kit.Field<Material>(Kit.Field<object>(car.GetComponent<CarCustomizationApplier>(), "_decalMapBuilder"), "_prevLayersCacheMaterialShape");
 			Assert.AreEqual(new Color(0, 1, 1, 1), shape.color);
 			Assert.AreSame(decal.bitmap, shape.GetTexture("_curLayerTexture"));
 			Assert.IsTrue(shape.HasProperty("_ObjectToProjector"));

@@ -1,6 +1,7 @@
 using System.Linq;
 using NUnit.Framework;
 using Tests.Race;
+using Tests.UI;
 using UnityEngine;
 
 namespace Tests.Visuals
@@ -43,7 +44,7 @@ namespace Tests.Visuals
 				go.transform.parent = env.transform;
 				var camera = go.AddComponent<SplineDrivenCameraController>();
 				var animation = go.AddComponent<Animation>();
-				foreach (var p in Points) { var c = new GameObject(p); c.transform.parent = go.transform; SetField(camera, p == "Camera" ? "_cameraPositionGO" : p == "Poi" ? "_cameraPointOfInterestGO" : p == "Front1" ? "_carFrontPointGO" : "_carFrontPointGO2", c); }
+				foreach (var p in Points) { var c = Prefabs.Child(go, p); Kit.Set(camera, p == "Camera" ? "_cameraPositionGO" : p == "Poi" ? "_cameraPointOfInterestGO" : p == "Front1" ? "_carFrontPointGO" : "_carFrontPointGO2", c); }
 				Vector3[] zero = new Vector3[4];
 				animation.AddClip(Clip(Points, new[] { new Vector3(10f, 0f, -2f), new Vector3(10f, 0f, 2f), new Vector3(2f, 2f, -8f), new Vector3(10f, 1f, 0f) },
 					new[] { new Vector3(510f, 0f, -2f), new Vector3(510f, 0f, 2f), new Vector3(502f, 2f, -8f), new Vector3(510f, 1f, 0f) }), "Base");
@@ -51,18 +52,18 @@ namespace Tests.Visuals
 				animation.AddClip(Clip(Points, zero, zero), "Nitro");
 				animation.AddClip(Clip(Points, zero, zero), "Finish");
 				camera._camera = env.mainCamera;
-				SetField(camera, "_cameraShakeFactor", 0.05f);
-				SetField(camera, "_closeUpCameraRelativePosition", CloseUp);
-				SetField(camera, "_closeUpCameraRotation", Quaternion.LookRotation(-CloseUp));
-				SetField(camera, "_closeUpCameraSlowMotionFadeInVirtualTime", 0.5f);
-				SetField(camera, "_closeUpCameraSlowMotionFadeInTimeScale", Line(1f, 0.2f));
-				SetField(camera, "_closeUpCameraSlowMotionPauseRealTime", 0.3f);
-				SetField(camera, "_closeUpCameraSlowMotionFadeOutTimeScale", Line(0.2f, 1f));
-				SetField(camera, "_closeUpCameraSlowMotionFadeOutRealTime", 0.3f);
+				Kit.Set(camera, "_cameraShakeFactor", 0.05f);
+				Kit.Set(camera, "_closeUpCameraRelativePosition", CloseUp);
+				Kit.Set(camera, "_closeUpCameraRotation", Quaternion.LookRotation(-CloseUp));
+				Kit.Set(camera, "_closeUpCameraSlowMotionFadeInVirtualTime", 0.5f);
+				Kit.Set(camera, "_closeUpCameraSlowMotionFadeInTimeScale", Line(1f, 0.2f));
+				Kit.Set(camera, "_closeUpCameraSlowMotionPauseRealTime", 0.3f);
+				Kit.Set(camera, "_closeUpCameraSlowMotionFadeOutTimeScale", Line(0.2f, 1f));
+				Kit.Set(camera, "_closeUpCameraSlowMotionFadeOutRealTime", 0.3f);
 				env.cameraController = camera;
-				SetField(env.closeupCameraTrigger, "_timeBeforeFinishBegin", 1.5f);
-				SetField(env.closeupCameraTrigger, "_timeBeforeFinishEnd", 0.2f);
-				SetField(env.closeupCameraTrigger, "_distanceThreshold", 100f);
+				Kit.Set(env.closeupCameraTrigger, "_timeBeforeFinishBegin", 1.5f);
+				Kit.Set(env.closeupCameraTrigger, "_timeBeforeFinishEnd", 0.2f);
+				Kit.Set(env.closeupCameraTrigger, "_distanceThreshold", 100f);
 			}
 		}
 
@@ -115,7 +116,7 @@ namespace Tests.Visuals
 			Drive(1f, () =>
 			{
 				front = PlayerCar.frontPoint.position;
-				if (Field<object>(cam, "_state").ToString() == "RaceCamera" && front.x > 100f)
+				if (Kit.Field<object>(cam, "_state").ToString() == "RaceCamera" && front.x > 100f)
 				{
 					Vector3 path = new Vector3(front.x - 8f, 2f, -8f);
 					Assert.AreEqual(0f, (camera.position - path).magnitude, 0.5f, "on the path behind the car");
@@ -123,7 +124,7 @@ namespace Tests.Visuals
 					Assert.Less(angle, 1f);
 					shake = Mathf.Max(shake, angle);
 				}
-				else if (front.x > 100f && Field<float>(cam, "_closeUpCameraTime") >= 0.65f)
+				else if (front.x > 100f && Kit.Field<float>(cam, "_closeUpCameraTime") >= 0.65f)
 				{
 					closeUp = true;
 					Assert.AreEqual(0f, (camera.position - (front + CloseUp)).magnitude, 0.05f, "the close-up beside the car");

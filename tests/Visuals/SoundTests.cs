@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using NUnit.Framework;
 using Tests.Race;
+using Tests.UI;
 using UnityEngine;
 
 namespace Tests.Visuals
@@ -20,10 +21,10 @@ namespace Tests.Visuals
 		public void SoundAssets()
 		{
 			var sound = ((CarDragRace)Resources.Assets[CarName + "-race/" + CarName]).GetComponent<CarSound>();
-			var ranges = (IList)Field<object>(sound, "_ranges");
+			var ranges = (IList)Kit.Field<object>(sound, "_ranges");
 			ranges.Add(Range("engine_low", 0, 0.5f, 1, 4000, 1.3f, 0));
 			ranges.Add(Range("engine_high", 3000, 0.7f, 0, 8000, 1.5f, 1));
-			SetField(sound, "_gearSounds", new List<AudioClip>(Gears));
+			Kit.Set(sound, "_gearSounds", new List<AudioClip>(Gears));
 			var settings = new GameObject("EngineSettings").AddComponent<AudioSource>();
 			settings.transform.parent = sound.transform;
 			settings.volume = 0.8f;
@@ -52,11 +53,11 @@ namespace Tests.Visuals
 			for (int i = 0; i < points.Length; i += 3)
 			{
 				var p = Activator.CreateInstance(typeof(CarSound).GetNestedType("CurveValue", BindingFlags.NonPublic), true);
-				SetField(p, "Rpm", points[i]); SetField(p, "Pitch", points[i + 1]); SetField(p, "Volume", points[i + 2]);
+				Kit.Set(p, "Rpm", points[i]); Kit.Set(p, "Pitch", points[i + 1]); Kit.Set(p, "Volume", points[i + 2]);
 				curve.Add(p);
 			}
-			SetField(range, "CurvePoints", curve);
-			SetField(range, "SoundClip", new AudioClip { name = clip });
+			Kit.Set(range, "CurvePoints", curve);
+			Kit.Set(range, "SoundClip", new AudioClip { name = clip });
 			return range;
 		}
 
@@ -79,7 +80,7 @@ namespace Tests.Visuals
 		{
 			Event();
 			LoadRace("Race");
-			var opponent = Field<CarDragRace>(Race<global::TwoCarRace>(), "RaceCarOpponent");
+			var opponent = Kit.Field<CarDragRace>(Race<global::TwoCarRace>(), "RaceCarOpponent");
 			Assert.AreEqual(1f, PlayerCar.Sound.masterVolume);
 			Assert.AreEqual(0.45f, opponent.Sound.masterVolume, "the opponent is quieter");
 			AudioSource crowd = Env.GetComponentInChildren<EnvironmentSound>().audio, gear = Source(PlayerCar, "GearSound");

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using EVTELIX.Network.Thrift.Model;
 using NUnit.Framework;
+using Tests.Race;
 using Tests.Screens;
 using Tests.UI;
 using UnityEngine;
@@ -20,9 +21,7 @@ namespace Tests.Visuals
 		[SetUp]
 		public void Prepare()
 		{
-			foreach (var s in new[] { "Decal/ProjectDecalToTexture", "Decal/ProjectDecalToTexturePrev", "Decal/ProjectDecalToTextureNext", "Decal/FinalizePrev", "Decal/FinalizeNext", "Decal/StaticPaintMap" })
-				foreach (var n in new[] { s, s + "_Shape" }) Resources.Assets["coreResources/" + n] = Shader.Find("ShaderLibrary/" + n);
-			foreach (var f in new[] { "carbon_gloss", "gloss", "matte", "metallic", "normal", "pearl" }) Resources.Assets["CarsSharedAssetBundle/Carpaint_" + f] = Paint("Carpaint_" + f);
+			RaceFixture.CarShaders();
 			bool done = false;
 			Get<BundleManager>().PrepareResourceBundles(() => Get<CarAssetManager>().PreloadAssets(() => done = true));
 			Frames(() => done, "car assets");
@@ -49,15 +48,6 @@ namespace Tests.Visuals
 
 		protected static Material Mat(GameObject car, string part) { return car.GetFirstChildByName(part).GetComponent<MeshRenderer>().sharedMaterial; }
 
-		protected static Material Paint(string name)
-		{
-			var m = new Material(Shader.Find("Mobile/CarPaintExtended")) { name = name };
-			m.SetColor("_SpecularColor", Color.white); m.SetFloat("_SpecularPower", 8);
-			m.SetFloat("_ReflectionFactor", 0.5f); m.SetFloat("_ReflectionAmplifier", 2); m.SetFloat("_FresnelFactor", 0.25f);
-			m.SetTexture("_DiffuseCubeMap", null); m.SetTexture("_SpecularCubeMap", null); m.SetFloat("_FresnelFactorAdd", 0); m.SetFloat("_FresnelFactorMul", 0);
-			return m;
-		}
-
 		// A bundle as the server lists it, downloaded (its file in the bundles folder), holding the given assets.
 		protected void Bundle(string name, params (string name, Object asset)[] assets)
 		{
@@ -76,7 +66,7 @@ namespace Tests.Visuals
 			var body = Kit.Child(car, "carbody");
 			foreach (var part in new[] { "main", "doors", "hood" })
 			{
-				var m = Paint(name + "_" + part);
+				var m = RaceFixture.Paint(name + "_" + part);
 				m.SetTexture("_AoMap", ao);
 				Part(body, part, m).AddComponent<DecalMeshContainer>().Init();
 			}

@@ -26,18 +26,14 @@ namespace UnityEngine
 		internal static LogCallback s_log;
 		internal static bool s_quit;
 		static string s_pending;
-		static bool s_additive;
 		static AsyncOperation s_op;
 		static string s_persistent;
 
 		public static string loadedLevelName { get; private set; } = "";
 		public static int loadedLevel { get; private set; } = -1;
 		public static bool isLoadingLevel { get { return s_pending != null; } }
-		public static void LoadLevel(string name) { Request(name, false); }
-		public static void LoadLevel(int index) { Request(index >= 0 && index < Scenes.Count ? Scenes.Keys.ElementAt(index) : "#" + index, false); }
-		public static void LoadLevelAdditive(string name) { Request(name, true); }
-		public static AsyncOperation LoadLevelAsync(string name) { return Request(name, false); }
-		static AsyncOperation Request(string name, bool additive)
+		public static void LoadLevel(string name) { LoadLevelAsync(name); }
+		public static AsyncOperation LoadLevelAsync(string name)
 		{
 			var op = new AsyncOperation();
 			if (!Scenes.ContainsKey(name))
@@ -47,7 +43,7 @@ namespace UnityEngine
 				return op;
 			}
 			if (s_op != null) s_op.isDone = true;
-			s_pending = name; s_additive = additive; s_op = op;
+			s_pending = name; s_op = op;
 			return op;
 		}
 		internal static void ApplyPendingLoad()
@@ -56,12 +52,10 @@ namespace UnityEngine
 			string name = s_pending;
 			AsyncOperation op = s_op;
 			s_pending = null; s_op = null;
-			if (!s_additive)
-				foreach (GameObject g in GameObject.s_all.ToArray())
-					if (g && g.transform.m_parent == null && !g.m_dontDestroy) Engine.DestroyNow(g);
+			foreach (GameObject g in GameObject.s_all.ToArray())
+				if (g && g.transform.m_parent == null && !g.m_dontDestroy) Engine.DestroyNow(g);
 			loadedLevelName = name;
 			loadedLevel = Scenes.Keys.ToList().IndexOf(name);
-			Engine.s_levelTime = Engine.s_time;
 			Engine.BuildScene(Scenes[name]);
 			op.isDone = true;
 			Engine.SendToAll("OnLevelWasLoaded", loadedLevel);
@@ -72,7 +66,6 @@ namespace UnityEngine
 		public static bool isPlaying { get { return true; } }
 		public static bool isEditor { get { return false; } }
 		public static bool runInBackground { get; set; }
-		public static int targetFrameRate { get; set; } = -1;
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 		public static string persistentDataPath
@@ -80,9 +73,6 @@ namespace UnityEngine
 			get { if (s_persistent == null) s_persistent = Path.Combine(Path.GetTempPath(), "unity-persistent"); Directory.CreateDirectory(s_persistent); return s_persistent; }
 			set { s_persistent = value; }
 		}
-		public static string dataPath { get { return Path.GetDirectoryName(Resources.Root); } }
-		public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
-		public static string temporaryCachePath { get { string p = Path.Combine(Path.GetTempPath(), "unity-cache"); Directory.CreateDirectory(p); return p; } }
 		public static void RegisterLogCallback(LogCallback handler) { s_log = handler; }
 		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
 	}
@@ -109,7 +99,6 @@ namespace UnityEngine
 				if (cb != null) cb(text, stack ?? new System.Diagnostics.StackTrace(2, false).ToString(), type);
 			}
 		}
-		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f, bool depthTest = true) { }
 		public static void Break() { }
 	}

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the frame loop (lifecycle, coroutines, Invoke, deferred Destroy), Time and yield instructions.
+// Stand-in for the Unity engine: the frame loop (lifecycle, coroutines, deferred Destroy), Time and yield instructions.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,7 +15,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour m_owner;
 		internal IEnumerator m_routine;
-		internal string m_method;
 		internal int m_kind, m_frame, m_fixed;
 		internal double m_until;
 		internal bool m_done;
@@ -29,7 +28,6 @@ namespace UnityEngine
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float time { get { return (float)(Engine.s_inFixed ? Engine.s_fixedTime : Engine.s_time); } }
 		public static float realtimeSinceStartup { get { return (float)Engine.s_realTime; } }
-		public static float timeSinceLevelLoad { get { return time - (float)Engine.s_levelTime; } }
 		public static float smoothDeltaTime { get { return (float)Engine.s_smooth; } }
 		public static int frameCount { get { return Engine.s_frame; } }
 		public static float timeScale { get; set; } = 1f;
@@ -41,7 +39,7 @@ namespace UnityEngine
 	/// <c>Engine.RunUntil(cond, maxFrames)</c> runs frames until cond() holds (true) or maxFrames ran (false);
 	/// <c>Engine.Frame()</c> runs one. Every frame advances time by <c>FrameTime</c> (unscaled, default 0.02 s),
 	/// so runs repeat. A frame: pending level load, Start, FixedUpdate steps (Time.fixedDeltaTime) with
-	/// WaitForFixedUpdate, Update, Invoke, coroutines (null, WaitForSeconds, AsyncOperation), playing animations, LateUpdate,
+	/// WaitForFixedUpdate, Update, coroutines (null, WaitForSeconds, AsyncOperation), playing animations, LateUpdate,
 	/// WaitForEndOfFrame, pending Destroy, pending level load, quit. <c>BuildScene(build)</c> runs build with Awake and
 	/// OnEnable held back until it returns (as a scene's serialized fields are set before Awake); <c>NewPrefab</c>
 	/// makes a GameObject outside the scene (never updated) to Instantiate from; <c>Reset()</c> clears everything.
@@ -55,18 +53,15 @@ namespace UnityEngine
 		public static readonly List<Exception> Exceptions = new List<Exception>();
 
 		internal static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
-		internal static readonly List<InvokeEntry> s_invokes = new List<InvokeEntry>();
 		static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
-		static readonly List<KeyValuePair<Object, double>> s_destroy = new List<KeyValuePair<Object, double>>();
+		static readonly List<Object> s_destroy = new List<Object>();
 		static readonly List<MonoBehaviour> s_deferred = new List<MonoBehaviour>();
 		static readonly Dictionary<(Type, string, bool), MethodInfo> s_methods = new Dictionary<(Type, string, bool), MethodInfo>();
 		static int s_defer, s_fixedSteps;
 		static double s_fixedAcc;
 		internal static bool s_inFixed;
-		internal static double s_time, s_fixedTime, s_realTime, s_levelTime, s_delta, s_smooth;
+		internal static double s_time, s_fixedTime, s_realTime, s_delta, s_smooth;
 		internal static int s_frame;
-
-		internal sealed class InvokeEntry { public MonoBehaviour owner; public string method; public double due; public float rate; }
 
 		public static int RunFrames(int n)
 		{
@@ -109,22 +104,13 @@ namespace UnityEngine
 			}
 			RunStarts();
 			ForEach("Update");
-			foreach (InvokeEntry e in s_invokes.ToArray())
-			{
-				if (!e.owner) { s_invokes.Remove(e); continue; }
-				if (e.due > s_time + 1e-7) continue;
-				if (e.rate > 0f) e.due += e.rate; else s_invokes.Remove(e);
-				Call(e.owner, e.method, null, false, out bool found);
-				if (!found) Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");
-			}
 			foreach (Coroutine c in s_coroutines.ToArray())
 				if ((c.m_kind == 0 && s_frame > c.m_frame) || (c.m_kind == 1 && s_frame > c.m_frame && s_time >= c.m_until - 1e-7) || (c.m_kind == 5 && c.m_op.isDone))
 					Step(c);
 			Animation.Animate();
 			ForEach("LateUpdate");
 			foreach (Coroutine c in s_coroutines.ToArray()) if (c.m_kind == 3) Step(c);
-			foreach (var d in s_destroy.ToArray())
-				if (d.Value <= s_time + 1e-7) { s_destroy.Remove(d); DestroyNow(d.Key); }
+			foreach (Object d in s_destroy.ToArray()) { s_destroy.Remove(d); DestroyNow(d); }
 			Application.ApplyPendingLoad();
 			if (Application.s_quit && !QuitRequested) { SendToAll("OnApplicationQuit", null, false); QuitRequested = true; }
 		}
@@ -154,10 +140,10 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject g in GameObject.s_all.ToArray()) if (g && g.transform.m_parent == null) DestroyNow(g);
-			GameObject.s_all.Clear(); s_behaviours.Clear(); s_invokes.Clear(); s_coroutines.Clear(); s_destroy.Clear(); s_deferred.Clear();
+			GameObject.s_all.Clear(); s_behaviours.Clear(); s_coroutines.Clear(); s_destroy.Clear(); s_deferred.Clear();
 			Exceptions.Clear();
 			s_defer = s_fixedSteps = s_frame = 0;
-			s_fixedAcc = s_time = s_fixedTime = s_realTime = s_levelTime = s_delta = s_smooth = 0;
+			s_fixedAcc = s_time = s_fixedTime = s_realTime = s_delta = s_smooth = 0;
 			Time.timeScale = 1f;
 			QuitRequested = Application.s_quit = false;
 			Application.ResetLevel();
@@ -172,7 +158,7 @@ namespace UnityEngine
 				{
 					if (b.m_started || !b.m_onEnabled || b.m_destroyed) continue;
 					b.m_started = again = true;
-					if (Call(b, "Start", null, false, out bool found) is IEnumerator e) StartCoroutine(b, e, null);
+					if (Call(b, "Start", null, false, out bool found) is IEnumerator e) StartCoroutine(b, e);
 				}
 			}
 		}
@@ -201,7 +187,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in go.GetComponentsInChildren<MonoBehaviour>(true))
 			{
 				Refresh(b);
-				if (!b.m_go.activeInHierarchy) StopCoroutines(b, c => true);
+				if (!b.m_go.activeInHierarchy) StopCoroutines(b);
 			}
 		}
 
@@ -236,7 +222,7 @@ namespace UnityEngine
 			return s_methods[(type, name, hasArg)] = r;
 		}
 
-		internal static Coroutine StartCoroutine(MonoBehaviour b, IEnumerator routine, string method)
+		internal static Coroutine StartCoroutine(MonoBehaviour b, IEnumerator routine)
 		{
 			if (routine == null) return null;
 			if (!b.m_go.activeInHierarchy)
@@ -244,15 +230,15 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + b.name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine { m_owner = b, m_routine = routine, m_method = method };
+			var c = new Coroutine { m_owner = b, m_routine = routine };
 			s_coroutines.Add(c);
 			Step(c);
 			return c;
 		}
-		internal static void StopCoroutines(MonoBehaviour b, Func<Coroutine, bool> match)
+		internal static void StopCoroutines(MonoBehaviour b)
 		{
 			foreach (Coroutine c in s_coroutines.ToArray())
-				if (c.m_owner == (object)b && match(c)) { c.m_done = true; s_coroutines.Remove(c); }
+				if (c.m_owner == (object)b) { c.m_done = true; s_coroutines.Remove(c); }
 		}
 		static void Step(Coroutine c)
 		{
@@ -273,7 +259,7 @@ namespace UnityEngine
 				object y = c.m_routine.Current;
 				c.m_frame = s_frame;
 				c.m_fixed = s_fixedSteps;
-				if (y is IEnumerator ie) y = StartCoroutine(c.m_owner, ie, null);
+				if (y is IEnumerator ie) y = StartCoroutine(c.m_owner, ie);
 				if (y is WaitForSeconds ws) { c.m_kind = 1; c.m_until = Time.time + ws.m_Seconds; }
 				else if (y is WaitForFixedUpdate) c.m_kind = 2;
 				else if (y is WaitForEndOfFrame) c.m_kind = 3;
@@ -284,16 +270,11 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void AddInvoke(MonoBehaviour b, string method, float time, float rate)
+		internal static void Destroy(Object obj)
 		{
-			s_invokes.Add(new InvokeEntry { owner = b, method = method, due = s_time + time, rate = rate });
+			if (obj) s_destroy.Add(obj);
 		}
-
-		internal static void Destroy(Object obj, float t)
-		{
-			if (obj) s_destroy.Add(new KeyValuePair<Object, double>(obj, s_time + t));
-		}
-		public static void DestroyNow(Object obj)
+		internal static void DestroyNow(Object obj)
 		{
 			if (!obj) return;
 			if (obj is GameObject go)
@@ -316,8 +297,7 @@ namespace UnityEngine
 			{
 				if (b.m_onEnabled) { b.m_onEnabled = false; Call(b, "OnDisable", null, false, out bool f1); }
 				if (b.m_awoken) Call(b, "OnDestroy", null, false, out bool f2);
-				StopCoroutines(b, x => true);
-				s_invokes.RemoveAll(i => i.owner == (object)b);
+				StopCoroutines(b);
 				s_behaviours.Remove(b);
 			}
 			c.m_destroyed = true;

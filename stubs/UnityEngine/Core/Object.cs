@@ -28,15 +28,9 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) { return Alive(o); }
 
 		public static Object Instantiate(Object original) { return Cloner.Clone(original); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object c = Cloner.Clone(original, true, position, rotation);
-			return c;
-		}
 		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original); }
 
-		public static void Destroy(Object obj) { Engine.Destroy(obj, 0f); }
-		public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
+		public static void Destroy(Object obj) { Engine.Destroy(obj); }
 		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
@@ -65,7 +59,7 @@ namespace UnityEngine
 	/// <summary>Instantiate: copies a GameObject tree and its components' serialized fields, references inside the tree pointing at the copies.</summary>
 	static class Cloner
 	{
-		public static Object Clone(Object original, bool place = false, Vector3 position = default(Vector3), Quaternion rotation = default(Quaternion))
+		public static Object Clone(Object original)
 		{
 			if (!original) throw new ArgumentException("The thing you want to instantiate is null.");
 			GameObject src = original as GameObject ?? (original as Component)?.m_go;
@@ -80,8 +74,8 @@ namespace UnityEngine
 			{
 				GameObject root = Tree(src, null, map);
 				root.name = src.name + "(Clone)";
-				root.transform.localPosition = place ? position : src.transform.position;
-				root.transform.localRotation = place ? rotation : src.transform.rotation;
+				root.transform.localPosition = src.transform.position;
+				root.transform.localRotation = src.transform.rotation;
 				foreach (var kv in map.ToArray())
 					if (kv.Key is Component c && !(c is Transform)) CopyFields(c, (Component)kv.Value, map);
 			});

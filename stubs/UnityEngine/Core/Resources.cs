@@ -43,8 +43,6 @@ namespace UnityEngine
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 		public static Object Load(string path, Type type) { return Find(Root, path, type); }
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-		public static Object[] LoadAll(string path, Type type) { return All(Root, path, type); }
 		public static Object LoadAssetAtPath(string assetPath, Type type)
 		{
 			string p = assetPath.StartsWith("Assets/") ? assetPath.Substring(7) : assetPath;
@@ -96,7 +94,6 @@ namespace UnityEngine
 	public sealed class AssetBundle : Object
 	{
 		public static AssetBundle CreateFromFile(string path) { return new AssetBundle { name = Path.GetFileNameWithoutExtension(path) }; }
-		public Object mainAsset { get { return Load(name); } }
 		public Object Load(string name) { return Load(name, typeof(Object)); }
 		public Object Load(string name, Type type)
 		{

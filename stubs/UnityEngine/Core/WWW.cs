@@ -14,9 +14,7 @@ namespace UnityEngine
 		readonly string m_url;
 		byte[] m_bytes = new byte[0];
 
-		public WWW(string url) : this(url, null, null) { }
-		public WWW(string url, byte[] postData) : this(url, postData, null) { }
-		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+		public WWW(string url)
 		{
 			m_url = url;
 			responseHeaders = new Dictionary<string, string>();
@@ -32,10 +30,7 @@ namespace UnityEngine
 					error = "Couldn't resolve host name";
 				else
 				{
-					var req = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, uri);
-					if (postData != null) req.Content = new ByteArrayContent(postData);
-					if (headers != null) foreach (var h in headers) if (!req.Headers.TryAddWithoutValidation(h.Key, h.Value)) req.Content?.Headers.TryAddWithoutValidation(h.Key, h.Value);
-					HttpResponseMessage res = s_http.Send(req);
+					HttpResponseMessage res = s_http.Send(new HttpRequestMessage(HttpMethod.Get, uri));
 					m_bytes = res.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
 					responseHeaders["STATUS"] = "HTTP/" + res.Version + " " + (int)res.StatusCode + " " + res.ReasonPhrase;
 					foreach (var h in res.Headers.Concat(res.Content.Headers)) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);

@@ -7,7 +7,7 @@ namespace UnityEngine
 	{
 		Matrix4x4? m_projection;
 
-		public static Camera main { get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera")); } }
+		public static Camera main { get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.tag == "MainCamera"); } }
 		public static Camera current { get { return null; } } // no camera is ever rendering
 
 		public float fieldOfView { get; set; } = 60f;

@@ -1,5 +1,3 @@
-using System;
-
 // Offline stock cars carry placeholder details (no wheel positions, no torque curve): the race car keeps its prefab's own physics.
 public class OfflineCarFactory : CarFactory
 {

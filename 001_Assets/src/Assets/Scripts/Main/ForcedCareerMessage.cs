@@ -3,7 +3,7 @@ using EVTELIX;
 // A career message the player must go through before racing on (CareerManager.ForceMessages shows the first due one).
 public interface ForcedCareerMessage
 {
-	bool ShouldForce(Settings settings);
+    bool ShouldForce(Settings settings);
 
-	void Force(Settings settings, CareerManager careerManager);
+    void Force(Settings settings, CareerManager careerManager);
 }

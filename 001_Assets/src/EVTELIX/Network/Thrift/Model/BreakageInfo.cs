@@ -9,14 +9,6 @@ namespace EVTELIX.Network.Thrift.Model
   #endif
   public partial class BreakageInfo : TBase
   {
-
-    public Isset __isset;
-    #if !SILVERLIGHT
-    [Serializable]
-    #endif
-    public struct Isset {
-    }
-
     public BreakageInfo() {
     }
 

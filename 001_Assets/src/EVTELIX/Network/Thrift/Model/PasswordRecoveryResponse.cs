@@ -9,21 +9,7 @@ namespace EVTELIX.Network.Thrift.Model
   #endif
   public partial class PasswordRecoveryResponse : TBase
   {
-    private ResponseError _error;
     private bool _emailSent;
-
-    public ResponseError Error
-    {
-      get
-      {
-        return _error;
-      }
-      set
-      {
-        __isset.error = true;
-        this._error = value;
-      }
-    }
 
     public bool EmailSent
     {
@@ -43,7 +29,6 @@ namespace EVTELIX.Network.Thrift.Model
     [Serializable]
     #endif
     public struct Isset {
-      public bool error;
       public bool emailSent;
     }
 
@@ -63,13 +48,6 @@ namespace EVTELIX.Network.Thrift.Model
         switch (field.ID)
         {
           case 1:
-            if (field.Type == TType.I32) {
-              Error = (ResponseError)iprot.ReadI32();
-            } else { 
-              TProtocolUtil.Skip(iprot, field.Type);
-            }
-            break;
-          case 2:
             if (field.Type == TType.Bool) {
               EmailSent = iprot.ReadBool();
             } else { 
@@ -89,18 +67,10 @@ namespace EVTELIX.Network.Thrift.Model
       TStruct struc = new TStruct("PasswordRecoveryResponse");
       oprot.WriteStructBegin(struc);
       TField field = new TField();
-      if (__isset.error) {
-        field.Name = "error";
-        field.Type = TType.I32;
-        field.ID = 1;
-        oprot.WriteFieldBegin(field);
-        oprot.WriteI32((int)Error);
-        oprot.WriteFieldEnd();
-      }
       if (__isset.emailSent) {
         field.Name = "emailSent";
         field.Type = TType.Bool;
-        field.ID = 2;
+        field.ID = 1;
         oprot.WriteFieldBegin(field);
         oprot.WriteBool(EmailSent);
         oprot.WriteFieldEnd();
@@ -113,14 +83,12 @@ namespace EVTELIX.Network.Thrift.Model
       var other = that as PasswordRecoveryResponse;
       if (other == null) return false;
       if (ReferenceEquals(this, other)) return true;
-      return ((__isset.error == other.__isset.error) && ((!__isset.error) || (System.Object.Equals(Error, other.Error))))
-        && ((__isset.emailSent == other.__isset.emailSent) && ((!__isset.emailSent) || (System.Object.Equals(EmailSent, other.EmailSent))));
+      return ((__isset.emailSent == other.__isset.emailSent) && ((!__isset.emailSent) || (System.Object.Equals(EmailSent, other.EmailSent))));
     }
 
     public override int GetHashCode() {
       int hashcode = 0;
       unchecked {
-        hashcode = (hashcode * 397) ^ (!__isset.error ? 0 : (Error.GetHashCode()));
         hashcode = (hashcode * 397) ^ (!__isset.emailSent ? 0 : (EmailSent.GetHashCode()));
       }
       return hashcode;
@@ -129,12 +97,6 @@ namespace EVTELIX.Network.Thrift.Model
     public override string ToString() {
       var __sb = new TStringBuilder("PasswordRecoveryResponse(");
       bool __first = true;
-      if (__isset.error) {
-        if(!__first) { __sb.Append(", "); }
-        __first = false;
-        __sb.Append("Error: ");
-        __sb.Append(Error);
-      }
       if (__isset.emailSent) {
         if(!__first) { __sb.Append(", "); }
         __first = false;

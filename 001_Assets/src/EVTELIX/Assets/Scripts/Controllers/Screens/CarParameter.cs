@@ -1,11 +1,11 @@
 public enum CarParameter
 {
-	Power,
-	Weight,
-	Grip,
-	Durability,
-	Torque,
-	NitroTorque,
-	NitroDuration,
-	ShiftTime
+    Power,
+    Weight,
+    Grip,
+    Durability,
+    Torque,
+    NitroTorque,
+    NitroDuration,
+    ShiftTime
 }

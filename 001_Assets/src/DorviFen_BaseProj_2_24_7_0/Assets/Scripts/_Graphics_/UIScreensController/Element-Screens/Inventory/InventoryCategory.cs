@@ -1,7 +1,7 @@
 public enum InventoryCategory
 {
-	Unknown,
-	All,
-	Consumables,
-	Blueprints
+    Unknown,
+    All,
+    Consumables,
+    Blueprints
 }

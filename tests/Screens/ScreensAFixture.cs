@@ -1,7 +1,5 @@
-using System.Collections.Generic;
 using System.Linq;
 using EVTELIX.Network.Thrift.Model;
-using NUnit.Framework;
 using Tests.UI;
 using UnityEngine;
 
@@ -12,26 +10,6 @@ namespace Tests.Screens
 	public abstract class ScreensAFixture : ScreenFixture
 	{
 		protected ScreensAFixture(bool online) : base(online) { }
-
-		protected static string L(string key) { return Localization.instance.Get(key); }
-		protected static EVTELIX.Profile Profile => Settings.Profile;
-		protected static EVTELIX.PlayerCars.PlayerCar Current => Settings.Profile.PlayerCars.CurrentCar;
-
-		// A player as the server knows it (online: registered and synced; offline: the offline profile) with funds.
-		protected EVTELIX.Profile Player(int funds = 100000, int premium = 100)
-		{
-			var p = online ? Register() : Settings.Profile;
-			if (online) { User(p).Profile.Funds = funds; User(p).Profile.PremiumFunds = premium; GameServer.State.Touch(User(p)); Sync(); }
-			else { p.Funds = funds; p.PremiumFunds = premium; }
-			return p;
-		}
-
-		protected void Sync()
-		{
-			bool done = false;
-			new Updater().Request(Settings.Profile).Update(Client, () => done = true, e => Assert.Fail(e.Message));
-			Run(() => done, "sync");
-		}
 
 		// The scene's environment of type T with its podium, main camera (ScreenFade, orbit mover), its render settings, and the
 		// bundles as Initializer prepares them (the decal library too), the cars' bundles downloaded.
@@ -121,24 +99,6 @@ namespace Tests.Screens
 		{
 			UIScreenStaticManager.ChangeScreen(from, name);
 			return Shown(name);
-		}
-
-		protected static GameObject Shown(string name)
-		{
-			Frames(() => Screen(name) != null && Screen(name).visible, name);
-			return Screen(name).gameObject;
-		}
-
-		protected static string Text(GameObject root, string name) { return root.GetFirstChildByName(name).GetComponent<UILabel>().text; }
-
-		// A premium amount shown as digit sprites: the icon and one prefab per digit.
-		protected static ScreenPremiumAmountLabel Amount(GameObject parent, string name)
-		{
-			var a = Kit.Widget<ScreenPremiumAmountLabel>(parent, name);
-			a.labelContainer = Kit.Child(a.gameObject, "Digits").transform;
-			a.icon = Kit.Child(a.gameObject, "Icon").transform;
-			a.prefabsDigits = Enumerable.Range(0, 10).Select(i => Kit.Child(a.gameObject, i.ToString())).ToArray();
-			return a;
 		}
 
 		// What a digit-sprite label shows.
