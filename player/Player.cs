@@ -13,12 +13,12 @@ using static Prefabs;
 
 public static class Player
 {
-	static bool online;
+	static bool offline; // offline mode is turned on once, by the first scene loaded
 
 	// The scene table: name, first screen, and the race component for race scenes.
 	static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action> {
 		{ "Start", () => Scene("Screen-Start") },
-		{ "Map", () => Scene("Screen-MapMain") },
+		{ "Map", () => Scene("Screen-MapMain", sceneBackgroundPrefab: "Screen-MapPanel") },
 		{ "Garage", () => Scene("Screen-GarageMain", loadGarageRims: true) },
 		{ "Shop", () => Scene("Screen-ShopMain") },
 		{ "Customization", () => Scene("Screen-Customization", loadGarageRims: true) },
@@ -40,15 +40,17 @@ public static class Player
 		Set(race.FinishSound, "closeUpSounds", new List<AudioClip>());
 	}
 
-	static GameObject Scene(string screenPrefab, bool loadGarageRims = false)
+	static GameObject Scene(string screenPrefab, bool loadGarageRims = false, string sceneBackgroundPrefab = "")
 	{
 		new GameObject("UI").AddComponent<UIRoot>();
 		var root = new GameObject("Initializer");
 		var initializer = root.AddComponent<Initializer>();
-		initializer.offlineMode = !online;
+		initializer.offlineMode = offline;
+		offline = false;
 		initializer.screenPrefab = screenPrefab;
 		initializer.instantiateScreen = screenPrefab != null;
 		initializer.loadGarageRims = loadGarageRims;
+		initializer.sceneBackgroundPrefab = sceneBackgroundPrefab;
 		initializer.hostsConf = Resources.Load("hosts", typeof(TextAsset)) as TextAsset;
 		initializer.loadingRootPrefab = LoadingRoot();
 		initializer.fpsMeterPrefab = Resources.Load("FpsMeter", typeof(GameObject)) as GameObject;
@@ -72,7 +74,7 @@ public static class Player
 	// Fills the engine's scene table and registers the UI bundles' prefabs; online scenes boot against Options.Host.
 	public static void Install(bool online)
 	{
-		Player.online = online;
+		offline = !online;
 		foreach (var scene in Scenes)
 			Application.Scenes[scene.Key] = scene.Value;
 		Prefabs.Register();

@@ -35,6 +35,7 @@ namespace Tests.Core
                 typeof(CareerMessageScreenController).GetField(f.Key, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(c, f.Value);
             Prefabs.Add("UIAssetBundleShared", popup);
             Prefabs.Add("UIAssetBundleMap", Prefabs.Screen("Screen-MapMain"));
+            Prefabs.Add("UIAssetBundleMap", Prefabs.Screen("Screen-MapPanel"));
         }
 
         static UILabel Label(GameObject popup, UIFont font)
@@ -71,6 +72,26 @@ namespace Tests.Core
             Get<GameEventManager>().LoadEvents(car, () => { });
             car.Events = car.Events.Where(e => e.Type == EventType.CAREER).Concat(car.Events.Where(e => e.Type != EventType.CAREER)).Take(careerEvents).ToList();
             return profile;
+        }
+
+        [Test]
+        public void TheMapSceneShowsItsPanelBesideTheMainScreen()
+        {
+            OnTheMap(1);
+            Assert.IsTrue(Screen("Screen-MapPanel").visible);
+        }
+
+        [Test]
+        public void OfflineModeTurnedOnInTheFirstSceneKeepsItsProfileAndServicesInTheNext()
+        {
+            var profile = OnTheMap(1);
+            var events = Get<GameEventManager>();
+            Application.LoadLevel("Map");
+            Engine.Frame();
+            Run(() => Screen("Screen-MapMain") != null && Screen("Screen-MapMain").visible, "map again");
+            Assert.AreSame(profile, Settings.Profile);
+            Assert.AreSame(events, Get<GameEventManager>());
+            CollectionAssert.IsEmpty(Engine.Exceptions);
         }
 
         [Test]
