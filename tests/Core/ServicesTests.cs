@@ -33,6 +33,30 @@ namespace Tests.Core
             Assert.Greater(racer.LastUseTime, 0);
         }
 
+        // Crew times in the player's time zone (Tokyo here): a crew member just used sleeps for its cooldown, online and offline.
+        [Test]
+        public void CrewJustUsedSleepsOutsideUtc()
+        {
+            string tz = System.Environment.GetEnvironmentVariable("TZ");
+            System.Environment.SetEnvironmentVariable("TZ", "Asia/Tokyo");
+            System.TimeZoneInfo.ClearCachedData();
+            try
+            {
+                bool used = false;
+                Get<CrewManager>().UseCrewDriver(Register(), new Price(), () => used = true);
+                Run(() => used, "driver");
+                Assert.IsTrue(Settings.Profile.GetCrewMember(CrewSpeciality.RACER).IsSleeping(Settings.CurrentServerTime), "online");
+                Offline();
+                Get<CrewManager>().UseCrewDriver(Settings.Profile, new Price(), () => { });
+                Assert.IsTrue(Settings.Profile.GetCrewMember(CrewSpeciality.RACER).IsSleeping(Settings.CurrentServerTime), "offline");
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("TZ", tz);
+                System.TimeZoneInfo.ClearCachedData();
+            }
+        }
+
         [Test]
         public void EventsLoadOfflineAndSyncWithTheServer()
         {

@@ -119,6 +119,18 @@ namespace Tests.Network
         }
 
         [Test]
+        public void SyncedConfigsAchievementLevelUnlockForbidsTheCar()
+        {
+            Register();
+            var car = Settings.Cars.First(c => c.Id == 3);
+            var shop = Get<PurchaseManager>();
+            Assert.IsFalse(shop.IsPurchaseForbiddenByAchievementLevel(car));
+            server.State.Config.AchievementLevels[1].UnlockCars = new Thrift.Collections.THashSet<int> { car.Id }; // level 2 unlocks car 3
+            Assert.IsNull(Sync());
+            Assert.IsTrue(shop.IsPurchaseForbiddenByAchievementLevel(car));
+        }
+
+        [Test]
         public void ProfileEditsReachTheServer()
         {
             StartMailServers("me@example.com");

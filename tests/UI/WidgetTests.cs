@@ -108,19 +108,26 @@ namespace Tests.UI
 			Assert.IsEmpty(Kit.Log);
 		}
 
-		[Test]
-		public void DragPanelScrollsItsMembersAndSpringsBackToTheEdge()
+		// A drag list of the given scroll type over its clip area, and its members (100 x 100) added from one prefab.
+		static List<ElementdraggablePanelMember> DragPanel(ElementDraggablePanel.DraggablePanelScrollType type, Vector4 clip, int count, out ElementDraggablePanel panel)
 		{
 			var item = Engine.NewPrefab("Item");
 			item.AddComponent<ElementdraggablePanelMember>().BoxCollider.size = new Vector3(100, 100, 1);
 			item.AddComponent<Kit.Recorder>();
-			ElementDraggablePanel panel = null;
+			ElementDraggablePanel list = null;
 			Engine.BuildScene(() => {
-				panel = new GameObject("List").AddComponent<ElementDraggablePanel>();
-				panel.GetComponent<UIPanel>().clipRange = new Vector4(0, 0, 300, 100);
-				Kit.Set(panel, "panelScrollType", ElementDraggablePanel.DraggablePanelScrollType.Horizontal);
+				list = new GameObject("List").AddComponent<ElementDraggablePanel>();
+				list.GetComponent<UIPanel>().clipRange = clip;
+				Kit.Set(list, "panelScrollType", type);
 			});
-			var members = Enumerable.Range(0, 5).Select(i => panel.AddPanelMember<ElementdraggablePanelMember>(item)).ToList();
+			panel = list;
+			return Enumerable.Range(0, count).Select(i => list.AddPanelMember<ElementdraggablePanelMember>(item)).ToList();
+		}
+
+		[Test]
+		public void DragPanelScrollsItsMembersAndSpringsBackToTheEdge()
+		{
+			var members = DragPanel(ElementDraggablePanel.DraggablePanelScrollType.Horizontal, new Vector4(0, 0, 300, 100), 5, out var panel);
 			Assert.AreEqual("PanelMember [4]{Item}", members[4].name);
 			panel.AlignLeft();
 			CollectionAssert.AreEqual(new[] { true, true, true, false, false }, members.Select(m => m.gameObject.activeSelf));
@@ -132,6 +139,13 @@ namespace Tests.UI
 			CollectionAssert.AreEqual(new[] { false, false, true, true, true }, members.Select(m => m.gameObject.activeSelf));
 			Kit.Press(members[3].gameObject);
 			Assert.Contains("PanelMember [3]{Item} member clicked", Kit.Log);
+		}
+
+		[Test]
+		public void VerticalDragPanelShowsTheRowsInItsClipArea()
+		{
+			var rows = DragPanel(ElementDraggablePanel.DraggablePanelScrollType.Vertical, new Vector4(0, 100, 100, 320), 3, out _);
+			CollectionAssert.AreEqual(new[] { true, true, true }, rows.Select(m => m.gameObject.activeSelf));
 		}
 
 		[Test]

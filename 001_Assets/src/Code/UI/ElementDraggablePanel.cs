@@ -379,15 +379,15 @@ public class ElementDraggablePanel : MonoBehaviour
 			}
 			if (panelScrollType == DraggablePanelScrollType.Vertical)
 			{
-				bool flag3 = num3 < rectBounds.y && num3 > rectBounds.y + rectBounds.height;
-				bool flag4 = num4 < rectBounds.y && num4 > rectBounds.y + rectBounds.height;
+				bool flag3 = num3 > rectBounds.y && num3 < rectBounds.y + rectBounds.height;
+				bool flag4 = num4 > rectBounds.y && num4 < rectBounds.y + rectBounds.height;
 				member.gameObject.SetActive(flag3 || flag4);
 				continue;
 			}
 			bool flag5 = num > rectBounds.x && num < rectBounds.x + rectBounds.width;
 			bool flag6 = num2 > rectBounds.x && num2 < rectBounds.x + rectBounds.width;
-			bool flag7 = num3 < rectBounds.y && num3 > rectBounds.y + rectBounds.height;
-			bool flag8 = num4 < rectBounds.y && num4 > rectBounds.y + rectBounds.height;
+			bool flag7 = num3 > rectBounds.y && num3 < rectBounds.y + rectBounds.height;
+			bool flag8 = num4 > rectBounds.y && num4 < rectBounds.y + rectBounds.height;
 			member.gameObject.SetActive(flag5 || flag6 || flag7 || flag8);
 		}
 	}

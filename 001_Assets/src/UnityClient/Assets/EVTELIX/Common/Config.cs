@@ -38,6 +38,8 @@ namespace EVTELIX
             config_ = config;
             min_ = null;
             max_ = null;
+            carsUnlocksByAchievementLevels_ = null;
+            customizationAssetsUnlocksByAchievementLevels_ = null;
         }
 
         public CarAttributes CarAttributesMin

@@ -7,7 +7,7 @@ public static class DateUtils
 
     public static DateTime FromUnixTimestamp(int timestamp)
     {
-        return Epoch.AddSeconds(timestamp);
+        return Epoch.AddSeconds(timestamp).ToLocalTime();
     }
 
     public static int ToUnixTimestamp(this DateTime dateTime)
