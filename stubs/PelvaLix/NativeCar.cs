@@ -183,7 +183,7 @@ namespace PelvaLix.Internal
 			double thr = Clamp(accel, 0, 1);
 			double resume = cutRPM > 0 && cutRPM < revLimiter ? cutRPM : revLimiter - 250;
 			limiter = rpm >= revLimiter || (limiter && rpm > resume);
-			if (limiter) thr = 0;
+			if (limiter || shiftLeft > 0) thr = 0;
 			if (EngineWorks && rpm < idleRPM) thr = Math.Max(thr, Math.Min(1, (idleRPM - rpm) / 150));
 			if (maxTurbo > 0)
 			{
@@ -204,7 +204,7 @@ namespace PelvaLix.Internal
 
 		float AutoClutch(double h, double ratio)
 		{
-			if (ratio == 0) return 1f;
+			if (ratio == 0) return shiftLeft > 0 ? clutch : 1f;
 			double lo = gear == 1 && ssDown > 0 ? ssDown : idleRPM * 1.1, hi = gear == 1 && ssUp > lo ? ssUp : lo + 400;
 			if (Math.Abs(ratio * ww) * RPM >= lo) return (float)Math.Max(0, clutch - h * 8);
 			return (float)(1 - Clamp((Rpm - lo) / (hi - lo), 0, 1));

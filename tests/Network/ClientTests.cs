@@ -57,11 +57,14 @@ namespace Tests.Network
             Assert.IsNull(Sync());
             Assert.AreEqual(2, server.State.Sessions.Count);
 
-            // forgotten by the server: session not found on resume, the client logs in again and repeats the call
-            server.State.Sessions.Clear();
-            Restart();
-            Assert.IsNull(Sync());
-            Assert.AreEqual(1, server.State.Sessions.Count);
+            // forgotten by the server, time after time: session not found on resume, the client logs in again and repeats the call
+            for (int i = 0; i < 40; i++)
+            {
+                server.State.Sessions.Clear();
+                Restart();
+                Assert.IsNull(Sync(), "login " + i);
+                Assert.AreEqual(1, server.State.Sessions.Count);
+            }
             Assert.IsTrue(Client.SessionActive);
         }
 

@@ -83,13 +83,11 @@ namespace Tests.Race
             CollectionAssert.IsEmpty(Engine.Exceptions);
         }
 
-        // Each shift graded from the rpm against the optimal shift point: early, good, perfect, late.
+        // Each shift graded from the rpm against the optimal shift point: early, good, perfect, late; with the car's own shift
+        // delay the engine does not flare while a shift is under way, so each gear is graded on its own.
         [Test]
         public void ShiftsAreGradedEarlyGoodPerfectLate()
         {
-            var quick = QuickShifter();
-            Resources.Assets[CarName + "-race/" + CarName] = quick;
-            Resources.Assets["Generated/CarDragRace/" + CarName] = quick.gameObject;
             RaceTuning.testDistance = Distance.DISTANCE_1_2;
             LoadRace("RaceTuningAlone");
             RevAndLaunch();
@@ -99,17 +97,6 @@ namespace Tests.Race
             var details = Kit.Field<RaceDetails>(Race<RaceTuningAlone>(), "RaceDetails");
             CollectionAssert.AreEqual(new[] { Quality.POOR, Quality.GOOD, Quality.PERFECT, Quality.POOR }, details.GearQuality);
             CollectionAssert.IsEmpty(Engine.Exceptions);
-        }
-
-        // A car whose gearbox shifts within a tick: the stand-in's engine free-revs while a slow shift is under way.
-        static CarDragRace QuickShifter()
-        {
-            var car = Car(CarName);
-            var physics = car.GetComponent<PELVALIXCar>();
-            var desc = Kit.Field<PelvaLix.CarDesc>(physics, "m_desc");
-            desc.gearBox.gearShiftingDelay = 0.02f;
-            Kit.Set(physics, "m_desc", desc);
-            return car;
         }
 
         // Held on the limiter of a car revving past its stock limit, with the durability the server sends: the engine blows,

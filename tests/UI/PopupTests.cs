@@ -43,6 +43,19 @@ namespace Tests.UI
 			Assert.IsTrue(Engine.RunUntil(() => UIScreenStaticManager.IsScreenVisible("Popup-AbstractMessage"), 30));
 		}
 
+		// A coroutine fails while the alert's prefab is not loaded: ErrorHandler's alert fails inside the log callback, the frames go on.
+		[Test]
+		public void AFailingErrorAlertDoesNotStopTheFrames()
+		{
+			DependencyInjector.Resolve<ErrorHandler>();
+			DependencyInjector.Resolve<ApplicationEventDispatcher>().StartCoroutine(Failing());
+			Assert.AreEqual(5, Engine.RunFrames(5));
+			Assert.AreEqual("failed", Engine.Exceptions[0].Message);
+			Assert.AreEqual(2, Engine.Exceptions.Count, "the alert's own failure");
+		}
+
+		static System.Collections.IEnumerator Failing() { yield return null; throw new System.InvalidOperationException("failed"); }
+
 		[Test]
 		public void TickerPlaysItsAnimationAndClosesAtItsEvent()
 		{

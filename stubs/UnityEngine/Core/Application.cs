@@ -96,7 +96,8 @@ namespace UnityEngine
 			{
 				if (Engine.LogToConsole) Console.WriteLine(type == LogType.Log ? text : type + ": " + text + (stack != null ? "\n" + stack : ""));
 				Application.LogCallback cb = Application.s_log;
-				if (cb != null) cb(text, stack ?? new System.Diagnostics.StackTrace(2, false).ToString(), type);
+				try { if (cb != null) cb(text, stack ?? new System.Diagnostics.StackTrace(2, false).ToString(), type); }
+				catch (Exception e) { Engine.Exceptions.Add(e); } // Unity catches what a log callback throws
 			}
 		}
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f, bool depthTest = true) { }

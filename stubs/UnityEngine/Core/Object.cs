@@ -50,7 +50,9 @@ namespace UnityEngine
 				if (type.IsInstanceOfType(go)) r.Add(go);
 				foreach (Component c in go.m_components) if (type.IsInstanceOfType(c)) r.Add(c);
 			}
-			return r.ToArray();
+			var a = (Object[])Array.CreateInstance(type, r.Count);
+			r.CopyTo(a);
+			return a;
 		}
 		internal Object ShallowCopy() { var o = (Object)MemberwiseClone(); o.m_id = System.Threading.Interlocked.Increment(ref s_nextId); return o; }
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
