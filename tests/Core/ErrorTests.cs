@@ -9,10 +9,9 @@ namespace Tests.Core
     [TestFixture]
     public class ErrorTests : CoreFixture
     {
-        [Test]
-        public void NetworkFailureShowsThePopupAndTryAgainRunsTheCallAgain()
+        // The client is pointed at a port nobody listens on; a new player's registration fails there with the popup.
+        int NetworkErrorPopup()
         {
-            // The client is pointed at a port nobody listens on; the server stand-in comes up there before "try again".
             server.Stop();
             var free = new TcpListener(IPAddress.Loopback, 0);
             free.Start();
@@ -23,11 +22,28 @@ namespace Tests.Core
             var start = Boot(true, "Screen-Start");
             Kit.Press(start.transform.Find("Button-NewPlayer").gameObject);
             Run(() => Screen("Popup-NetworkError") != null && Screen("Popup-NetworkError").visible, "network error popup");
+            return port;
+        }
 
+        [Test]
+        public void NetworkFailureShowsThePopupAndTryAgainRunsTheCallAgain()
+        {
+            // the server stand-in comes up before "try again"
+            int port = NetworkErrorPopup();
             Serve(port);
             Kit.Press(Screen("Popup-NetworkError").transform.Find("Button-TryAgain").gameObject);
             Run(() => Application.loadedLevelName == "Map", "registered after trying again");
             Assert.AreEqual(Settings.Profile.Username, User(Settings.Profile).Profile.Username);
+        }
+
+        [Test]
+        public void NetworkErrorPopupsOfflineButtonOpensTheMainMenuOffline()
+        {
+            NetworkErrorPopup();
+            Kit.Press(Screen("Popup-NetworkError").transform.Find("Button-Offline").gameObject);
+            Run(() => Screen("Screen-MainMenu") != null && Screen("Screen-MainMenu").visible, "main menu");
+            Assert.AreEqual("OfflinePlayer", Settings.Profile.Username);
+            CollectionAssert.IsEmpty(Engine.Exceptions);
         }
     }
 }

@@ -83,6 +83,27 @@ namespace Tests.Race
             CollectionAssert.IsEmpty(Engine.Exceptions);
         }
 
+        // The final drive typed on the tuning screen (x1000) is the race car's, and changes the time.
+        [Test]
+        public void TuningTestRacesWithTheFinalDriveTypedIn()
+        {
+            float[] times = new float[2];
+            for (int i = 0; i < 2; i++)
+            {
+                RaceTuning.testCarDetails = Settings.Profile.PlayerCars.CurrentCar.StockCar.Details.Clone();
+                RaceTuning.testCarDetails.FinalDrive = i == 0 ? 3500 : 4250;
+                RaceTuning.testDistance = Distance.DISTANCE_1_8;
+                LoadRace("RaceTuningAlone");
+                PlayerCar.pelvaLix.GetCarDesc(out var desc);
+                Assert.AreEqual(i == 0 ? 3.5f : 4.25f, desc.gearBox.finalDrive, 0.001f);
+                Drive();
+                Run(() => Shown("Screen-RaceResults"), "results");
+                times[i] = Stats.TimeEnd;
+            }
+            Assert.AreNotEqual(times[0], times[1]);
+            CollectionAssert.IsEmpty(Engine.Exceptions);
+        }
+
         // Each shift graded from the rpm against the optimal shift point: early, good, perfect, late; with the car's own shift
         // delay the engine does not flare while a shift is under way, so each gear is graded on its own.
         [Test]
@@ -99,7 +120,7 @@ namespace Tests.Race
             CollectionAssert.IsEmpty(Engine.Exceptions);
         }
 
-        // Held on the limiter of a car revving past its stock limit, with the durability the server sends: the engine blows,
+        // Held on the limiter of the event's car (the opponent's) tuned past its stock limit, with the durability the server sends: the engine blows,
         // the race ends without awards on the engine-blown screen.
         [Test]
         public void OverRevvingPastTheStockLimitBlowsTheEngine()
@@ -107,13 +128,15 @@ namespace Tests.Race
             var car = Car(CarName);
             var physics = car.GetComponent<PELVALIXCar>();
             var desc = Kit.Field<PelvaLix.CarDesc>(physics, "m_desc");
-            desc.engine.revLimiter = 8000f;
             desc.engine.cutRPM = 7900f;
             Kit.Set(physics, "m_desc", desc);
             Resources.Assets[CarName + "-race/" + CarName] = car;
             Resources.Assets["Generated/CarDragRace/" + CarName] = car.gameObject;
             Settings.Profile.PlayerCars.CurrentCar.StockCar.Details.Durability = 50;
-            Event();
+            var tuned = Get<GameEventManager>().offlineOpponentCar;
+            tuned.Details = tuned.StockCar.Details.Clone();
+            tuned.Details.RevLimiter = 8000;
+            Event(opponentCar: true);
             LoadRace("Race");
             Drive(1.5f);
             Assert.IsTrue(Stats.EngineBlown);

@@ -59,10 +59,10 @@ namespace Tests.Race
         protected static CarDragRace PlayerCar => Env.playerCar;
         protected static FullPlayerStatistics Stats => global::Race.PlayerStatistics;
 
-        // The event the map would start: a training race over the distance (a reaction race when asked).
-        protected static GameEvent Event(EVTELIX.Network.Thrift.Model.Distance distance = EVTELIX.Network.Thrift.Model.Distance.DISTANCE_1_4, bool reaction = false)
+        // The event the map would start: a training race over the distance (a reaction race, in the opponent's car, when asked).
+        protected static GameEvent Event(EVTELIX.Network.Thrift.Model.Distance distance = EVTELIX.Network.Thrift.Model.Distance.DISTANCE_1_4, bool reaction = false, bool opponentCar = false)
         {
-            var ev = new GameEvent(new EVTELIX.Network.Thrift.Model.Event { Id = -100, Type = EVTELIX.Network.Thrift.Model.EventType.TRAINING, State = EVTELIX.Network.Thrift.Model.EventState.ASSIGNED, Distance = distance, IsReactionEnabled = reaction, RaceCount = 2 });
+            var ev = new GameEvent(new EVTELIX.Network.Thrift.Model.Event { Id = -100, Type = EVTELIX.Network.Thrift.Model.EventType.TRAINING, State = EVTELIX.Network.Thrift.Model.EventState.ASSIGNED, Distance = distance, IsReactionEnabled = reaction, UseOpponentCar = opponentCar, RaceCount = 2 });
             return Get<GameEventManager>().CurrentEvent = ev;
         }
 

@@ -48,6 +48,18 @@ namespace Tests.Visuals
 			Assert.IsNull(renderer.GetThumbnail(car));
 		}
 
+		// Offline each car of the offline profile is on the device: the shipped bundles hold it (blank) for the garage.
+		[Test]
+		public void OfflineGarageLoadsEachCarOfTheOfflineProfile()
+		{
+			foreach (var car in Get<EVTELIX.Settings>().Profile.PlayerCars)
+			{
+				CarGarage prefab = null;
+				Get<CarAssetManager>().LoadGarageCarPrefab(car.AssetName, p => prefab = p);
+				Run(() => prefab != null, car.AssetName);
+			}
+		}
+
 		[Test]
 		public void TextureBundleIsLoadedByNameAndPatchesTheTrackMaterials()
 		{

@@ -14,6 +14,6 @@ public class NetworkErrorScreen : MonoBehaviour {
 
 	private void OfflineMode() {
 		offlineModeManager.EnableOfflineMode();
-		OpenMainMenu();
+		UIScreenStaticManager.LoadScene(Application.loadedLevelName, "Screen-MainMenu");
 	}
 }
