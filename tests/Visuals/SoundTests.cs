@@ -134,5 +134,20 @@ namespace Tests.Visuals
 			Assert.IsFalse(Source(PlayerCar, "EngineSound_1").mute, "the engine is heard at high rpm");
 			CollectionAssert.IsEmpty(Engine.Exceptions);
 		}
+
+		[Test]
+		public void MusicPlaysAndPlaysOnAcrossASceneLoad()
+		{
+			VisualFixture.Bundle(MusicAssetManager.bundlePrefix + "menu");
+			var music = new GameObject("Music").AddComponent<MusicController>();
+			music.musicClipName = "menu";
+			music.Init(); // as the scene's Initializer does
+			Engine.RunFrames(60);
+			Assert.IsTrue(music && music.music.isPlaying && music.music.clip.name == "menu", "the music plays");
+			Event();
+			LoadRace("Race");
+			Assert.IsTrue(music && music.music.isPlaying, "the music plays on in the next scene");
+			CollectionAssert.IsEmpty(Engine.Exceptions);
+		}
 	}
 }

@@ -49,7 +49,7 @@ namespace Tests.Visuals
 		protected static Material Mat(GameObject car, string part) { return car.GetFirstChildByName(part).GetComponent<MeshRenderer>().sharedMaterial; }
 
 		// A bundle as the server lists it, downloaded (its file in the bundles folder), holding the given assets.
-		protected void Bundle(string name, params (string name, Object asset)[] assets)
+		public static void Bundle(string name, params (string name, Object asset)[] assets)
 		{
 			EVTELIX.Bundles.PrepareBundlesPathIfNotExists();
 			File.WriteAllBytes(EVTELIX.Bundles.Path + "/" + name, new byte[0]);

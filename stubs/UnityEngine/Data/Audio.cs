@@ -41,8 +41,8 @@ namespace UnityEngine
 		public int timeSamples { get; set; }
 		public bool isPlaying { get; private set; }
 
-		public void Play() { isPlaying = true; }
-		public void PlayDelayed(float delay) { isPlaying = true; }
+		public void Play() { isPlaying = clip != null; }
+		public void PlayDelayed(float delay) { isPlaying = clip != null; }
 		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
 		public void Stop() { isPlaying = false; time = 0f; timeSamples = 0; }
 	}
