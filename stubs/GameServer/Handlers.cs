@@ -154,6 +154,14 @@ namespace GameServer
             }
         }
 
+        // A stock rival's run as the client records one (50 Hz ticks): the throttle held the second before the start, a shift at each even share of its time.
+        static RaceDetails Recorded(Distance distance, int gears)
+        {
+            int start = global::Race.DEFAULT_START_TICK, time = DefaultTime(distance);
+            return new RaceDetails { Distance = distance, RaceTime = time, PreparationFrames = new Dictionary<int, int> { [start - 50] = start },
+                GearFrames = Enumerable.Range(1, gears - 1).Select(g => start + time / 20 * g / gears).ToList() };
+        }
+
         // --- operations ---
 
         TBase Login(LoginRequest r)
@@ -323,7 +331,7 @@ namespace GameServer
             {
                 Opponent = new Opponent { Id = best != null ? best.User.Id : 0, Name = best != null ? best.User.Profile.Username : "Rival", Clan = best != null ? best.User.Profile.Clan : 0 },
                 OpponentCar = new OpponentCar { Id = opponentCar.Id, Name = opponentCar.Model, Details = opponentCar.Details, Customization = new Customization { StockPaintId = 2 } },
-                RaceDetails = best != null ? best.Details : new RaceDetails { Distance = ev.Distance, RaceTime = DefaultTime(ev.Distance) },
+                RaceDetails = best != null ? best.Details : Recorded(ev.Distance, opponentCar.Details.Gears.Count),
             };
             int award = 500 + ev.RaceCost * 2;
             var cache = new RaceCache { OpponentGame = game, FundsAward = award, RaceStartTick = 0 };
@@ -350,7 +358,7 @@ namespace GameServer
         {
             var car = Car(r.PlayerCarId);
             var ev = FindEvent(car, r.EventId);
-            if (ev == null || !u.RaceCaches.Remove(ev.Id, out var cache)) return new RaceEndResponse { Error = ResponseError.INVALID_EVENT_STATE };
+            if (ev == null || !u.RaceCaches.TryGetValue(ev.Id, out var cache)) return new RaceEndResponse { Error = ResponseError.INVALID_EVENT_STATE };
             var d = r.RaceDetails;
             var distance = d != null && d.__isset.distance ? d.Distance : ev.Distance;
             int opponentTime = r.OpponentRaceTime > 0 ? r.OpponentRaceTime : cache.OpponentGame.RaceDetails.RaceTime;

@@ -58,7 +58,7 @@ namespace GameServer
                 CarAttributesMax = new CarAttributes { Power = 700000, Torque = 1000000, Weight = 2000000, Durability = 100000, Grip = 700000, NitroTorqueBonus = 120000, NitroDurationInMillis = 5000, ShiftTimeInMillis = 1000 },
                 Breakage = new List<BreakageInfo>(),
                 ClanRanks = new List<ClanRank> { new ClanRank { Rank = 0, Points = 100 }, new ClanRank { Rank = 1, Points = 200 } },
-                AchievementLevels = new List<AchievementLevel> { new AchievementLevel { Level = 1, Points = 0, PremiumFunds = 0 }, new AchievementLevel { Level = 2, Points = 100, PremiumFunds = 10 } },
+                AchievementLevels = new List<AchievementLevel> { new AchievementLevel { Level = 1, Points = 50, PremiumFunds = 0 }, new AchievementLevel { Level = 2, Points = 100, PremiumFunds = 10 }, new AchievementLevel { Level = 3, Points = 300, PremiumFunds = 20 } },
                 InventorySlots = 10,
                 RaceTracks = new List<RaceTrack> { new RaceTrack { Id = 1, AssetName = "RaceDragstrip" }, new RaceTrack { Id = 2, AssetName = "RaceTown" } },
                 Network = new NetworkConfig { ConnectionTimeoutInSeconds = 30, ReadTimeoutInSeconds = 30, WriteTimeoutInSeconds = 30, KeepAliveInSeconds = 60 },
@@ -70,6 +70,8 @@ namespace GameServer
                 StockCar(2, "mustang_gt", "Mustang GT", CarClass.MODERN_MUSCLE, Tier.STREET, 1650, 530, 4250, 7000, 313, 0),
                 StockCar(3, "alfa_gt_v6_r", "GT V6 R", CarClass.COMPACT_SPORTS, Tier.RACE, 1300, 360, 4800, 7200, 215, 0),
             } };
+            foreach (var name in Cars.Items.SelectMany(c => new[] { "-garage", "-race", "-shared" }.Select(x => CarAssetManager.BundleName(c.AssetName, x))).Distinct())
+                Bundles.Add(new Bundle { Name = name, Timestamp = 1, Size = 100000 }); // each car's bundles, named as the client asks for them
             Pricelist = new Pricelist { Version = 1, Items = new Dictionary<int, Price>
             {
                 [1] = new Price { Amount = 5000 }, [2] = new Price { Amount = 25000 }, [3] = new Price { Amount = 40000, PremiumAmount = 20 },
@@ -121,6 +123,7 @@ namespace GameServer
                     TyresFrontWidth = 225, TyresFrontProfile = 45, TyresFrontDiam = 17, TyresRearWidth = 245, TyresRearProfile = 40, TyresRearDiam = 18,
                     TyresFrontFrictionMultiplier = 1000, TyresRearFrictionMultiplier = 1000, AeroCx = 320, AeroSx = 2100,
                     NitroTorqueBonus = 50, NitroDurationInMillis = 3000, DiffLossCoef = 50, TransmissionLossCoef = 100, Durability = 100000, Power = power * 1000,
+                    Wheels = Enumerable.Range(0, 4).Select(i => new Position { X = new byte[4], Y = new byte[4], Z = new byte[4] }).ToList(), // the wheel sensors at their wheels (big-endian floats)
                 },
             };
             if (transitiveTo != 0) car.TransitiveTo = transitiveTo;

@@ -30,6 +30,8 @@ namespace Tests.Network
             typeof(Initializer).GetField("prefabsLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false); // none in a fresh engine
             Serve(0);
             Options.Host = server.Host + ":" + server.Port;
+            EVTELIX.Bundles.PrepareBundlesPathIfNotExists(); // the tests' players, behind the licences, have the cars' bundles downloaded
+            foreach (var b in server.State.Bundles) File.WriteAllBytes(EVTELIX.Bundles.Path + "/" + b.Name, new byte[b.Size]);
         }
 
         protected void Serve(int port)

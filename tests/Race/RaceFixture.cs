@@ -177,9 +177,9 @@ namespace Tests.Race
             for (int i = 0; i < 4; i++)
             {
                 var w = Child(go, names[i]);
+                wheels[i + 4] = Child(w, "ws_" + names[i]).transform; // the wheel sensor at its wheel, where the server's car details put it
                 w.transform.localPosition = new Vector3(i % 2 == 0 ? -0.75f : 0.75f, 0.32f, i < 2 ? 1.3f : -1.3f);
                 wheels[i] = w.transform;
-                wheels[i + 4] = Child(w, "ws_" + names[i]).transform;
             }
             physics.wheels = wheels;
             Kit.Set(physics, "m_desc", Desc(torqueScale));

@@ -35,6 +35,29 @@ namespace Tests.Race
             CollectionAssert.IsEmpty(Engine.Exceptions);
         }
 
+        // Online, a new player's career event from the server stand-in: the race runs against its recorded rival to the results, and Retry runs it again.
+        [Test]
+        public void OnlineCareerRaceAgainstTheServersRivalThenRetry()
+        {
+            DependencyInjector.components.Clear(); // the services online, as the Initializer leaves them
+            var car = Register().PlayerCars.CurrentCar;
+            var events = Get<GameEventManager>();
+            Assert.IsNull(Call((ok, fail) => events.LoadEvents(car, ok)));
+            events.CurrentEvent = car.Events.First(e => e.Type == EventType.CAREER);
+            events.PrepareRace(car, r => { });
+            Run(() => events.CurrentEvent.IsRacePrepareResponseValid(), "prepare");
+            LoadRace("Race");
+            Drive();
+            Run(() => Shown("Screen-RaceResults"), "results");
+            Assert.Greater(Opponent.TimeEnd, 0f, "the rival replays its run to the finish");
+            AbstractResultScreenController.RestartRace();
+            Run(() => Env.playerCar != null && Controller.FirstAccelCallback != null, "race ready again");
+            Drive();
+            Run(() => Shown("Screen-RaceResults"), "results again");
+            Assert.AreEqual(2, User(Settings.Profile).Cars.Items.Single(c => c.Id == car.Id).TotalRaces);
+            CollectionAssert.IsEmpty(Engine.Exceptions);
+        }
+
         [Test]
         public void ReactionRaceTimesTheLaunchAfterTheGreenLight()
         {

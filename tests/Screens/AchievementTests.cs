@@ -71,8 +71,6 @@ namespace Tests.Screens
 			Texts("CAR_FIRST_OF_BRAND", 2, 5);
 			Texts("CAR_FIRST_IN_GARAGE", 1, 2);
 			Texts("CAR_FIRST_IN_GARAGE-1", 3, 10);
-			server.State.Config.AchievementLevels[0].Points = 50; // levels from 0 points: level 1 needs some
-			server.State.Config.AchievementLevels.Add(new AchievementLevel { Level = 3, Points = 300, PremiumFunds = 20 });
 			var player = Player();
 			AchievementMessageController.AchievementsOrder = null;
 			var user = User(player).Profile;

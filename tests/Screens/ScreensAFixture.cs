@@ -53,7 +53,7 @@ namespace Tests.Screens
 		protected void Bundle(string name, params (string name, Object asset)[] assets)
 		{
 			EVTELIX.Bundles.PrepareBundlesPathIfNotExists();
-			System.IO.File.WriteAllBytes(EVTELIX.Bundles.Path + "/" + name, new byte[0]);
+			System.IO.File.WriteAllBytes(EVTELIX.Bundles.Path + "/" + name, new byte[Settings.Bundles[name]?.TotalSize ?? 0]);
 			if (!Settings.Bundles.ContainsBundle(name)) Settings.Bundles.AddBundle(new EVTELIX.Bundles.Bundle(name, 1, 0));
 			foreach (var a in assets) Resources.Assets[name + "/" + a.name] = a.asset;
 		}

@@ -226,22 +226,19 @@ namespace Tests.Screens
 			if (online) Assert.AreEqual(5, User(Profile).Profile.PremiumFunds);
 		}
 
-		// A car whose bundles the server lists, after the start, newer than those here: its tile offers the download (offline all cars are shipped);
+		// A car whose bundles the server lists, not downloaded here since the start: its tile offers the download (offline all cars are shipped);
 		// the files come over HTTP from the config's endpoint, then the car is shown.
 		[Test]
 		public void CarBundlesDownloadedFromTheShop()
 		{
 			var names = new[] { "-garage", "-shared", "-race" }.Select(x => "mustang_gt" + x).ToArray();
-			var http = new Endpoint(names.ToDictionary(n => n + "-2-" + BundleManager.GetBundlesHash() + BundleManager.GetPlatformSuffix() + ".bytes", n => new byte[100000]), false);
+			var http = new Endpoint(names.ToDictionary(n => n + "-1-" + BundleManager.GetBundlesHash() + BundleManager.GetPlatformSuffix() + ".bytes", n => new byte[100000]), false);
 			try
 			{
-				Player(funds: 30000);
 				server.State.Config.ResourceDownload.Endpoints.Add(new ResourceDownloadEndpoint { Url = http.Url, Priority = 1 });
-				foreach (var n in names) server.State.Bundles.Add(new EVTELIX.Network.Thrift.Model.Bundle { Name = n, Timestamp = 2, Size = 100000 });
-				bool synced = !online;
-				if (online) new Updater().Request(Settings).Update(Client, () => synced = true, e => Assert.Fail(e.Message));
-				Run(() => synced, "bundle list");
+				Player(funds: 30000);
 				Build();
+				foreach (var n in names) System.IO.File.Delete(EVTELIX.Bundles.Path + "/" + n);
 				var main = Show("Screen-ShopMain");
 				Frames(() => main.GetComponent<ShopMainScreen>().CanPreview, "shown");
 				Assert.AreEqual(online, Cards(main).Any(x => x.NotDownloaded));
