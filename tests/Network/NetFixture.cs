@@ -68,6 +68,15 @@ namespace Tests.Network
         protected static Client Client => Get<Client>();
         protected static Settings Settings => Get<Settings>();
 
+        // A bundle downloaded (its file in the bundles folder, of the size it is listed with) holding the given assets.
+        protected static void Bundle(string name, params (string name, UnityEngine.Object asset)[] assets)
+        {
+            Bundles.PrepareBundlesPathIfNotExists();
+            File.WriteAllBytes(Bundles.Path + "/" + name, new byte[Settings.Bundles[name]?.TotalSize ?? 0]);
+            if (!Settings.Bundles.ContainsBundle(name)) Settings.Bundles.AddBundle(new Bundles.Bundle(name, 1, 0));
+            foreach (var a in assets) Resources.Assets[name + "/" + a.name] = a.asset;
+        }
+
         // Runs frames until the condition holds; the network answers on worker threads, so a frame waits a millisecond.
         protected static void Run(Func<bool> done, string what)
         {

@@ -49,15 +49,6 @@ namespace Tests.Screens
 			return env;
 		}
 
-		// A bundle downloaded (its file in the bundles folder) holding the given assets.
-		protected void Bundle(string name, params (string name, Object asset)[] assets)
-		{
-			EVTELIX.Bundles.PrepareBundlesPathIfNotExists();
-			System.IO.File.WriteAllBytes(EVTELIX.Bundles.Path + "/" + name, new byte[Settings.Bundles[name]?.TotalSize ?? 0]);
-			if (!Settings.Bundles.ContainsBundle(name)) Settings.Bundles.AddBundle(new EVTELIX.Bundles.Bundle(name, 1, 0));
-			foreach (var a in assets) Resources.Assets[name + "/" + a.name] = a.asset;
-		}
-
 		// A car's bundles: the garage prefab with its wheels, painted parts, windows and upgrade points; the shared and race parts.
 		protected void CarBundles(string asset)
 		{

@@ -138,7 +138,7 @@ namespace Tests.Visuals
 		[Test]
 		public void MusicPlaysAndPlaysOnAcrossASceneLoad()
 		{
-			VisualFixture.Bundle(MusicAssetManager.bundlePrefix + "menu");
+			Bundle(MusicAssetManager.bundlePrefix + "menu");
 			var music = new GameObject("Music").AddComponent<MusicController>();
 			music.musicClipName = "menu";
 			music.Init(); // as the scene's Initializer does

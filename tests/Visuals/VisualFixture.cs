@@ -7,7 +7,6 @@ using Tests.Race;
 using Tests.Screens;
 using Tests.UI;
 using UnityEngine;
-using Bundle = EVTELIX.Bundles.Bundle;
 using PlayerCar = EVTELIX.PlayerCars.PlayerCar;
 
 namespace Tests.Visuals
@@ -47,15 +46,6 @@ namespace Tests.Visuals
 		}
 
 		protected static Material Mat(GameObject car, string part) { return car.GetFirstChildByName(part).GetComponent<MeshRenderer>().sharedMaterial; }
-
-		// A bundle as the server lists it, downloaded (its file in the bundles folder), holding the given assets.
-		public static void Bundle(string name, params (string name, Object asset)[] assets)
-		{
-			EVTELIX.Bundles.PrepareBundlesPathIfNotExists();
-			File.WriteAllBytes(EVTELIX.Bundles.Path + "/" + name, new byte[0]);
-			if (!Settings.Bundles.ContainsBundle(name)) Settings.Bundles.AddBundle(new Bundle(name, 1, 0));
-			foreach (var a in assets) Resources.Assets[name + "/" + a.name] = a.asset;
-		}
 
 		// A car prefab as the artists make them: body parts painted with CarPaintExtended (AO map, decal meshes over the
 		// three UV bands), a window, four wheel locators with stock rims; the editor's Init steps already run on it.
