@@ -25,6 +25,7 @@ namespace Tests.Core
             try
             {
                 var config = server.State.Config.ResourceDownload;
+                config.Endpoints.Clear(); // not the stand-in's own, which is up
                 config.RetriesPerEndpoint = 2;
                 config.RetriesBeforeFailoverToLowPriorityEndpoints = 0;
                 config.Endpoints.Add(new ResourceDownloadEndpoint { Url = primary.Url, Priority = 2 });
@@ -68,6 +69,29 @@ namespace Tests.Core
                 primary.Stop();
                 mirror.Stop();
             }
+        }
+
+        // The server unlocks a car class whose car's bundles this device lacks: the next sync offers them, Download fetches
+        // them from the stand-in's endpoint listed in the config, then the scene is loaded again.
+        [Test]
+        public void UnlockedCarsBundlesDownloadFromTheServersEndpoint()
+        {
+            server.State.NewPlayerUnlocks = new GameServer.State().NewPlayerUnlocks;
+            var names = new[] { "-garage", "-race", "-shared" }.Select(x => "mustang_gt" + x).ToArray();
+            foreach (var n in names) File.Delete(EVTELIX.Bundles.Path + "/" + n);
+            Boot(true, "Screen-Start");
+            var user = User(Register());
+            Assert.IsNull(Screen("Popup-DownloadUpdates"), "the muscle cars are locked");
+
+            user.Profile.UnlockedContent[(int)UnlockableContent.CAR_CLASS_S_MODERN_MUSCLE / 8] |= (byte)(1 << (int)UnlockableContent.CAR_CLASS_S_MODERN_MUSCLE % 8);
+            GameServer.State.Touch(user);
+            Get<PlayerManager>().SyncProfile(Settings.Profile, () => Assert.Fail("no download offered"));
+            Run(() => Screen("Popup-DownloadUpdates") != null && Screen("Popup-DownloadUpdates").visible, "download popup");
+            Kit.Press(Screen("Popup-DownloadUpdates").transform.Find("Button-Download").gameObject);
+            Run(() => names.All(n => Settings.Bundles[n].IsDownloadedLatest), "downloaded");
+            Assert.AreEqual(100000, new FileInfo(Settings.Bundles["mustang_gt-race"].Path).Length);
+            Run(() => Screen("Popup-DownloadUpdates") == null && UIScreenStaticManager.GetLoadingScreen() != null && Get<UIAssetManager>().IsPreloaded(), "reloaded");
+            CollectionAssert.IsEmpty(Engine.Exceptions);
         }
 
         [Test]

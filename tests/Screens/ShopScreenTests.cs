@@ -227,35 +227,28 @@ namespace Tests.Screens
 		}
 
 		// A car whose bundles the server lists, not downloaded here since the start: its tile offers the download (offline all cars are shipped);
-		// the files come over HTTP from the config's endpoint, then the car is shown.
+		// the files come over HTTP from the stand-in's endpoint in the config, then the car is shown.
 		[Test]
 		public void CarBundlesDownloadedFromTheShop()
 		{
 			var names = new[] { "-garage", "-shared", "-race" }.Select(x => "mustang_gt" + x).ToArray();
-			var http = new Endpoint(names.ToDictionary(n => n + "-1-" + BundleManager.GetBundlesHash() + BundleManager.GetPlatformSuffix() + ".bytes", n => new byte[100000]), false);
-			try
-			{
-				server.State.Config.ResourceDownload.Endpoints.Add(new ResourceDownloadEndpoint { Url = http.Url, Priority = 1 });
-				Player(funds: 30000);
-				Build();
-				foreach (var n in names) System.IO.File.Delete(EVTELIX.Bundles.Path + "/" + n);
-				var main = Show("Screen-ShopMain");
-				Frames(() => main.GetComponent<ShopMainScreen>().CanPreview, "shown");
-				Assert.AreEqual(online, Cards(main).Any(x => x.NotDownloaded));
-				if (!online) return;
-				var card = Cards(main).Single(x => x.NotDownloaded);
-				Assert.AreEqual("mustang_gt", Settings.Cars[card.carId].AssetName);
-				Tap(card, "OnClick");
-				var popup = Shown("Popup-ConfirmDownloadCars");
-				Assert.AreEqual(L("carDownloadConfirm").Replace("%n", "Mustang GT"), Text(popup, "Message"));
-				Assert.AreEqual("0.3 Mb", Text(popup, "Size"));
-				Press(popup, "Button-Download");
-				Frames(() => !card.NotDownloaded && env.CurrentCar != null && env.CurrentCar.name == "mustang_gt", "downloaded and shown");
-				Assert.IsTrue(names.All(n => Settings.Bundles[n].IsDownloadedLatest));
-				Assert.AreEqual(3, http.Requests);
-				Assert.AreSame(card, Selected(main));
-			}
-			finally { http.Stop(); }
+			Player(funds: 30000);
+			Build();
+			foreach (var n in names) System.IO.File.Delete(EVTELIX.Bundles.Path + "/" + n);
+			var main = Show("Screen-ShopMain");
+			Frames(() => main.GetComponent<ShopMainScreen>().CanPreview, "shown");
+			Assert.AreEqual(online, Cards(main).Any(x => x.NotDownloaded));
+			if (!online) return;
+			var card = Cards(main).Single(x => x.NotDownloaded);
+			Assert.AreEqual("mustang_gt", Settings.Cars[card.carId].AssetName);
+			Tap(card, "OnClick");
+			var popup = Shown("Popup-ConfirmDownloadCars");
+			Assert.AreEqual(L("carDownloadConfirm").Replace("%n", "Mustang GT"), Text(popup, "Message"));
+			Assert.AreEqual("0.3 Mb", Text(popup, "Size"));
+			Press(popup, "Button-Download");
+			Frames(() => !card.NotDownloaded && env.CurrentCar != null && env.CurrentCar.name == "mustang_gt", "downloaded and shown");
+			Assert.IsTrue(names.All(n => Settings.Bundles[n].IsDownloadedLatest));
+			Assert.AreSame(card, Selected(main));
 		}
 	}
 }
