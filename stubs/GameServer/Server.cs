@@ -88,7 +88,7 @@ namespace GameServer
                 {
                     c = files_.GetContext();
                 }
-                catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException || e is InvalidOperationException)
+                catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException)
                 {
                     return;
                 }

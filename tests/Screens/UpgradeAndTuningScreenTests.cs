@@ -143,10 +143,9 @@ namespace Tests.Screens
 			var screen = Show("Screen-Upgrades-3D");
 			Assert.IsNull(env.CurrentCar);
 			env.ShowPlayerCar(Current, () => { });
-			Engine.RunFrames(300);
-			Assert.IsNotNull(env.CurrentCar);
+			Frames(() => env.CurrentCar != null, "car");
 			var panels = screen.GetComponentsInChildren<ElementUpgrades3DCategory>();
-			Assert.IsTrue(panels.All(e => e.gameObject.GetFirstChildByName("Circle") != null && e.transform.localPosition != Vector3.zero));
+			Frames(() => panels.All(e => e.gameObject.GetFirstChildByName("Circle") != null && e.transform.localPosition != Vector3.zero), "panels placed");
 			var nitro = panels.Single(e => e.category == UpgradeCategory.NITRO);
 			nitro.SendMessage("OnPress", true);
 			Engine.RunFrames(20);
