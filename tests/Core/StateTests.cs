@@ -44,6 +44,8 @@ namespace Tests.Core
             Assert.AreEqual("OfflinePlayer", profile.Username);
             Assert.AreEqual(Settings.Cars.Count(c => c.AssetName != null), profile.PlayerCars.Count());
             Assert.IsNotEmpty(profile.InventoryItems);
+            foreach (var b in profile.InventoryItems.Where(i => i.UpgradeBlueprint != null).Select(i => i.UpgradeBlueprint)) // each blueprint fits its car's upgrade, as the upgrades screen shows it
+                EVTELIX.Upgrades.CalculateInfluence(new EVTELIX.Upgrades.UpgradeInfluence(), Settings.Cars[b.CarId].Upgrades, b.Category, UpgradeUnit.UNIT_1, b.Schema);
             Assert.AreEqual(4, profile.Achievements.Count);
             Assert.AreEqual(4, profile.Crew.Count);
             Assert.IsTrue(profile.Crew.Values.All(profile.Locks.IsCrewMemberUnlocked));

@@ -24,6 +24,8 @@ namespace Tests.Race
             Assert.Greater(Opponent.TimeEnd, Stats.TimeEnd, "the recorded opponent shifts early");
             Assert.IsTrue(Stats.Winner);
             Assert.IsNotNull(Stats.Awards);
+            foreach (var b in Stats.Awards.CollectedInventoryItems.Select(i => i.UpgradeBlueprint)) // the awarded blueprints fit the car's upgrades
+                EVTELIX.Upgrades.CalculateInfluence(new EVTELIX.Upgrades.UpgradeInfluence(), Settings.Cars[b.CarId].Upgrades, b.Category, UpgradeUnit.UNIT_1, b.Schema);
             Assert.Greater(Settings.Profile.InventoryItems.Where(i => i.__isset.consumable).Sum(i => i.Amount), consumables, "awards reach the profile");
             var car = Settings.Profile.PlayerCars.CurrentCar;
             Assert.AreEqual(Stats.Time60, car.Time60mphInSeconds, 1e-3);

@@ -180,7 +180,7 @@ public class OfflineModeManager : InjectTarget
 			blueprint.CarId = playerCar.StockCar.Id;
 			blueprint.Category = (UpgradeCategory)UnityEngine.Random.Range(0, 6);
 			blueprint.Unit =  (UpgradeUnit)UnityEngine.Random.Range(0, 4);
-			blueprint.Schema = 12288;
+			blueprint.Schema = 4096; // Schema_A: the offline upgrades carry one attribute (power)
 			blueprint.PlusPoints = UnityEngine.Random.Range(1, 3);
 
 			InventoryItem item = new InventoryItem();

@@ -101,7 +101,7 @@ public class OfflineGameEventManager : GameEventManager
 			ub.Category = (UpgradeCategory) UnityEngine.Random.Range(0, 6);
 			ub.Unit = (UpgradeUnit) UnityEngine.Random.Range(0, 4);
 
-			ub.Schema = 12288;
+			ub.Schema = 4096; // Schema_A: the offline upgrades carry one attribute (power)
 			ub.PlusPoints = UnityEngine.Random.Range(1, 3);
 
 			var item = new InventoryItem();
