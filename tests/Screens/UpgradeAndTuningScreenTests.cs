@@ -143,9 +143,10 @@ namespace Tests.Screens
 			var screen = Show("Screen-Upgrades-3D");
 			Assert.IsNull(env.CurrentCar);
 			env.ShowPlayerCar(Current, () => { });
-			Frames(() => env.CurrentCar != null, "car");
+			Engine.RunFrames(300);
+			Assert.IsNotNull(env.CurrentCar);
 			var panels = screen.GetComponentsInChildren<ElementUpgrades3DCategory>();
-			Frames(() => panels.All(e => e.gameObject.GetFirstChildByName("Circle") != null && e.transform.localPosition != Vector3.zero), "panels placed");
+			Assert.IsTrue(panels.All(e => e.gameObject.GetFirstChildByName("Circle") != null && e.transform.localPosition != Vector3.zero));
 			var nitro = panels.Single(e => e.category == UpgradeCategory.NITRO);
 			nitro.SendMessage("OnPress", true);
 			Engine.RunFrames(20);
