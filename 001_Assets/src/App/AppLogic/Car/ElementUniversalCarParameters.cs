@@ -437,11 +437,13 @@ public class ElementUniversalCarParameters : MonoBehaviour
 				sliderData.arrowWidget.gameObject.SetActive(false);
 			}
 		}
-		float valuePercentage = GetValuePercentage(value, MinimumValues[sliderData.Attribute], MaximumValues[sliderData.Attribute]);
+		float displayMin = ToDisplayUnits(sliderData.Attribute, MinimumValues[sliderData.Attribute]);
+		float displayMax = ToDisplayUnits(sliderData.Attribute, MaximumValues[sliderData.Attribute]);
+		float valuePercentage = GetValuePercentage(value, displayMin, displayMax);
 		float xScale = Mathf.Clamp((maxScaleX - minScaleX) * valuePercentage + minScaleX, minScaleX, maxScaleX);
-		float valuePercentage2 = GetValuePercentage(valueMin, MinimumValues[sliderData.Attribute], MaximumValues[sliderData.Attribute]);
+		float valuePercentage2 = GetValuePercentage(valueMin, displayMin, displayMax);
 		float xScale2 = Mathf.Clamp((maxScaleX - minScaleX) * valuePercentage2 + minScaleX, minScaleX, maxScaleX);
-		float valuePercentage3 = GetValuePercentage(valueMax, MinimumValues[sliderData.Attribute], MaximumValues[sliderData.Attribute]);
+		float valuePercentage3 = GetValuePercentage(valueMax, displayMin, displayMax);
 		float xScale3 = Mathf.Clamp((maxScaleX - minScaleX) * valuePercentage3 + minScaleX, minScaleX, maxScaleX);
 		switch (affectionType)
 		{
@@ -468,7 +470,10 @@ public class ElementUniversalCarParameters : MonoBehaviour
 				sliderData.sliderGreen.gameObject.SetActive(false);
 			}
 			ScaleSliderTo(sliderData.sliderNormal, xScale2);
-			ScaleSliderTo(sliderData.sliderRed, xScale3);
+			if (sliderData.sliderRed != null)
+			{
+				ScaleSliderTo(sliderData.sliderRed, xScale3);
+			}
 			break;
 		case ScreenCarParametersController.SliderData.ColorAffectionType.Good:
 			sliderData.sliderNormal.gameObject.SetActive(true);
@@ -481,7 +486,10 @@ public class ElementUniversalCarParameters : MonoBehaviour
 				sliderData.sliderGreen.gameObject.SetActive(true);
 			}
 			ScaleSliderTo(sliderData.sliderNormal, xScale2);
-			ScaleSliderTo(sliderData.sliderGreen, xScale3);
+			if (sliderData.sliderGreen != null)
+			{
+				ScaleSliderTo(sliderData.sliderGreen, xScale3);
+			}
 			break;
 		}
 	}
@@ -505,6 +513,25 @@ public class ElementUniversalCarParameters : MonoBehaviour
 	private float GetValuePercentage(float value, float min, float max)
 	{
 		return MathfUtils.ToPercentClamp01(value, min, max);
+	}
+
+	private float ToDisplayUnits(UpgradeAttribute attribute, float value)
+	{
+		if (Options.IsMetric)
+		{
+			return value;
+		}
+		switch (attribute)
+		{
+		case UpgradeAttribute.POWER:
+			return CarCalculator.KWtoHP(value);
+		case UpgradeAttribute.WEIGHT:
+			return CarCalculator.KGtoLBS(value);
+		case UpgradeAttribute.NITRO_TORQUE:
+		case UpgradeAttribute.TORQUE:
+			return CarCalculator.NMtoLBFT(value);
+		}
+		return value;
 	}
 
 	private void SetSliderEnabled(int index, bool value)
