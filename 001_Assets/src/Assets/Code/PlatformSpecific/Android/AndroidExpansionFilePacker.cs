@@ -60,7 +60,7 @@ public class AndroidExpansionFilePacker
 
     public void SaveCurrent(string path)
     {
-        Stream output = File.OpenWrite(path);
+        Stream output = File.Create(path);
         CopyStream(input, output, lengths[currentIndex]);
         output.Close();
         currentIndex++;
@@ -85,7 +85,7 @@ public class AndroidExpansionFilePacker
     public static void Pack(String outputPath, String[] paths, String fileSuffix)
     {
         Debug.Log("Packing bundles to " + outputPath);
-        Stream output = File.OpenWrite(outputPath);
+        Stream output = File.Create(outputPath);
         BinaryWriter writer = new BinaryWriter(output);
 
         foreach (string fileName in paths)
