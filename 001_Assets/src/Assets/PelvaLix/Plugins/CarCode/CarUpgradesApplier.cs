@@ -59,8 +59,8 @@ public class CarUpgradesApplier
 				curve = DefaultTorqueCurve(carInfo.engine.maxTorque, carInfo.engine.maxTorqueRPM);
 			}
 
-			carInfo.engine.torqueCurveSamples = ApplyTorqueAndPowerUpgrades(upgrades.Power/100f,
-				                                                            upgrades.Torque/100f,
+			carInfo.engine.torqueCurveSamples = ApplyTorqueAndPowerUpgrades(upgrades.Torque/100f,
+				                                                            upgrades.Power/100f,
 				                                                            curve);
 		}
 
@@ -132,7 +132,7 @@ public class CarUpgradesApplier
 			widx--;
 			width2height = (float) new_width/TYRE_WIDTHS[widx];
 
-		} else if (TYRE_WIDTHS[widx] > new_width)
+		} else if (widx != 0 && TYRE_WIDTHS[widx] > new_width)
 		{
 			/** above the new value */
 			widx--;
