@@ -168,7 +168,7 @@ public class ScreenProfilesController : MonoBehaviour {
 
 	public void SelectProfile(long profileID, Action callback = null) {
 		var profile = settings.GetProfile(profileID);
-		if (profile == null || UIScreenStaticManager.IsLoadingScreenVisible()) {
+		if (profile == null || (UIScreenStaticManager.IsLoadingScreenVisible() && settings.Profile != null)) {
 			if (callback != null) callback();
 			return;
 		}
