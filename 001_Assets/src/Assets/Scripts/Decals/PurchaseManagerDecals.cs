@@ -264,7 +264,8 @@ public class PurchaseManagerDecals
         if (action.type == PurchaseManagerActions.CustomizationActionType.Decal_Delete)
         {
             int index = GetDecalsForSideOriginal(action.side).layers.IndexOf(action.decalLayer);
-            GetDecalsForSide(action.side).layers.Insert(index, action.decalLayer);
+            var currentLayers = GetDecalsForSide(action.side).layers;
+            currentLayers.Insert(System.Math.Min(index, currentLayers.Count), action.decalLayer);
         }
         else
         if (action.type == PurchaseManagerActions.CustomizationActionType.Decal_Add)
