@@ -266,7 +266,7 @@ namespace EVTELIX {
 			if (response.__isset.bundles) bundles_.Update(response.Bundles);
 			
 			if (response.__isset.pricelist) {
-				foreach (var pair in response.Pricelist.Items) {
+				foreach (var pair in response.Pricelist.Items ?? new Dictionary<int, Price>()) {
 					pricelist_[pair.Key] = pair.Value;
 				}
 				if (response.Pricelist.__isset.removedItems) {

@@ -58,11 +58,11 @@ namespace EVTELIX {
         }
 
         public void Update(EVTELIX.Network.Thrift.Model.PlayerCars playerCars) {
-            if (playerCars.Items != null) {
+            if (playerCars.Items != null || playerCars.__isset.removedItems) {
                 if (Debug.Enabled) {
                     Debug.Assert(playerCars.__isset.version,
                             "'version' field is missing in PlayerCars");
-                    foreach (var playerCar in playerCars.Items) {
+                    foreach (var playerCar in playerCars.Items ?? new List<EVTELIX.Network.Thrift.Model.PlayerCar>()) {
                         Debug.Assert(playerCar.__isset.version,
                                 "'version' field is missing in PlayerCar");
                     }
