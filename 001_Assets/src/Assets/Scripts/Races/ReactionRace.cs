@@ -55,6 +55,7 @@ public class ReactionRace : GameEventRace
 
 	protected override void PlayerStartLogic()
 	{
+		if (isUndergroundRace && RacePhysics.tick <= PreCountdownTick) reactionRaceCountdownStartTime = Time.time - RacePhysics.tick * Time.fixedDeltaTime;
 		if (RacePhysics.tick == PreCountdownTick)
 		{
 			if (!isUndergroundRace) reactionRaceCountdownStartTime = Time.time;
