@@ -720,6 +720,7 @@ public class ScreenCustomizeDecalsController : AbstractCustomizationScreen
 		if (mirroredDecal != null)
 		{
 			mirroredDecal.layer.X = Util.ToInt(1.0f - Util.ToFloat(currentDecal.layer.X));
+			mirroredDecal.layer.Y = currentDecal.layer.Y;
 			mirroredDecal.layer.Angle = -currentDecal.layer.Angle;
 			mirroredDecal.layer.Flipped = !currentDecal.layer.Flipped;
 			mirroredDecal.layer.Scale = currentDecal.layer.Scale;
