@@ -120,7 +120,7 @@ public class ElementInventoryItemInfo : MonoBehaviour
                         break;
                     case UpgradeAttribute.TORQUE:
                     case UpgradeAttribute.NITRO_TORQUE:
-                        ctAffectValue = CarCalculator.NMtoLBFT(affection.ValueAffect);
+                        if (!Options.IsMetric) ctAffectValue = CarCalculator.NMtoLBFT(affection.ValueAffect);
                         break;
                 }
                 if (MathfUtils.IsZero(ctAffectValue % 1f))
