@@ -388,7 +388,7 @@ public class ScreenRaceResultsSubPanel : MonoBehaviour
 			bool success8distOpp = opp8dist >= 0 && player8dist > opp8dist;
 			bool success4distOpp = opp4dist >= 0 && player4dist > opp4dist;
 			bool success2distOpp = opp2dist >= 0 && player2dist > opp2dist;
-			bool successReactionOpp = oppReaction > playerReaction;
+			bool successReactionOpp = oppReaction < playerReaction;
 
 			statsOpponent.Init(opp60, success60opp, opp100, success100opp, oppTopSpeed, successTopSpeedOpp, opp8dist, success8distOpp,
 				opp4dist, success4distOpp, opp2dist, success2distOpp, oppReaction, successReactionOpp, PlayerStatistics.RaceDistance);
