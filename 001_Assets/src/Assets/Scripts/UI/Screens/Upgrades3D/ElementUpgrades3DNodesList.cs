@@ -157,7 +157,7 @@ public class ElementUpgrades3DNodesList : MonoBehaviour
 
     public void StopMove()
     {
-        _currentSelectedCategoryIndex = Mathf.Clamp(_currentSelectedCategoryIndex - Mathf.RoundToInt(Mathf.Sign(_moveDelta)), 0, _categoryFirstNodeIndexes.Count - 1);
+        _currentSelectedCategoryIndex = Mathf.Clamp(_currentSelectedCategoryIndex - Math.Sign(_moveDelta), 0, _categoryFirstNodeIndexes.Count - 1);
         UpgradeCategory newCategory = ScrollToCategoryByIndex(_currentSelectedCategoryIndex);
         if (controller.categoryPanels != null)
         {
