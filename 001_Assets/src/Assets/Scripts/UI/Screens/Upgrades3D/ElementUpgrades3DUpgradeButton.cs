@@ -188,7 +188,10 @@ public class ElementUpgrades3DUpgradeButton : MonoBehaviour
                         break;
                     case UpgradeAttribute.TORQUE:
                     case UpgradeAttribute.NITRO_TORQUE:
-                        valueAffect = CarCalculator.NMtoLBFT(affection.ValueAffect);
+                        if (!Options.IsMetric)
+                        {
+                            valueAffect = CarCalculator.NMtoLBFT(affection.ValueAffect);
+                        }
                         break;
                 }
                 if (MathfUtils.IsZero(valueAffect % 1.0f))
