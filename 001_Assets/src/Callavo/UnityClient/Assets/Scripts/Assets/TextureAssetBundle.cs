@@ -117,6 +117,8 @@ public class TextureAssetBundle : MonoBehaviour {
 			if (savedBundle.IsDownloadedLatest) {
 				// Essentially, it's already downloaded, so load it from cache
 				yield return applicationEventDispatcher.StartCoroutine(bundleManager.LoadBundleAsync(savedBundle.Name, bundle => OnLoaded(bundle, callback)));
+			} else {
+				callback(null);
 			}
 		}
 	}

@@ -64,7 +64,7 @@ public class TextureAssetResolver : MonoBehaviour {
 	}
 
 	private void Patch(Texture2D texture) {
-		if (_resolveEntries != null) {
+		if (_resolveEntries != null && texture != null) {
 			foreach (var resolveEntry in _resolveEntries) {
 				if (texture.name == resolveEntry.textureAssetBundle.name) {
 					resolveEntry.material.SetTexture(resolveEntry.propertyName, texture);
