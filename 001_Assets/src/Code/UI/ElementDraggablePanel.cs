@@ -132,10 +132,15 @@ public class ElementDraggablePanel : MonoBehaviour
 					num2 = 0;
 				}
 			}
-			else if (rowsRestrict > 0 && num >= rowsRestrict)
+			else if (rowsRestrict > 0)
 			{
-				num2++;
-				num = 0;
+				num++;
+				num2--;
+				if (num >= rowsRestrict)
+				{
+					num2++;
+					num = 0;
+				}
 			}
 			component.Row = num;
 			component.Column = num2;
