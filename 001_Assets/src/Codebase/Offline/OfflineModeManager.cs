@@ -347,7 +347,7 @@ public class OfflineModeManager : InjectTarget
 
 	private CarDetails LoadCarDetails(string assetName)
 	{
-		GameObject carObj = Resources.LoadAssetAtPath("Assets/Generated/CarDragRace/" + assetName, typeof(GameObject)) as GameObject;
+		GameObject carObj = Resources.LoadAssetAtPath("Assets/Generated/CarDragRace/" + assetName + ".prefab", typeof(GameObject)) as GameObject;
 
 		if (carObj == null || carObj.GetComponent<PELVALIXCar>() == null) // a blank placeholder for missing art has no car
 		{
