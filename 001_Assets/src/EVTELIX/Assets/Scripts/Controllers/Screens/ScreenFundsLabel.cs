@@ -24,6 +24,7 @@ public class ScreenFundsLabel : MonoBehaviour
 		if (_settings.Profile == null)
 		{
 			_label.text = prefix + "---";
+			_cachedFunds = -1;
 			return;
 		}
 
