@@ -14,11 +14,12 @@ public class ShopFreeViewCameraController : GarageFreeViewCameraController
 	{
 		Vector2 from = e.viewController.fovCenter;
 		float t = 0f;
-		while (t <= 1f)
+		while (t < 0.99f)
 		{
 			e.SetFovCenter(Vector2.Lerp(from, to, t));
 			yield return new WaitForEndOfFrame();
 			t += Time.smoothDeltaTime * 2f * (1f - t);
 		}
+		e.SetFovCenter(to);
 	}
 }
