@@ -116,8 +116,10 @@ namespace Tests.Screens
 
 		// The category panels around the car's points (the screen camera's anchors, a panel per category with its border,
 		// label and tweens, the leader-line prefabs); the screen opens before the car is on the podium, which comes a moment later.
-		[Test]
-		public void CategoryPanelsPlacedOnceTheCarArrives()
+		// Smaller panels fit four on the right side.
+		[TestCase(200f)]
+		[TestCase(150f)]
+		public void CategoryPanelsPlacedOnceTheCarArrives(float size)
 		{
 			Player();
 			var env = Scene<GarageEnvironment>("GarageEnvironment");
@@ -137,7 +139,7 @@ namespace Tests.Screens
 					var e = Kit.Widget<ElementUpgrades3DCategory>(cp.gameObject, "Category-" + c);
 					e.categoryPanels = cp; e.category = c; e.markWidgets = new UIWidget[0];
 					Kit.Widget<UISprite>(e.gameObject, "Border-Normal"); Label(e.gameObject, "Label", c.ToString()).gameObject.AddComponent<UIAnchor>();
-					Kit.Widget<UISprite>(Kit.Child(e.gameObject, "TweenPanel"), "Bg").transform.localScale = new Vector3(200, 200, 1); Kit.Child(e.gameObject, "TweenScale");
+					Kit.Widget<UISprite>(Kit.Child(e.gameObject, "TweenPanel"), "Bg").transform.localScale = new Vector3(size, size, 1); Kit.Child(e.gameObject, "TweenScale");
 				}
 			});
 			var screen = Show("Screen-Upgrades-3D");

@@ -156,7 +156,7 @@ public class CategoryPanels : MonoBehaviour {
 			}
 
 			sum.y += panelBounds.extents.y;
-			float rad = (radius + radiusValues[i - start]);
+			float rad = (radius + radiusValues[(i - start) % radiusValues.Length]);
 			sum.x = dir > 0 ? rad : -rad;
 			pos = sum;
 
