@@ -262,6 +262,7 @@ public class UIButtonAnimationColorScaleList : MonoBehaviour
 		{
 			//color
 			isColorOutAnimated = false;
+			isScaleOutAnimated = false;
 		
 			bool first = false;
 
