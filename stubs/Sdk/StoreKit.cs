@@ -37,6 +37,7 @@ public static class StoreKitManager
 
 	public static event Action<StoreKitTransaction> purchaseSuccessfulEvent;
 	public static event Action<List<StoreKitProduct>> productListReceivedEvent;
+	public static event Action<string> productListRequestFailedEvent;
 	public static event Action<StoreKitTransaction> productPurchaseAwaitingConfirmationEvent;
 	public static event Action<string> purchaseFailedEvent;
 	public static event Action<string> purchaseCancelledEvent;

@@ -24,6 +24,7 @@ public class IOSInAppPurchaseManager : InAppPurchaseManager
 			StoreKitManager.autoConfirmTransactions = false;
 			StoreKitManager.purchaseSuccessfulEvent += OnPurchaseSuccessful;
 			StoreKitManager.productListReceivedEvent += OnProductListReceived;
+			StoreKitManager.productListRequestFailedEvent += OnProductListRequestFailed;
 			StoreKitManager.productPurchaseAwaitingConfirmationEvent += OnProductPurchaseAwaitingConfirmation;
 			StoreKitManager.purchaseFailedEvent += OnPurchaseFailed;
 			StoreKitManager.purchaseCancelledEvent += OnPurchaseCancelled;
