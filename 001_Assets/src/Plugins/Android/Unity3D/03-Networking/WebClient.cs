@@ -55,7 +55,14 @@ namespace EVTELIX.Network {
                     return ProcessWebRequest(url, request, downloadedSize, downloadPath, progress);
                 }
                 catch (Exception e) {
-                    if (e == RangeNotSatisfiable) {
+                    var webException = e as WebException;
+                    var errorResponse = webException != null ? webException.Response as HttpWebResponse : null;
+                    bool rangeNotSatisfiable = e == RangeNotSatisfiable ||
+                        (errorResponse != null && errorResponse.StatusCode == HttpStatusCode.RequestedRangeNotSatisfiable);
+                    if (errorResponse != null) {
+                        errorResponse.Close();
+                    }
+                    if (rangeNotSatisfiable) {
                         downloadedSize = 0;
                         // reset download size and try again
                         continue;
