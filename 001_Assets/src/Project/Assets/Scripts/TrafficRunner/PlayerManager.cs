@@ -115,7 +115,7 @@ public class PlayerManager : InjectTarget {
 							client.FacebookLogin (token, 
 								delegate (long userId, byte[] hash) {
 									Profile profile = settings.Profile;
-									if (profile == null) 
+									if (profile == null || profile.Id != userId) 
 									{
 										profile = new Profile(settings);
 										profile.Id = userId;
