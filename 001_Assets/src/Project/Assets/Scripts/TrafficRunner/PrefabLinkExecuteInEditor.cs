@@ -11,7 +11,10 @@ public class PrefabLinkExecuteInEditor : PrefabLink
 		
 		if (transform.childCount != 0)
 		{
-			Destroy(transform.GetChild(0).gameObject);
+			if (Application.isPlaying)
+				Destroy(transform.GetChild(0).gameObject);
+			else
+				DestroyImmediate(transform.GetChild(0).gameObject);
 		}
 		base.Awake ();
 
