@@ -36,6 +36,16 @@ namespace Tests.Core
             Boot(true, "Screen-MainMenu");
             Assert.AreEqual(profile.Id, Settings.Profile.Id);
             CollectionAssert.IsEmpty(Engine.Exceptions);
+
+            // Two stored profiles whose logins both fail: each is tried once, then the start screen asks for a player.
+            Settings.Profile.PasswordHash = new byte[20];
+            Settings.Profile = new Profile(Settings) { Id = profile.Id + 1, Username = "Other", PasswordHash = new byte[20] };
+            Application.Quit();
+            Engine.Frame();
+            Engine.Reset();
+            DependencyInjector.components.Clear();
+            Boot(true, "Screen-Start");
+            Assert.IsNull(Settings.Profile);
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Collections.Generic;
 using EVTELIX;
 using UnityEngine;
 
@@ -58,6 +59,8 @@ public class Initializer : MonoBehaviour
 	}
 
 	private static bool firstScene = true;
+
+	private readonly List<Profile> failedProfiles = new List<Profile>();
 
 	private void Awake()
 	{
@@ -189,7 +192,8 @@ public class Initializer : MonoBehaviour
                 else
 					InstantiatePrefabs();
 			}, () => {
-				settings.Profile = settings.Profiles.Values.FirstOrDefault(p => p != settings.Profile);
+				failedProfiles.Add(settings.Profile);
+				settings.Profile = settings.Profiles.Values.FirstOrDefault(p => !failedProfiles.Contains(p));
 				LoginAndInstantiatePrefabs();
 			});
 		}
