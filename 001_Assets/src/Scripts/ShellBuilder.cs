@@ -193,7 +193,7 @@ public class ShellBuilder {
                                 avgPoint, avgNormal);
           var v3_3 = new Vertex(rib2.tc1+(rib2.tc_primaryAxis+tc_primAxis11) * texelOffset, 
                                 avgPoint, avgNormal);
-          var v3_4 = new Vertex(rib2.tc2+rib2.tc_primaryAxis * texelOffset, rib2.pos1, rib2.normal1);
+          var v3_4 = new Vertex(rib2.tc1+rib2.tc_primaryAxis * texelOffset, rib2.pos1, rib2.normal1);
           
           vertices.Add(v3_1);
           vertices.Add(v4);
