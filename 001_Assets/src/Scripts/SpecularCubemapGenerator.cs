@@ -52,12 +52,20 @@ class SpecularCubemapGenerator {
       int hash = p12 + (c1 + c2);
 
       Value value = null;
-      if (_cache.TryGetValue(hash, out value)) {
+      while (_cache.TryGetValue(hash, out value) && !matches(value, color1, power1, color2, power2)) {
+        value = null;
+        hash++;
+      }
+      if (value != null) {
         value.refCount++;
       } else {
         value = new Value();
         value.cubemap = generate(color1, power1, color2, power2);
         value.refCount = 1;
+        value.color1 = color1;
+        value.power1 = power1;
+        value.color2 = color2;
+        value.power2 = power2;
         _cache.Add(hash, value);
       }
       
@@ -79,9 +87,17 @@ class SpecularCubemapGenerator {
       }
     }
     
+    private static bool matches(Value v, Color color1, float power1, Color color2, float power2) {
+      return v.color1.Equals(color1) && v.power1.Equals(power1) && v.color2.Equals(color2) && v.power2.Equals(power2);
+    }
+    
     private class Value {
       public Cubemap cubemap;
       public int refCount;
+      public Color color1;
+      public float power1;
+      public Color color2;
+      public float power2;
     }
   }
   
