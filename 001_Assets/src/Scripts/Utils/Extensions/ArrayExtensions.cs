@@ -19,7 +19,7 @@ namespace EVTELIX.Extensions
 			{
 				foreach (var a in array)
 				{
-					if (a.Equals(v))
+					if (object.Equals(a, v))
 						return true;
 				}
 			}
