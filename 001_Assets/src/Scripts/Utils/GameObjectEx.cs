@@ -180,7 +180,7 @@ public static class ObjectExtensions {
             {
                 foreach (Action del in ev.GetInvocationList())
                 {
-                    if (!IsNull(del.Target))
+                    if (del.Target == null || !IsNull(del.Target))
                     {
                         del.Invoke();
                     }
