@@ -81,7 +81,7 @@ public class ResultStatsGearSwitchController : MonoBehaviour
 		float lastStats = LineLength - SelfWidth; // final offset from beginning of the line	
 		
 		float totalOffset = lastStats - firstStats;
-		float offsetBetweenStats = totalOffset / (totalCount - 1); // substract one because we need to found relative offset
+		float offsetBetweenStats = totalCount > 1 ? totalOffset / (totalCount - 1) : 0f; // substract one because we need to found relative offset
 		
 		float initialStatsPos = (firstStats + (offsetBetweenStats * index)); //  initial position of stats
 		initialStatsPos -= transform.localPosition.x;
