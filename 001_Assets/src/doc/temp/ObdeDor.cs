@@ -97,7 +97,9 @@ public class MusicController : MonoBehaviour
 
         foreach (MusicController item in list)
         {
-            if (!music.clip || item.music.clip.name != music.clip.name)
+            if (item.music == null) continue;
+
+            if (!music.clip || !item.music.clip || item.music.clip.name != music.clip.name)
             {
                 item.FadeInAndDestroy();
                 item.DisableAudioListener();
