@@ -147,6 +147,9 @@ namespace Tests.Visuals
 			Event();
 			LoadRace("Race");
 			Assert.IsTrue(music && music.music.isPlaying, "the music plays on in the next scene");
+			music.FadeOut();
+			Engine.RunFrames(30);
+			Assert.Less(music.music.volume, music.volume, "the music fades out");
 			CollectionAssert.IsEmpty(Engine.Exceptions);
 		}
 	}

@@ -67,8 +67,8 @@ public class EditorCarAssetManager : CarAssetManager
 
     public override void PreloadRims(bool race, Action callback)
 	{
-		callback();
         carRimsBundleIsRace = race;
+		callback();
 	}
 
     public override void UnloadCarRimsBundle()

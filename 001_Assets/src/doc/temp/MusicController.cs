@@ -154,7 +154,7 @@ public class MusicController : MonoBehaviour
 
     public void FadeOut()
     {
-        _fade = false;
+        _fade = true;
     }
 
     public void FadeInAndDestroy()
